@@ -1,0 +1,13 @@
+using System.Text.Json.Serialization;
+
+namespace JalviRa.Apis.Services.Apps.PinnedApps.Configs
+{
+    /// <summary>
+    ///  源生成器AOT辅助上下文
+    /// </summary>
+    [JsonSerializable(typeof(AppIdObject))]
+    [JsonSerializable(typeof(GetIconResponse))]
+    internal partial class PinnedAppsJsonContext : JsonSerializerContext
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Sytazo.AutoUpdater.Models;
+
+/// <summary>
+/// 安装结果
+/// </summary>
+public record InstallResult : DownloadResult
+{
+}

@@ -1,0 +1,251 @@
+using Avalonia.Styling;
+using System;
+#pragma warning disable CS9113 // Parameter is unread.
+
+#if !AVALONIA11_0_OR_GREATER
+#pragma warning disable CS0105
+#endif
+
+
+namespace CompiledAvaloniaXaml
+{
+    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
+    public partial class g
+    {
+        
+        public static void bi(global::System.IServiceProvider p, global::Avalonia.Styling.Styles i)
+        {
+            var sp = new XamlIlContext.Context<global::Avalonia.Styling.Styles>(p,new object[] { g.u.Singleton }, "avares://Sytazo.GurnetUi.Avalonia/Controls/Shadow/ShadowContainerStyles.axaml");
+            sp.RootObject = i;
+            sp.IntermediateRoot = i;
+            var obj = @i;
+            var obj0 = obj;
+            sp.PushParent(obj0);
+            var obj1 = obj0;
+            var obj2 = new global::Avalonia.Styling.Style();
+            var obj3 = obj2;
+            sp.PushParent(obj3);
+            obj3.Selector = global::Avalonia.Styling.Selectors.OfType(null, typeof(global::Sytazo.GurnetUi.Controls.ShadowContainer));
+            var obj4 = obj3;
+            var obj5 = obj3;
+            var obj6 = new global::Avalonia.Styling.Style();
+            var obj7 = obj6;
+            sp.PushParent(obj7);
+            obj7.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Nesting(null), "Bottom");
+            var obj8 = obj7;
+            obj8.Add(new Avalonia.Styling.Setter{Property = Avalonia.Layout.Layoutable.MinWidthProperty, Value = 24d});
+            obj8.Add(new Avalonia.Styling.Setter{Property = Avalonia.Layout.Layoutable.MinHeightProperty, Value = 24d});
+            obj8.Add(new Avalonia.Styling.Setter{Property = Avalonia.Controls.Primitives.TemplatedControl.CornerRadiusProperty, Value = new Avalonia.CornerRadius(0d, 0d, 0d, 0d)});
+            obj8.Add(new Avalonia.Styling.Setter{Property = Avalonia.Controls.Primitives.TemplatedControl.PaddingProperty, Value = new Avalonia.Thickness(8d, 6.0d, 8d, 10d)});
+            obj8.Add(new Avalonia.Styling.Setter{Property = global::Sytazo.GurnetUi.Controls.ShadowContainer.MagicMarginProperty, Value = new Avalonia.Thickness(-8d, -6d, -8d, -10d)});
+            var obj9 = obj8;
+            var obj10 = new global::Avalonia.Styling.Setter();
+            var obj11 = obj10;
+            sp.PushParent(obj11);
+            obj11.Property = global::Sytazo.GurnetUi.Controls.ShadowContainer.ShadowImageProperty;
+            obj11.Value = (global::Avalonia.Media.Imaging.Bitmap)new global::Avalonia.Markup.Xaml.Converters.BitmapTypeConverter().ConvertFrom(sp, global::System.Globalization.CultureInfo.InvariantCulture, "avares://Sytazo.GurnetUi.Avalonia/Controls/Shadow/Images/shadow-bottom-radius0.png");
+            sp.PopParent();
+            obj9.Add(obj10);
+            var obj12 = obj8;
+            var obj13 = new global::Avalonia.Styling.Style();
+            var obj14 = obj13;
+            sp.PushParent(obj14);
+            obj14.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Nesting(null), "R4");
+            var obj15 = obj14;
+            obj15.Add(new Avalonia.Styling.Setter{Property = Avalonia.Controls.Primitives.TemplatedControl.CornerRadiusProperty, Value = new Avalonia.CornerRadius(4d, 4d, 4d, 4d)});
+            var obj16 = new global::Avalonia.Styling.Setter();
+            var obj17 = obj16;
+            sp.PushParent(obj17);
+            obj17.Property = global::Sytazo.GurnetUi.Controls.ShadowContainer.ShadowImageProperty;
+            obj17.Value = (global::Avalonia.Media.Imaging.Bitmap)new global::Avalonia.Markup.Xaml.Converters.BitmapTypeConverter().ConvertFrom(sp, global::System.Globalization.CultureInfo.InvariantCulture, "avares://Sytazo.GurnetUi.Avalonia/Controls/Shadow/Images/shadow-bottom-radius4.png");
+            sp.PopParent();
+            obj15.Add(obj16);
+            sp.PopParent();
+            obj12.Add(obj13);
+            var obj18 = obj8;
+            var obj19 = new global::Avalonia.Styling.Style();
+            var obj20 = obj19;
+            sp.PushParent(obj20);
+            obj20.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Nesting(null), "R8");
+            var obj21 = obj20;
+            obj21.Add(new Avalonia.Styling.Setter{Property = Avalonia.Controls.Primitives.TemplatedControl.CornerRadiusProperty, Value = new Avalonia.CornerRadius(8d, 8d, 8d, 8d)});
+            var obj22 = new global::Avalonia.Styling.Setter();
+            var obj23 = obj22;
+            sp.PushParent(obj23);
+            obj23.Property = global::Sytazo.GurnetUi.Controls.ShadowContainer.ShadowImageProperty;
+            obj23.Value = (global::Avalonia.Media.Imaging.Bitmap)new global::Avalonia.Markup.Xaml.Converters.BitmapTypeConverter().ConvertFrom(sp, global::System.Globalization.CultureInfo.InvariantCulture, "avares://Sytazo.GurnetUi.Avalonia/Controls/Shadow/Images/shadow-bottom-radius8.png");
+            sp.PopParent();
+            obj21.Add(obj22);
+            sp.PopParent();
+            obj18.Add(obj19);
+            var obj24 = new global::Avalonia.Styling.Style();
+            var obj25 = obj24;
+            sp.PushParent(obj25);
+            obj25.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Nesting(null), "R12");
+            var obj26 = obj25;
+            obj26.Add(new Avalonia.Styling.Setter{Property = Avalonia.Controls.Primitives.TemplatedControl.CornerRadiusProperty, Value = new Avalonia.CornerRadius(12d, 12d, 12d, 12d)});
+            var obj27 = new global::Avalonia.Styling.Setter();
+            var obj28 = obj27;
+            sp.PushParent(obj28);
+            obj28.Property = global::Sytazo.GurnetUi.Controls.ShadowContainer.ShadowImageProperty;
+            obj28.Value = (global::Avalonia.Media.Imaging.Bitmap)new global::Avalonia.Markup.Xaml.Converters.BitmapTypeConverter().ConvertFrom(sp, global::System.Globalization.CultureInfo.InvariantCulture, "avares://Sytazo.GurnetUi.Avalonia/Controls/Shadow/Images/shadow-bottom-radius12.png");
+            sp.PopParent();
+            obj26.Add(obj27);
+            sp.PopParent();
+            obj18.Add(obj24);
+            sp.PopParent();
+            obj5.Add(obj6);
+            var obj29 = obj4;
+            var obj30 = new global::Avalonia.Styling.Style();
+            var obj31 = obj30;
+            sp.PushParent(obj31);
+            obj31.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Nesting(null), "Middle");
+            var obj32 = obj31;
+            obj32.Add(new Avalonia.Styling.Setter{Property = Avalonia.Layout.Layoutable.MinWidthProperty, Value = 40d});
+            obj32.Add(new Avalonia.Styling.Setter{Property = Avalonia.Layout.Layoutable.MinHeightProperty, Value = 40d});
+            obj32.Add(new Avalonia.Styling.Setter{Property = Avalonia.Controls.Primitives.TemplatedControl.CornerRadiusProperty, Value = new Avalonia.CornerRadius(0d, 0d, 0d, 0d)});
+            obj32.Add(new Avalonia.Styling.Setter{Property = Avalonia.Controls.Primitives.TemplatedControl.PaddingProperty, Value = new Avalonia.Thickness(16d, 12d, 16d, 20d)});
+            obj32.Add(new Avalonia.Styling.Setter{Property = global::Sytazo.GurnetUi.Controls.ShadowContainer.MagicMarginProperty, Value = new Avalonia.Thickness(-16d, -12d, -16d, -20d)});
+            var obj33 = obj32;
+            var obj34 = new global::Avalonia.Styling.Setter();
+            var obj35 = obj34;
+            sp.PushParent(obj35);
+            obj35.Property = global::Sytazo.GurnetUi.Controls.ShadowContainer.ShadowImageProperty;
+            obj35.Value = (global::Avalonia.Media.Imaging.Bitmap)new global::Avalonia.Markup.Xaml.Converters.BitmapTypeConverter().ConvertFrom(sp, global::System.Globalization.CultureInfo.InvariantCulture, "avares://Sytazo.GurnetUi.Avalonia/Controls/Shadow/Images/shadow-middle-radius0.png");
+            sp.PopParent();
+            obj33.Add(obj34);
+            var obj36 = obj32;
+            var obj37 = new global::Avalonia.Styling.Style();
+            var obj38 = obj37;
+            sp.PushParent(obj38);
+            obj38.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Nesting(null), "R4");
+            var obj39 = obj38;
+            obj39.Add(new Avalonia.Styling.Setter{Property = Avalonia.Controls.Primitives.TemplatedControl.CornerRadiusProperty, Value = new Avalonia.CornerRadius(4d, 4d, 4d, 4d)});
+            var obj40 = new global::Avalonia.Styling.Setter();
+            var obj41 = obj40;
+            sp.PushParent(obj41);
+            obj41.Property = global::Sytazo.GurnetUi.Controls.ShadowContainer.ShadowImageProperty;
+            obj41.Value = (global::Avalonia.Media.Imaging.Bitmap)new global::Avalonia.Markup.Xaml.Converters.BitmapTypeConverter().ConvertFrom(sp, global::System.Globalization.CultureInfo.InvariantCulture, "avares://Sytazo.GurnetUi.Avalonia/Controls/Shadow/Images/shadow-middle-radius4.png");
+            sp.PopParent();
+            obj39.Add(obj40);
+            sp.PopParent();
+            obj36.Add(obj37);
+            var obj42 = obj32;
+            var obj43 = new global::Avalonia.Styling.Style();
+            var obj44 = obj43;
+            sp.PushParent(obj44);
+            obj44.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Nesting(null), "R8");
+            var obj45 = obj44;
+            obj45.Add(new Avalonia.Styling.Setter{Property = Avalonia.Controls.Primitives.TemplatedControl.CornerRadiusProperty, Value = new Avalonia.CornerRadius(8d, 8d, 8d, 8d)});
+            var obj46 = new global::Avalonia.Styling.Setter();
+            var obj47 = obj46;
+            sp.PushParent(obj47);
+            obj47.Property = global::Sytazo.GurnetUi.Controls.ShadowContainer.ShadowImageProperty;
+            obj47.Value = (global::Avalonia.Media.Imaging.Bitmap)new global::Avalonia.Markup.Xaml.Converters.BitmapTypeConverter().ConvertFrom(sp, global::System.Globalization.CultureInfo.InvariantCulture, "avares://Sytazo.GurnetUi.Avalonia/Controls/Shadow/Images/shadow-middle-radius8.png");
+            sp.PopParent();
+            obj45.Add(obj46);
+            sp.PopParent();
+            obj42.Add(obj43);
+            var obj48 = obj32;
+            var obj49 = new global::Avalonia.Styling.Style();
+            var obj50 = obj49;
+            sp.PushParent(obj50);
+            obj50.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Nesting(null), "R12");
+            var obj51 = obj50;
+            obj51.Add(new Avalonia.Styling.Setter{Property = Avalonia.Controls.Primitives.TemplatedControl.CornerRadiusProperty, Value = new Avalonia.CornerRadius(12d, 12d, 12d, 12d)});
+            var obj52 = new global::Avalonia.Styling.Setter();
+            var obj53 = obj52;
+            sp.PushParent(obj53);
+            obj53.Property = global::Sytazo.GurnetUi.Controls.ShadowContainer.ShadowImageProperty;
+            obj53.Value = (global::Avalonia.Media.Imaging.Bitmap)new global::Avalonia.Markup.Xaml.Converters.BitmapTypeConverter().ConvertFrom(sp, global::System.Globalization.CultureInfo.InvariantCulture, "avares://Sytazo.GurnetUi.Avalonia/Controls/Shadow/Images/shadow-middle-radius12.png");
+            sp.PopParent();
+            obj51.Add(obj52);
+            sp.PopParent();
+            obj48.Add(obj49);
+            sp.PopParent();
+            obj29.Add(obj30);
+            var obj54 = obj4;
+            var obj55 = new global::Avalonia.Styling.Style();
+            var obj56 = obj55;
+            sp.PushParent(obj56);
+            obj56.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Nesting(null), "Top");
+            var obj57 = obj56;
+            obj57.Add(new Avalonia.Styling.Setter{Property = Avalonia.Layout.Layoutable.MinWidthProperty, Value = 56d});
+            obj57.Add(new Avalonia.Styling.Setter{Property = Avalonia.Layout.Layoutable.MinHeightProperty, Value = 56d});
+            obj57.Add(new Avalonia.Styling.Setter{Property = Avalonia.Controls.Primitives.TemplatedControl.CornerRadiusProperty, Value = new Avalonia.CornerRadius(0d, 0d, 0d, 0d)});
+            obj57.Add(new Avalonia.Styling.Setter{Property = Avalonia.Controls.Primitives.TemplatedControl.PaddingProperty, Value = new Avalonia.Thickness(23d, 15.0d, 23d, 31d)});
+            obj57.Add(new Avalonia.Styling.Setter{Property = global::Sytazo.GurnetUi.Controls.ShadowContainer.MagicMarginProperty, Value = new Avalonia.Thickness(-23d, -15d, -23d, -31d)});
+            var obj58 = obj57;
+            var obj59 = new global::Avalonia.Styling.Setter();
+            var obj60 = obj59;
+            sp.PushParent(obj60);
+            obj60.Property = global::Sytazo.GurnetUi.Controls.ShadowContainer.ShadowImageProperty;
+            obj60.Value = (global::Avalonia.Media.Imaging.Bitmap)new global::Avalonia.Markup.Xaml.Converters.BitmapTypeConverter().ConvertFrom(sp, global::System.Globalization.CultureInfo.InvariantCulture, "avares://Sytazo.GurnetUi.Avalonia/Controls/Shadow/Images/shadow-top-radius0.png");
+            sp.PopParent();
+            obj58.Add(obj59);
+            var obj61 = obj57;
+            var obj62 = new global::Avalonia.Styling.Style();
+            var obj63 = obj62;
+            sp.PushParent(obj63);
+            obj63.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Nesting(null), "R4");
+            var obj64 = obj63;
+            obj64.Add(new Avalonia.Styling.Setter{Property = Avalonia.Controls.Primitives.TemplatedControl.CornerRadiusProperty, Value = new Avalonia.CornerRadius(4d, 4d, 4d, 4d)});
+            var obj65 = new global::Avalonia.Styling.Setter();
+            var obj66 = obj65;
+            sp.PushParent(obj66);
+            obj66.Property = global::Sytazo.GurnetUi.Controls.ShadowContainer.ShadowImageProperty;
+            obj66.Value = (global::Avalonia.Media.Imaging.Bitmap)new global::Avalonia.Markup.Xaml.Converters.BitmapTypeConverter().ConvertFrom(sp, global::System.Globalization.CultureInfo.InvariantCulture, "avares://Sytazo.GurnetUi.Avalonia/Controls/Shadow/Images/shadow-top-radius4.png");
+            sp.PopParent();
+            obj64.Add(obj65);
+            sp.PopParent();
+            obj61.Add(obj62);
+            var obj67 = obj57;
+            var obj68 = new global::Avalonia.Styling.Style();
+            var obj69 = obj68;
+            sp.PushParent(obj69);
+            obj69.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Nesting(null), "R8");
+            var obj70 = obj69;
+            obj70.Add(new Avalonia.Styling.Setter{Property = Avalonia.Controls.Primitives.TemplatedControl.CornerRadiusProperty, Value = new Avalonia.CornerRadius(8d, 8d, 8d, 8d)});
+            var obj71 = new global::Avalonia.Styling.Setter();
+            var obj72 = obj71;
+            sp.PushParent(obj72);
+            obj72.Property = global::Sytazo.GurnetUi.Controls.ShadowContainer.ShadowImageProperty;
+            obj72.Value = (global::Avalonia.Media.Imaging.Bitmap)new global::Avalonia.Markup.Xaml.Converters.BitmapTypeConverter().ConvertFrom(sp, global::System.Globalization.CultureInfo.InvariantCulture, "avares://Sytazo.GurnetUi.Avalonia/Controls/Shadow/Images/shadow-top-radius8.png");
+            sp.PopParent();
+            obj70.Add(obj71);
+            sp.PopParent();
+            obj67.Add(obj68);
+            var obj73 = new global::Avalonia.Styling.Style();
+            var obj74 = obj73;
+            sp.PushParent(obj74);
+            obj74.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Nesting(null), "R12");
+            var obj75 = obj74;
+            obj75.Add(new Avalonia.Styling.Setter{Property = Avalonia.Controls.Primitives.TemplatedControl.CornerRadiusProperty, Value = new Avalonia.CornerRadius(12d, 12d, 12d, 12d)});
+            var obj76 = new global::Avalonia.Styling.Setter();
+            var obj77 = obj76;
+            sp.PushParent(obj77);
+            obj77.Property = global::Sytazo.GurnetUi.Controls.ShadowContainer.ShadowImageProperty;
+            obj77.Value = (global::Avalonia.Media.Imaging.Bitmap)new global::Avalonia.Markup.Xaml.Converters.BitmapTypeConverter().ConvertFrom(sp, global::System.Globalization.CultureInfo.InvariantCulture, "avares://Sytazo.GurnetUi.Avalonia/Controls/Shadow/Images/shadow-top-radius12.png");
+            sp.PopParent();
+            obj75.Add(obj76);
+            sp.PopParent();
+            obj67.Add(obj73);
+            sp.PopParent();
+            obj54.Add(obj55);
+            sp.PopParent();
+            obj1.Add(obj2);
+            sp.PopParent();
+            if (obj is global::Avalonia.StyledElement __styledElement)
+            {
+                global::Avalonia.Controls.NameScope.SetNameScope(__styledElement, sp.AvaloniaNameScope);
+            }
+            sp.AvaloniaNameScope.Complete();
+        }
+        public static global::Avalonia.Styling.Styles bj(global::System.IServiceProvider p)
+        {
+            var i = new global::Avalonia.Styling.Styles();
+            bi(p, i);
+            return i;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Controls.Metadata;
+using Avalonia.Controls.Primitives;
+using Avalonia.Interactivity;
+using Avalonia.Metadata;
+using Avalonia.Styling;
+using Sytazo.GurnetUi.Controls.Primitives;
+
+namespace Sytazo.GurnetUi.Controls;
+
+/// <summary>
+/// Declares :pressed so styles can target it; all behavior lives in ImageButtonBase.
+/// </summary>
+[PseudoClasses(":pressed")]
+public class ImageButton : ImageButtonBase
+{
+    
+}
