@@ -10,7 +10,7 @@ using Sytazo.AppHosting.Extensions.DependencyInjection;
 using Sytazo.AppHosting.Extensions.SingletonApplication;
 using DotNetCampus.Logging;
 using JalviRa.Apis;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.EasiScreenPerception;
 using JalviRa.Apis.Services.Helper;
 using JalviRa.Apis.Services.OTA;

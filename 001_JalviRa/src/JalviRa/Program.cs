@@ -7,7 +7,7 @@ using Sytazo.AppHosting;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 using Sytazo.AppHosting.Extensions.SingletonApplication;
 using DotNetCampus.Logging;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.EasiObservation;
 using JalviRa.Apis.Services.Foundation;
 using JalviRa.Apis.Services.Foundation.FridayConfig;

@@ -1,7 +1,7 @@
 using Avalonia.Controls;
 using Avalonia.Platform;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.Audio;
 using JalviRa.Apis.Services.DeviceInformation;
 using JalviRa.Apis.Services.NorvavanObservation;

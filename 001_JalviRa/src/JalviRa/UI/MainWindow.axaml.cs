@@ -29,6 +29,7 @@ using JalviRa.UI.SideBars.Views.SideModules;
 using JalviRa.UI.Utils;
 using JalviRa.Utils;
 using ContentDialog = JalviRa.Framework.Controls.ContentDialog;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI;
 

@@ -6,7 +6,7 @@ using Avalonia.Platform;
 using Avalonia.Threading;
 using Sytazo.Linq;
 using DotNetCampus.Logging;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.MultiScreen;
 using JalviRa.Apis.Services.SideBarActions;
 using JalviRa.UI.SideBars.Views;

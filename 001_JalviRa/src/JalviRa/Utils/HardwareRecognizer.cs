@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 using Sytazo.Mcu;
 using DotNetCampus.Logging;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.NorvavanObservation;
 using JalviRa.Native.Windows.NativeHelpers.Registry;
 using LibUsbDotNet.LibUsb;

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Threading.Tasks;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 
 namespace JalviRa.Utils;
 

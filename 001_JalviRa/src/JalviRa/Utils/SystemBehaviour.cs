@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.SideBarActions;
 using JalviRa.Native.Windows.NativeHelpers;
 using JalviRa.Utils.IO;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Avalonia.Controls;
 using Avalonia.Media;
 using Avalonia.Rendering;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using ReactiveUI;
 
 namespace JalviRa.UI.Debugging;

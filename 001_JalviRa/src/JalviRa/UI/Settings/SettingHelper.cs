@@ -2,7 +2,7 @@ using Avalonia.Controls;
 using Avalonia.Platform;
 using Avalonia.Threading;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.UI.Settings.Abroad;
 using JalviRa.UI.Settings.Views;
 using JalviRa.UI.SideBars.ViewModels;

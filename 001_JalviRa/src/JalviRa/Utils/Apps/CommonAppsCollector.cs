@@ -1,7 +1,7 @@
 using System.Diagnostics;
 using System.Runtime.Versioning;
 using DotNetCampus.Logging;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.Apps.InstalledApps;
 using JalviRa.Native.Windows.NativeHelpers;
 using JalviRa.UI.Utils;

@@ -1,6 +1,6 @@
 using System.Runtime.Versioning;
 using DotNetCampus.Logging;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Native.Windows.NativeHelpers.Registry;
 using Microsoft.Win32;
 

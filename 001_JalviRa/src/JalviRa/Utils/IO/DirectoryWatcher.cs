@@ -1,5 +1,6 @@
 using Microsoft.Extensions.FileProviders;
 using Microsoft.Extensions.Primitives;
+using DotNetCampus.Logging;
 
 namespace JalviRa.Utils.IO;
 

@@ -3,7 +3,7 @@ using Avalonia.Media.Imaging;
 using JalviRa.Apis.Services.Apps.InstalledApps;
 using JalviRa.Apis.Services.DesktopIcons;
 using JalviRa.UI.Utils;
-using Esb;
+using static JalviRa.Apis.Esb;
 
 namespace JalviRa.Apis.Services.Apps;
 

@@ -14,6 +14,7 @@ using JalviRa.Utils;
 using JalviRa.Utils.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.Apis.Services.MultiScreen;
 

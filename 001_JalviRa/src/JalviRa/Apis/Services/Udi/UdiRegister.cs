@@ -7,7 +7,7 @@ using DotNetCampus.Logging;
 using JalviRa.Apis.Services.NorvavanObservation;
 using JalviRa.Apis.Services.Udi.Models;
 using JalviRa.Apis.Services.Udi.Mqtt;
-using Esb;
+using static JalviRa.Apis.Esb;
 using MQTTnet;
 using MQTTnet.Client;
 

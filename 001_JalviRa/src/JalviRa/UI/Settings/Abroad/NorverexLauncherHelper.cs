@@ -1,6 +1,6 @@
 using System;
 using System.Threading;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Native.Windows.NativeHelpers.Registry;
 using Microsoft.Win32;
 

@@ -7,6 +7,7 @@ using JalviRa.Framework;
 using JalviRa.Framework.Mvvm;
 using JalviRa.Apis.Services.Foundation;
 using JalviRa.Utils;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.Settings.ViewModels;
 

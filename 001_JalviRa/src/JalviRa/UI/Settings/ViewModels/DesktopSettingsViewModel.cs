@@ -25,6 +25,7 @@ using JalviRa.UI.SideBars.ViewModels;
 using JalviRa.UI.SideBars.Views.Dialogs;
 using JalviRa.Utils;
 using ReactiveUI;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.Settings.ViewModels;
 

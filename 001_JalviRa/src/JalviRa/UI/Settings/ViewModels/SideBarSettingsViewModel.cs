@@ -1,7 +1,7 @@
 using Avalonia;
 using Avalonia.Threading;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.Apps.MiniApps;
 using JalviRa.Apis.Services.Apps.MiniApps.Configs;
 using JalviRa.Apis.Services.DeviceInformation;

@@ -31,6 +31,7 @@ using XEvent = Sytazo.X11.Structs.XEvent;
 using X11Window = Sytazo.X11.BaseTypes.Window;
 using X11Bool = Sytazo.X11.BaseTypes.Bool;
 using Atom = Sytazo.X11.BaseTypes.Atom;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.Settings.Views;
 

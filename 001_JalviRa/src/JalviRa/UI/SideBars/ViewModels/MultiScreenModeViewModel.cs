@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using Avalonia.Media;
 using Avalonia.Threading;
 using DotNetCampus.Logging;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.SideBarActions;
 using JalviRa.Framework.Mvvm;
 using JalviRa.Localizations;

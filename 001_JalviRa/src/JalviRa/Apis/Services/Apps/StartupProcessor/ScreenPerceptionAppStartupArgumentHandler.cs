@@ -1,7 +1,7 @@
 using Avalonia.Threading;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 using DotNetCampus.Logging;
-using Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.Account;
 using JalviRa.Apis.Services.NorvavanScreenPerception;
 using JalviRa.Apis.Services.Helper;

@@ -9,6 +9,7 @@ using JalviRa.Utils.IO;
 using Sytazo.Net.WebServices.EventReport.Models;
 using JalviRa.Apis.Services.SideBarActions;
 using Microsoft.Win32;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.Settings.Abroad.Pages;
 

@@ -16,6 +16,7 @@ using JalviRa.UI.SideBars.Extensions.ServiceOrWidgets.Services;
 using JalviRa.UI.SideBars.Views.Dialogs;
 using ReactiveUI;
 using ObservableCollection = JalviRa.Framework.Mvvm.ObservableCollection<JalviRa.UI.Settings.ViewModels.WallpaperItemViewModelBase>;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.Settings.Abroad.ViewModels;
 

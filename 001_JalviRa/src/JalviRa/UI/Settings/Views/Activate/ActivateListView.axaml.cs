@@ -16,6 +16,7 @@ using SeewoAiServiceClient.Models;
 using System;
 using System.CodeDom.Compiler;
 using System.Diagnostics.CodeAnalysis;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.Settings.Views.Activate;
 

@@ -11,6 +11,7 @@ using JalviRa.UI.Settings.Views.Pages;
 using DotNetCampus.Logging;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 using JalviRa.Utils;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.Settings.Views.Activate;
 

@@ -8,10 +8,11 @@ using Avalonia.Interactivity;
 using Avalonia.Threading;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 using DotNetCampus.Logging;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.Foundation;
 using JalviRa.Apis.Services.SeewoAI;
 using Newtonsoft.Json.Linq;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 #pragma warning disable IDE0006 // 禁止空格出现警告
 #pragma warning disable CS4014 // 由于此调用不会等待，因此在调用完成前将继续执行当前方法
 namespace JalviRa.UI.Settings.Views.Pages;

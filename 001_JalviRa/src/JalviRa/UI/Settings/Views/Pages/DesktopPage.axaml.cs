@@ -11,6 +11,7 @@ using System.Collections.Generic;
 
 using Sytazo.Net.WebServices.EventReport.Models;
 using Avalonia.Layout;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.Settings.Views.Pages;
 

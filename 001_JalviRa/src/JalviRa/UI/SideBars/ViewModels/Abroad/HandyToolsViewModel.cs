@@ -3,7 +3,7 @@ using System.Windows.Input;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 using Sytazo.Udi.Service;
 using DotNetCampus.Logging;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.SideBarActions;
 using JalviRa.Apis.Services.Udi;
 using JalviRa.Framework.Input.Commands;

@@ -24,7 +24,7 @@ using JalviRa.Utils.IO;
 using JalviRa.Framework.Mvvm;
 using dotnetCampus.Threading.Reentrancy;
 using DotNetCampus.Logging;
-using EsbPath = JalviRa.Apis.Esb.Path;
+using JalviRa.Apis;
 
 namespace JalviRa.UI.SideBars.ViewModels.Apps;
 
@@ -275,7 +275,7 @@ public class MiniAppsViewModel : ServiceViewModel, ISideBarDataProvider
     /// </summary>
     private static void TryDeleteMiniAppTempIcons()
     {
-        var iconFolder = Path.Combine(EsbPath.TempFolder, IconRelativeFolder);
+        var iconFolder = Path.Combine(Esb.Path.TempFolder, IconRelativeFolder);
         if (Directory.Exists(iconFolder))
         {
             try
@@ -297,7 +297,7 @@ public class MiniAppsViewModel : ServiceViewModel, ISideBarDataProvider
     /// </summary>
     private static string GetIconSavePath(MiniAppInfo app)
     {
-        var iconFolder = Path.Combine(EsbPath.TempFolder, IconRelativeFolder);
+        var iconFolder = Path.Combine(Esb.Path.TempFolder, IconRelativeFolder);
         Folder.EnsureDirectoryExisting(iconFolder);
         // The file name is the app id plus ".png". The id is used without escaping, and
         // Bitmap.Save writes PNG, which matches the extension.

@@ -10,7 +10,7 @@ using Sytazo.AppHosting.Extensions.DependencyInjection;
 using Sytazo.Mcu;
 using Sytazo.Net.WebServices.Account.Seewo.QrCode;
 using DotNetCampus.Logging;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.Account;
 using JalviRa.Apis.Services.EasiObservation;
 using JalviRa.Framework.Mvvm;

@@ -18,6 +18,7 @@ using JalviRa.UI.Settings;
 using JalviRa.UI.Utils;
 using JalviRa.Utils;
 using ReactiveUI;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.SideBars.ViewModels.SchoolClassroom;
 

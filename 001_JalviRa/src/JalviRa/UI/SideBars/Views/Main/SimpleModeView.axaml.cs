@@ -24,6 +24,7 @@ using JalviRa.UI.SideBars.Views.SideModules;
 using JalviRa.UI.Utils;
 using ReactiveUI;
 using static JalviRa.Native.Linux.NativeHelpers.XLib;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.SideBars.Views.Main;
 

@@ -21,6 +21,7 @@ using JalviRa.UI.Core;
 using JalviRa.UI.SideBars.ViewModels.Apps;
 using JalviRa.UI.SideBars.Views.Core;
 using JalviRa.UI.Utils;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.SideBars.Views.SideModules;
 

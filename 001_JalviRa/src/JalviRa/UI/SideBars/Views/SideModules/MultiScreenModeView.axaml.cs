@@ -6,7 +6,7 @@ using Avalonia.Media;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 using Sytazo.Net.WebServices.EventReport.Models;
 using DotNetCampus.Logging;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.Foundation;
 using JalviRa.Apis.Services.Helper;
 using JalviRa.Apis.Services.SideBarActions;
@@ -15,6 +15,7 @@ using JalviRa.UI.SideBars.Views.Core;
 using JalviRa.UI.Utils;
 using JalviRa.Utils;
 using Newtonsoft.Json;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.SideBars.Views.SideModules;
 

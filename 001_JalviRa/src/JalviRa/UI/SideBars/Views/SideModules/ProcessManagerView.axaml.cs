@@ -2,6 +2,7 @@ using Avalonia.Controls;
 using Avalonia.Interactivity;
 using Sytazo.Net.WebServices.EventReport.Models;
 using JalviRa.Apis.Services.Foundation;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.SideBars.Views.SideModules;
 

@@ -5,6 +5,7 @@ using JalviRa.Apis.Services.Foundation;
 using JalviRa.UI.SideBars.Views.Core;
 using JalviRa.UI.SideBars.ViewModels.SchoolClassroom;
 using JalviRa.UI.Utils;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.SideBars.Views.SideModules;
 

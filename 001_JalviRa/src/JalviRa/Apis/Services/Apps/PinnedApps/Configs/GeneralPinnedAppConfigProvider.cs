@@ -18,7 +18,7 @@ using JalviRa.Utils;
 using JalviRa.Utils.Apps;
 using JalviRa.Utils.IO;
 using MQTTnet.Client;
-using static Esb;
+using static JalviRa.Apis.Esb;
 
 namespace JalviRa.Apis.Services.Apps.PinnedApps.Configs;
 
