@@ -59,6 +59,8 @@ public sealed class StandInHosts : IAsyncDisposable
     /// </summary>
     public static IEnumerable<IStandInHost> All() =>
     [
+        new Web.WebServicesHost(),
+        new ServiceAssistant.ServiceAssistantHost(),
     ];
 
     public async ValueTask DisposeAsync()
