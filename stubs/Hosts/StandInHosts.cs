@@ -59,6 +59,7 @@ public sealed class StandInHosts : IAsyncDisposable
     /// </summary>
     public static IEnumerable<IStandInHost> All() =>
     [
+        new Ai.AiDeviceHost(),
     ];
 
     public async ValueTask DisposeAsync()
