@@ -61,6 +61,7 @@ public sealed class StandInHosts : IAsyncDisposable
     [
         new Web.WebServicesHost(),
         new ServiceAssistant.ServiceAssistantHost(),
+        new Ai.AiDeviceHost(),
     ];
 
     public async ValueTask DisposeAsync()
