@@ -59,6 +59,9 @@ public sealed class StandInHosts : IAsyncDisposable
     /// </summary>
     public static IEnumerable<IStandInHost> All() =>
     [
+        new Web.WebServicesHost(),
+        new ServiceAssistant.ServiceAssistantHost(),
+        new Ai.AiDeviceHost(),
     ];
 
     public async ValueTask DisposeAsync()
