@@ -59,6 +59,7 @@ public sealed class StandInHosts : IAsyncDisposable
     /// </summary>
     public static IEnumerable<IStandInHost> All() =>
     [
+        new Mqtt.MqttBroker(),
     ];
 
     public async ValueTask DisposeAsync()

@@ -125,6 +125,11 @@ public class DebugConfiguration : Sytazo.Configurations.Configuration
     public string? CustomEdulyseDeviceTestHost => GetString("CustomEdulyseDeviceTestHost")!;
     
     public bool ShowDetailedLog => GetBoolean("ShowDetailedLog") ?? false;
+
+    /// <summary>
+    /// The MQTT broker JalviRa registers with, as address:port (MqttClient); the board's own if not set.
+    /// </summary>
+    public string MqttBrokerEndPoint => GetString("MqttBrokerEndPoint") ?? "192.168.153.253:1883";
 }
 
 public class RecoveryConfiguration : Sytazo.Configurations.Configuration

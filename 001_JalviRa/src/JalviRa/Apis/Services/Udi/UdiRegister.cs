@@ -9,7 +9,6 @@ using JalviRa.Apis.Services.Udi.Models;
 using JalviRa.Apis.Services.Udi.Mqtt;
 using Esb;
 using MQTTnet;
-using MQTTnet.Client;
 
 namespace JalviRa.Apis.Services.Udi;
 
@@ -66,7 +65,7 @@ public class UdiRegister
         }
     }
     
-    private readonly MqttClient _mqttClient = new();
+    private readonly Mqtt.MqttClient _mqttClient = new();
     private readonly List<RegisterApiInfo> _registerApiInfos = [];
 
     public UdiRegister()
@@ -232,7 +231,7 @@ public class UdiRegister
     private void MqttClient_MessageReceived(object? sender, MqttApplicationMessageReceivedEventArgs e)
     {
         // The payload is read as UTF-8 only for logging; handlers get the raw event args.
-        var content = Encoding.UTF8.GetString(e.ApplicationMessage.PayloadSegment);
+        var content = e.ApplicationMessage.ConvertPayloadToString();
         Log.Info($"[Mqtt] MessageReceived {e.ApplicationMessage.Topic} {content}");
         RequestReceived?.Invoke(sender, e);
     }

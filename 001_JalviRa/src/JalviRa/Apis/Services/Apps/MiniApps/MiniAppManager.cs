@@ -424,7 +424,7 @@ public partial class MiniAppManager
         }
     }
 
-    private void OnRequestReceived(object? sender, MQTTnet.Client.MqttApplicationMessageReceivedEventArgs e)
+    private void OnRequestReceived(object? sender, MQTTnet.MqttApplicationMessageReceivedEventArgs e)
     {
         Task.Run(async () =>
         {
@@ -433,7 +433,7 @@ public partial class MiniAppManager
             // list.
             if (e.ApplicationMessage.Topic.Contains("v1/residentsidebar/tools/detailed"))
             {
-                var data = Encoding.UTF8.GetString(e.ApplicationMessage.PayloadSegment);
+                var data = e.ApplicationMessage.ConvertPayloadToString();
                 if (string.IsNullOrEmpty(data))
                 {
                     Log.Warn("[MiniApp] v1/residentsidebar/tools/detailed 请求缺少参数");

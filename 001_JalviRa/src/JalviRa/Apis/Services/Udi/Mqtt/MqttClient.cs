@@ -1,9 +1,10 @@
 using DotNetCampus.Logging;
+using JalviRa.Apis.Services.EasiObservation;
 using MQTTnet;
-using MQTTnet.Client;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Reflection;
 using System.Security.Authentication;
 using System.Security.Cryptography.X509Certificates;
@@ -14,7 +15,7 @@ namespace JalviRa.Apis.Services.Udi.Mqtt
     public class MqttClient
     {
         private int _reconnectCount = 0;
-        private readonly IMqttClient _mqttClient = new MqttFactory().CreateMqttClient();
+        private readonly IMqttClient _mqttClient = new MqttClientFactory().CreateMqttClient();
         private bool _hasConnected = true;
 
         private const string AppId = "ResidentSideBar";
@@ -66,7 +67,7 @@ namespace JalviRa.Apis.Services.Udi.Mqtt
             var options = new MqttClientOptionsBuilder()
                 .WithProtocolVersion(MQTTnet.Formatter.MqttProtocolVersion.V500)
                 .WithClientId(AppId)
-                .WithTcpServer("192.168.153.253", 1883)
+                .WithEndPoint(IPEndPoint.Parse(Esb.AppConfigurator.Of<DebugConfiguration>().MqttBrokerEndPoint))
                 .WithTlsOptions(
                    opts
                 )

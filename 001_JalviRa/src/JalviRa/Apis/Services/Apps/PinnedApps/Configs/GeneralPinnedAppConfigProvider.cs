@@ -17,7 +17,7 @@ using JalviRa.UI.Utils.Dialog;
 using JalviRa.Utils;
 using JalviRa.Utils.Apps;
 using JalviRa.Utils.IO;
-using MQTTnet.Client;
+using MQTTnet;
 using static Esb;
 
 namespace JalviRa.Apis.Services.Apps.PinnedApps.Configs;
@@ -355,7 +355,7 @@ public class GeneralPinnedAppConfigProvider : IPinnedAppConfigProvider
                 }
                 else if (e.ApplicationMessage.Topic.Contains("v1/residentsidebar/app/icon"))
                 {
-                    var payload = Encoding.UTF8.GetString(e.ApplicationMessage.PayloadSegment);
+                    var payload = e.ApplicationMessage.ConvertPayloadToString();
                     // An empty payload returns with no reply sent, so the requester gets no
                     // answer. The same holds when the app is not found or no icon is made.
                     if (string.IsNullOrEmpty(payload))
@@ -402,7 +402,7 @@ public class GeneralPinnedAppConfigProvider : IPinnedAppConfigProvider
                 }
                 else if (e.ApplicationMessage.Topic.Contains("v1/residentsidebar/app/start"))
                 {
-                    var payload = Encoding.UTF8.GetString(e.ApplicationMessage.PayloadSegment);
+                    var payload = e.ApplicationMessage.ConvertPayloadToString();
                     if (string.IsNullOrEmpty(payload))
                     {
                         Log.Warn("[PinnedApp] v1/residentsidebar/app/start 请求缺少参数");

@@ -1,0 +1,185 @@
+// Stand-in for the board's MQTT broker (job 33): MQTTnet.Server on loopback over TLS, taking the
+// client JalviRa configures (user ResidentSideBar, its client certificate) and keeping retained
+// messages in memory. A test or a person publishes a request with a response topic and reads the
+// reply: RequestAsync in-process, or POST /mqtt/request on the control port.
+using System.Collections.Concurrent;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Authentication;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
+using MQTTnet;
+using MQTTnet.Protocol;
+using MQTTnet.Server;
+
+namespace JalviRa.Hosts.Mqtt;
+
+/// <summary>
+/// The MQTT broker on 127.0.0.1:<paramref name="port"/> (TLS 1.2, a client certificate required)
+/// and its HTTP control on 127.0.0.1:<paramref name="controlPort"/>; 0 takes a free port, read back
+/// from <see cref="Port"/> and <see cref="ControlPort"/>.
+/// </summary>
+public sealed class MqttBroker(int port = 1883, int controlPort = 18830) : IStandInHost
+{
+    /// <summary>
+    /// The user name and password the client connects with.
+    /// </summary>
+    private const string Credential = "ResidentSideBar";
+
+    private readonly ConcurrentDictionary<string, TaskCompletionSource<string>> _replies = new();
+    private MqttServer? _server;
+    private WebApplication? _control;
+
+    public int Port { get; private set; } = port;
+
+    public int ControlPort { get; private set; } = controlPort;
+
+    public async Task StartAsync(HostContext context, CancellationToken cancellationToken)
+    {
+        if (Port == 0)
+        {
+            Port = TakeFreePort();
+        }
+
+        var options = new MqttServerOptionsBuilder()
+            .WithoutDefaultEndpoint()
+            .WithEncryptedEndpoint()
+            .WithEncryptedEndpointBoundIPAddress(IPAddress.Loopback)
+            .WithEncryptedEndpointPort(Port)
+            .WithEncryptionCertificate(CreateServerCertificate())
+            .WithEncryptionSslProtocol(SslProtocols.Tls12)
+            .WithClientCertificate((_, certificate, _, _) => certificate is not null, false)
+            .Build();
+        _server = new MqttServerFactory().CreateMqttServer(options);
+        _server.ValidatingConnectionAsync += args =>
+        {
+            if (args.UserName != Credential || args.Password != Credential)
+            {
+                args.ReasonCode = MqttConnectReasonCode.BadUserNameOrPassword;
+            }
+
+            return Task.CompletedTask;
+        };
+        _server.InterceptingPublishAsync += args =>
+        {
+            if (_replies.TryRemove(args.ApplicationMessage.Topic, out var reply))
+            {
+                reply.TrySetResult(Encoding.UTF8.GetString(args.ApplicationMessage.Payload));
+            }
+
+            return Task.CompletedTask;
+        };
+        await _server.StartAsync();
+
+        var builder = WebApplication.CreateSlimBuilder();
+        builder.Logging.SetMinimumLevel(LogLevel.Warning);
+        // The program, not this web host, answers Ctrl+C and SIGTERM.
+        builder.Services.AddSingleton<IHostLifetime, ProgramLifetime>();
+        builder.WebHost.ConfigureKestrel(kestrel => kestrel.Listen(IPAddress.Loopback, ControlPort));
+        _control = builder.Build();
+        _control.MapPost("/mqtt/request", async (MqttRequest request) =>
+            await RequestAsync(request.Topic, request.Payload ?? "", request.UserProperties) is { } reply
+                ? Results.Text(reply)
+                : Results.StatusCode(StatusCodes.Status504GatewayTimeout));
+        _control.MapGet("/mqtt/retained", async (string topic) =>
+            await GetRetainedAsync(topic) is { } payload ? Results.Text(payload) : Results.NotFound());
+        await _control.StartAsync(cancellationToken);
+        ControlPort = new Uri(_control.Urls.First()).Port;
+        Console.WriteLine($"MQTT broker on 127.0.0.1:{Port} (TLS), control on http://127.0.0.1:{ControlPort}/mqtt/");
+    }
+
+    /// <summary>
+    /// Publishes <paramref name="payload"/> on <paramref name="topic"/> with a response topic of its
+    /// own and the given user properties, and returns the payload published on that response topic;
+    /// null when none comes within <paramref name="timeout"/> (10 s if not given).
+    /// </summary>
+    public async Task<string?> RequestAsync(string topic, string payload = "", IReadOnlyDictionary<string, string>? userProperties = null,
+        TimeSpan? timeout = null)
+    {
+        var responseTopic = $"{topic}/response/{Guid.NewGuid():N}";
+        var reply = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
+        _replies[responseTopic] = reply;
+        var message = new MqttApplicationMessageBuilder().WithTopic(topic).WithPayload(payload).WithResponseTopic(responseTopic);
+        foreach (var (name, value) in userProperties ?? new Dictionary<string, string>())
+        {
+            message.WithUserProperty(name, (ReadOnlyMemory<byte>)Encoding.UTF8.GetBytes(value));
+        }
+
+        try
+        {
+            await _server!.InjectApplicationMessage(new InjectedMqttApplicationMessage(message.Build()));
+            return await reply.Task.WaitAsync(timeout ?? TimeSpan.FromSeconds(10));
+        }
+        catch (TimeoutException)
+        {
+            return null;
+        }
+        finally
+        {
+            _replies.TryRemove(responseTopic, out _);
+        }
+    }
+
+    /// <summary>
+    /// The payload of the message retained on <paramref name="topic"/>, null if there is none.
+    /// </summary>
+    public async Task<string?> GetRetainedAsync(string topic) =>
+        await _server!.GetRetainedMessageAsync(topic) is { } message ? Encoding.UTF8.GetString(message.Payload) : null;
+
+    public async ValueTask DisposeAsync()
+    {
+        if (_control is not null)
+        {
+            await _control.DisposeAsync();
+        }
+
+        if (_server is not null)
+        {
+            await _server.StopAsync();
+            _server.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// A free loopback port: MQTTnet doesn't tell the port it bound.
+    /// </summary>
+    private static int TakeFreePort()
+    {
+        using var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        return ((IPEndPoint)listener.LocalEndpoint).Port;
+    }
+
+    /// <summary>
+    /// A self-signed server certificate for 127.0.0.1, made at each start; the client accepts any.
+    /// </summary>
+    private static X509Certificate2 CreateServerCertificate()
+    {
+        using var key = RSA.Create(2048);
+        var request = new CertificateRequest("CN=127.0.0.1", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+        var names = new SubjectAlternativeNameBuilder();
+        names.AddIpAddress(IPAddress.Loopback);
+        request.CertificateExtensions.Add(names.Build());
+        using var certificate = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1));
+        return X509CertificateLoader.LoadPkcs12(certificate.Export(X509ContentType.Pkcs12), null);
+    }
+
+    private sealed class ProgramLifetime : IHostLifetime
+    {
+        public Task WaitForStartAsync(CancellationToken cancellationToken) => Task.CompletedTask;
+
+        public Task StopAsync(CancellationToken cancellationToken) => Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// The body of POST /mqtt/request: {"topic": "...", "payload": "...", "userProperties": {"ScreenType": "slave"}}.
+    /// </summary>
+    private sealed record MqttRequest(string Topic, string? Payload, Dictionary<string, string>? UserProperties);
+}
