@@ -62,6 +62,7 @@ public sealed class StandInHosts : IAsyncDisposable
         new Web.WebServicesHost(),
         new ServiceAssistant.ServiceAssistantHost(),
         new Ai.AiDeviceHost(),
+        new Mqtt.MqttBroker(),
     ];
 
     public async ValueTask DisposeAsync()
