@@ -1,5 +1,7 @@
 using Avalonia;
 using Avalonia.Headless;
+using Avalonia.Themes.Fluent;
+using Sytazo.GurnetUi;
 
 [assembly: AvaloniaTestApplication(typeof(JalviRa.Tests.TestAppBuilder))]
 // The tests share process-wide state (the DI container, environment variables, loopback ports): one at a time.
@@ -9,6 +11,18 @@ namespace JalviRa.Tests;
 
 public static class TestAppBuilder
 {
-    public static AppBuilder BuildAvaloniaApp() => AppBuilder.Configure<Application>()
+    public static AppBuilder BuildAvaloniaApp() => AppBuilder.Configure<TestApp>()
         .UseHeadless(new AvaloniaHeadlessPlatformOptions());
+}
+
+/// <summary>
+/// The application of the headless tests, with the themes of 001's App.axaml.
+/// </summary>
+public class TestApp : Application
+{
+    public override void Initialize()
+    {
+        Styles.Add(new FluentTheme());
+        Styles.Add(new GurnetUiTheme());
+    }
 }

@@ -196,7 +196,7 @@ namespace CompiledAvaloniaXaml
             global::Avalonia.StyledElement __ownerStyledElement;
             // The name scope is attached only when the root is a StyledElement. Otherwise the
             // scope lives only in the context.
-            if ((__ownerStyledElement = __obj2 as global::Avalonia.StyledElement) != null)
+            if ((__ownerStyledElement = (object)__obj2 as global::Avalonia.StyledElement) != null)
             {
                 global::Avalonia.Controls.NameScope.SetNameScope(__ownerStyledElement, __context.AvaloniaNameScope);
             }
@@ -237,7 +237,7 @@ namespace CompiledAvaloniaXaml
             __obj3.AddDeferred((object)typeof(global::Sytazo.GurnetUi.Controls.Button), global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<object>((nint)(delegate*<global::System.IServiceProvider, object>)(&BaseAccentResources.ButtonBuilder.Build_1), (global::System.IServiceProvider)__context));
             __context.PopParent();
             global::Avalonia.StyledElement __ownerStyledElement;
-            if ((__ownerStyledElement = __obj2 as global::Avalonia.StyledElement) != null)
+            if ((__ownerStyledElement = (object)__obj2 as global::Avalonia.StyledElement) != null)
             {
                 global::Avalonia.Controls.NameScope.SetNameScope(__ownerStyledElement, __context.AvaloniaNameScope);
             }
@@ -270,7 +270,7 @@ namespace CompiledAvaloniaXaml
             __obj3.AddDeferred((object)typeof(global::Sytazo.GurnetUi.Controls.IconButton), global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<object>((nint)(delegate*<global::System.IServiceProvider, object>)(&BaseAccentResources.IconButtonBuilder.Build_1), (global::System.IServiceProvider)__context));
             __context.PopParent();
             global::Avalonia.StyledElement __ownerStyledElement;
-            if ((__ownerStyledElement = __obj2 as global::Avalonia.StyledElement) != null)
+            if ((__ownerStyledElement = (object)__obj2 as global::Avalonia.StyledElement) != null)
             {
                 global::Avalonia.Controls.NameScope.SetNameScope(__ownerStyledElement, __context.AvaloniaNameScope);
             }
@@ -298,7 +298,7 @@ namespace CompiledAvaloniaXaml
             __obj3.AddDeferred((object)typeof(global::Sytazo.GurnetUi.Controls.ImageButton), global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<object>((nint)(delegate*<global::System.IServiceProvider, object>)(&BaseAccentResources.ImageButtonBuilder.Build_1), (global::System.IServiceProvider)__context));
             __context.PopParent();
             global::Avalonia.StyledElement __ownerStyledElement;
-            if ((__ownerStyledElement = __obj2 as global::Avalonia.StyledElement) != null)
+            if ((__ownerStyledElement = (object)__obj2 as global::Avalonia.StyledElement) != null)
             {
                 global::Avalonia.Controls.NameScope.SetNameScope(__ownerStyledElement, __context.AvaloniaNameScope);
             }
@@ -341,7 +341,7 @@ namespace CompiledAvaloniaXaml
             __obj4.AddDeferred((object)typeof(global::Sytazo.GurnetUi.Controls.CheckBox), global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<object>((nint)(delegate*<global::System.IServiceProvider, object>)(&BaseAccentResources.CheckBoxBuilder.Build_3), (global::System.IServiceProvider)__context));
             __context.PopParent();
             global::Avalonia.StyledElement __ownerStyledElement;
-            if ((__ownerStyledElement = __obj2 as global::Avalonia.StyledElement) != null)
+            if ((__ownerStyledElement = (object)__obj2 as global::Avalonia.StyledElement) != null)
             {
                 global::Avalonia.Controls.NameScope.SetNameScope(__ownerStyledElement, __context.AvaloniaNameScope);
             }
@@ -369,7 +369,7 @@ namespace CompiledAvaloniaXaml
             __obj3.AddDeferred((object)typeof(global::Sytazo.GurnetUi.Controls.ImageRotateLoading), global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<object>((nint)(delegate*<global::System.IServiceProvider, object>)(&BaseAccentResources.ImageRotateLoadingBuilder.Build_1), (global::System.IServiceProvider)__context));
             __context.PopParent();
             global::Avalonia.StyledElement __ownerStyledElement;
-            if ((__ownerStyledElement = __obj2 as global::Avalonia.StyledElement) != null)
+            if ((__ownerStyledElement = (object)__obj2 as global::Avalonia.StyledElement) != null)
             {
                 global::Avalonia.Controls.NameScope.SetNameScope(__ownerStyledElement, __context.AvaloniaNameScope);
             }
@@ -397,7 +397,7 @@ namespace CompiledAvaloniaXaml
             __obj3.AddDeferred((object)typeof(global::Sytazo.GurnetUi.Controls.PromptBox), global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<object>((nint)(delegate*<global::System.IServiceProvider, object>)(&BaseAccentResources.PromptBoxBuilder.Build_1), (global::System.IServiceProvider)__context));
             __context.PopParent();
             global::Avalonia.StyledElement __ownerStyledElement;
-            if ((__ownerStyledElement = __obj2 as global::Avalonia.StyledElement) != null)
+            if ((__ownerStyledElement = (object)__obj2 as global::Avalonia.StyledElement) != null)
             {
                 global::Avalonia.Controls.NameScope.SetNameScope(__ownerStyledElement, __context.AvaloniaNameScope);
             }
@@ -424,7 +424,7 @@ namespace CompiledAvaloniaXaml
             __obj3.AddDeferred((object)typeof(global::Sytazo.GurnetUi.Controls.IconRadioButton), global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<object>((nint)(delegate*<global::System.IServiceProvider, object>)(&BaseAccentResources.IconRadioButtonBuilder.Build_1), (global::System.IServiceProvider)__context));
             __context.PopParent();
             global::Avalonia.StyledElement __ownerStyledElement;
-            if ((__ownerStyledElement = __obj2 as global::Avalonia.StyledElement) != null)
+            if ((__ownerStyledElement = (object)__obj2 as global::Avalonia.StyledElement) != null)
             {
                 global::Avalonia.Controls.NameScope.SetNameScope(__ownerStyledElement, __context.AvaloniaNameScope);
             }
@@ -451,7 +451,7 @@ namespace CompiledAvaloniaXaml
             __obj3.AddDeferred((object)typeof(global::Sytazo.GurnetUi.Controls.ImageRadioButton), global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<object>((nint)(delegate*<global::System.IServiceProvider, object>)(&BaseAccentResources.ImageRadioButtonBuilder.Build_1), (global::System.IServiceProvider)__context));
             __context.PopParent();
             global::Avalonia.StyledElement __ownerStyledElement;
-            if ((__ownerStyledElement = __obj2 as global::Avalonia.StyledElement) != null)
+            if ((__ownerStyledElement = (object)__obj2 as global::Avalonia.StyledElement) != null)
             {
                 global::Avalonia.Controls.NameScope.SetNameScope(__ownerStyledElement, __context.AvaloniaNameScope);
             }
@@ -480,7 +480,7 @@ namespace CompiledAvaloniaXaml
             __obj3.AddDeferred((object)typeof(global::Sytazo.GurnetUi.Controls.RadioButton), global::Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<object>((nint)(delegate*<global::System.IServiceProvider, object>)(&BaseAccentResources.RadioButtonBuilder.Build_1), (global::System.IServiceProvider)__context));
             __context.PopParent();
             global::Avalonia.StyledElement __ownerStyledElement;
-            if ((__ownerStyledElement = __obj2 as global::Avalonia.StyledElement) != null)
+            if ((__ownerStyledElement = (object)__obj2 as global::Avalonia.StyledElement) != null)
             {
                 global::Avalonia.Controls.NameScope.SetNameScope(__ownerStyledElement, __context.AvaloniaNameScope);
             }

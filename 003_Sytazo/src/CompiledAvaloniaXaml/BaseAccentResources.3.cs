@@ -8,7 +8,7 @@ namespace CompiledAvaloniaXaml
 {
     public partial class BaseAccentResources
     {
-        private partial class ColorsBuilder
+        private partial class XamlClosure_1
         {
             /// <summary>
             /// Each factory returns object so it can serve as a resource factory; the result is

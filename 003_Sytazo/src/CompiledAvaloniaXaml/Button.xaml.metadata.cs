@@ -52,7 +52,7 @@ namespace CompiledAvaloniaXaml
 
                 // A null adorner stops the default focus rectangle from being drawn around this
                 // button.
-                theme.Add(new Setter(Sytazo.GurnetUi.Controls.Control.FocusAdornerProperty, null));
+                theme.Add(new Setter(Avalonia.Controls.Control.FocusAdornerProperty, null));
                 theme.Add(new Setter(Layoutable.UseLayoutRoundingProperty, true));
                 theme.Add(new Setter(ContentControl.VerticalContentAlignmentProperty, VerticalAlignment.Center));
                 theme.Add(new Setter(ContentControl.HorizontalContentAlignmentProperty, HorizontalAlignment.Center));

@@ -9,7 +9,6 @@ using System;
 
 namespace CompiledAvaloniaXaml
 {
-    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
     public partial class g
     {
         
@@ -235,7 +234,7 @@ namespace CompiledAvaloniaXaml
             sp.PopParent();
             obj1.Add(obj2);
             sp.PopParent();
-            if (obj is global::Avalonia.StyledElement __styledElement)
+            if ((object)obj is global::Avalonia.StyledElement __styledElement)
             {
                 global::Avalonia.Controls.NameScope.SetNameScope(__styledElement, sp.AvaloniaNameScope);
             }

@@ -1,7 +1,6 @@
 #pragma warning disable 414, 219, 169
 namespace CompiledAvaloniaXaml
 {
-    [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     public partial class g
     {
         private partial class XamlClosure_6

@@ -18,7 +18,6 @@ using Sytazo.GurnetUi.Controls;
 using Sytazo.GurnetUi.Converters;
 namespace CompiledAvaloniaXaml
 {
-    [EditorBrowsable(EditorBrowsableState.Never)]
     public partial class g
     {
         private partial class XamlClosure_13

@@ -187,38 +187,6 @@ namespace CompiledAvaloniaXaml
             {
                 return new Binding(path) { RelativeSource = new RelativeSource(RelativeSourceMode.Self) };
             }
-
-            /// <summary>
-            /// Binds to a property of the button that owns the template.
-            /// </summary>
-            private static Binding TemplatedParentBinding(string path)
-            {
-                return new Binding(path) { RelativeSource = new RelativeSource(RelativeSourceMode.TemplatedParent) };
-            }
-
-            /// <summary>
-            /// Builds a OneWay multi-binding to the templated parent, one child binding per path,
-            /// in the order given. The FirstUsableObject converter picks the result from those
-            /// values, so the order of the paths is the fallback order: state-specific first, the
-            /// plain property last.
-            /// </summary>
-            private static MultiBinding FirstUsable(params string[] paths)
-            {
-                var multiBinding = new MultiBinding
-                {
-                    Converter = global::Sytazo.GurnetUi.Converters.MultiObjectConverters.FirstUsableObject,
-                    Mode = BindingMode.OneWay
-                };
-                foreach (var path in paths)
-                {
-                    // Each child is set to OneWay as well, so the template part never writes back
-                    // into the button's properties.
-                    var binding = TemplatedParentBinding(path);
-                    binding.Mode = BindingMode.OneWay;
-                    multiBinding.Bindings.Add(binding);
-                }
-                return multiBinding;
-            }
         }
     }
 }

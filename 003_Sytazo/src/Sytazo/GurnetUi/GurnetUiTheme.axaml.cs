@@ -3,6 +3,7 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Media;
 using Avalonia.Markup.Xaml;
+using Avalonia.Markup.Xaml.XamlIl.Runtime;
 using Avalonia.Styling;
 
 namespace Sytazo.GurnetUi;
@@ -16,5 +17,10 @@ public class GurnetUiTheme : Styles
     /// Initializes a new instance of the <see cref="GurnetUiTheme"></see> class.
     /// </summary>
     /// <param name="sp">The service provider.</param>
-    public GurnetUiTheme(IServiceProvider? sp = null) => AvaloniaXamlLoader.Load(sp, this);
+    public GurnetUiTheme(IServiceProvider? sp = null)
+    {
+        AvaloniaXamlLoader.Load(sp, this);
+        // The control themes, the check-mark geometries and the shadow styles, compiled from Controls/GurnetControls.xaml.
+        Add(CompiledAvaloniaXaml.g.bl(sp ?? XamlIlRuntimeHelpers.CreateRootServiceProviderV3(null)));
+    }
 }

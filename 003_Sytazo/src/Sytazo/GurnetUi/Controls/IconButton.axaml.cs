@@ -7,7 +7,7 @@ namespace Sytazo.GurnetUi.Controls;
 /// <summary>
 /// Icon button whose icon brush comes from Fill; hover and pressed fall back to Fill.
 /// </summary>
-public class IconButton : ImageButtonBase
+public partial class IconButton : ImageButtonBase
 {
     /// <summary>
     /// Null means no icon brush of its own.

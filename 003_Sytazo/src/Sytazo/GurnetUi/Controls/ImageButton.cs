@@ -5,7 +5,6 @@ using Avalonia.Controls.Primitives;
 using Avalonia.Interactivity;
 using Avalonia.Metadata;
 using Avalonia.Styling;
-using Sytazo.GurnetUi.Controls.Primitives;
 
 namespace Sytazo.GurnetUi.Controls;
 

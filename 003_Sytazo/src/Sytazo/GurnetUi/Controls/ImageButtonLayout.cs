@@ -7,6 +7,12 @@ namespace Sytazo.GurnetUi.Controls {
     ImageOnLeft,
     ImageOnRight,
     ImageOnBottom,
-    ImageOnTop
+    ImageOnTop,
+    // Other names of the same layouts, as 001 writes them; they take the values above.
+    ImageOnly = ImageUnderContent,
+    ImageLeft = ImageOnLeft,
+    ImageRight = ImageOnRight,
+    ImageBottom = ImageOnBottom,
+    ImageTop = ImageOnTop
   }
 }

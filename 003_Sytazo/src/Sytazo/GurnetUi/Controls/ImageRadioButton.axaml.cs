@@ -9,6 +9,6 @@ namespace Sytazo.GurnetUi.Controls;
 ///     <br/>
 ///     - <see cref="ImageRadioButton"/> 使用的 RadioButton 基类,点击过后保持活动状态
 /// </summary>
-public class ImageRadioButton : ImageRadioButtonBase
+public partial class ImageRadioButton : ImageRadioButtonBase
 {
 }

@@ -7,7 +7,7 @@ namespace Sytazo.GurnetUi.Controls
     /// <summary>
     /// Radio button that shows an image chosen by pointer, checked and enabled state.
     /// </summary>
-    public class ImageRadioButton : ImageRadioButtonBase
+    public partial class ImageRadioButton : ImageRadioButtonBase
     {
         /// <summary>
         /// Shares the ImageButton property through AddOwner, so one style setter can target both

@@ -11,6 +11,6 @@ namespace Sytazo.GurnetUi.Controls;
 ///     <br/>
 ///     - <see cref="ImageRadioButtonBase"/> 使用的 RadioButton 基类,点击过后保持活动状态
 /// </summary>
-public abstract class ImageRadioButtonBase : RadioButton
+public abstract partial class ImageRadioButtonBase : RadioButton
 {
 }

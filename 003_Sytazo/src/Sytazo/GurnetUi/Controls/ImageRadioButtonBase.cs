@@ -9,7 +9,7 @@ namespace Sytazo.GurnetUi.Controls
     /// Layout and sizing properties shared by the image and icon radio buttons, taken from
     /// ImageButtonBase so both families are styled the same way.
     /// </summary>
-    public abstract class ImageRadioButtonBase : RadioButton
+    public abstract partial class ImageRadioButtonBase : RadioButton
     {
         /// <summary>
         /// AddOwner keeps the ImageButtonBase property's identity, so this type uses the same

@@ -65,10 +65,4 @@ public class RadioButton : RadioButtonBase
 
     public static readonly StyledProperty<TextAlignment> TextAlignmentProperty =
         AvaloniaProperty.Register<RadioButton, TextAlignment>(nameof(TextAlignment));
-
-    /// <summary>
-    /// Styles are matched by this type, so themes targeting controls:RadioButton, such as
-    /// GurnetRadioButtonPreview, apply to it.
-    /// </summary>
-    protected override Type StyleKeyOverride => typeof(RadioButton);
 }
