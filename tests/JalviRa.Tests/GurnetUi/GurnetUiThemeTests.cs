@@ -40,7 +40,9 @@ public class GurnetUiThemeTests
         checkBox.IsChecked = true;
         Assert.True(tick.IsVisible);
         Assert.NotNull(tick.Data);
-        Assert.Equal(Color.Parse("#FF00C881"), ((ISolidColorBrush)Part<Border>(checkBox, "PART_NormalStateIcon").Background!).Color);
+        Assert.Equal(Color.Parse("#FF1D70F2"), ((ISolidColorBrush)Part<Border>(checkBox, "PART_NormalStateIcon").Background!).Color);
+        checkBox.IsChecked = null;
+        Assert.Equal(Color.Parse("#FF1D70F2"), ((ISolidColorBrush)Part<Path>(checkBox, "PART_IndeterminateStateIcon").Fill!).Color);
 
         var okButton = view.FindControl<Sytazo.GurnetUi.Controls.Button>("OkButton")!;
         Assert.NotNull(Part<ContentPresenter>(okButton, "PART_Content"));
