@@ -101,10 +101,7 @@ namespace CompiledAvaloniaXaml
                 BindTemplate(shadow, Image.SourceProperty, ShadowContainer.ShadowImageProperty);
                 BindTemplate(shadow, Layoutable.MarginProperty, ShadowContainer.MagicMarginProperty);
                 var contentRoot = Part(nameScope, new Border(), "PART_ContentRoot");
-                BindTemplate(contentRoot, Border.BackgroundProperty, TemplatedControl.BackgroundProperty);
-                BindTemplate(contentRoot, Border.BorderBrushProperty, TemplatedControl.BorderBrushProperty);
-                BindTemplate(contentRoot, Border.BorderThicknessProperty, TemplatedControl.BorderThicknessProperty);
-                BindTemplate(contentRoot, Border.CornerRadiusProperty, TemplatedControl.CornerRadiusProperty);
+                BindBorder(contentRoot);
                 var content = Part(nameScope, new ContentPresenter(), "PART_ContentPresenter");
                 BindTemplate(content, ContentPresenter.ContentProperty, ContentControl.ContentProperty);
                 BindTemplate(content, ContentPresenter.ContentTemplateProperty, ContentControl.ContentTemplateProperty);
@@ -145,10 +142,7 @@ namespace CompiledAvaloniaXaml
                 BindTemplate(box, Layoutable.MarginProperty, CheckBox.BoxMarginProperty);
                 BindTemplate(box, Layoutable.VerticalAlignmentProperty, ContentControl.VerticalContentAlignmentProperty);
                 var normal = Part(nameScope, new Border(), "PART_NormalStateIcon");
-                BindTemplate(normal, Border.BackgroundProperty, TemplatedControl.BackgroundProperty);
-                BindTemplate(normal, Border.BorderBrushProperty, TemplatedControl.BorderBrushProperty);
-                BindTemplate(normal, Border.BorderThicknessProperty, TemplatedControl.BorderThicknessProperty);
-                BindTemplate(normal, Border.CornerRadiusProperty, TemplatedControl.CornerRadiusProperty);
+                BindBorder(normal);
                 normal.Child = BoxIcon(CheckBox.BoxIconProperty);
                 box.Children.Add(normal);
                 box.Children.Add(Part(nameScope, BoxIcon(CheckBox.CheckedBoxIconProperty), "PART_CheckedStateIcon"));
@@ -248,13 +242,21 @@ namespace CompiledAvaloniaXaml
 
             private static Border TemplateRootBorder(INameScope? nameScope)
             {
-                var root = Part(nameScope, new Border(), "PART_TemplateRoot");
-                BindTemplate(root, Border.BackgroundProperty, TemplatedControl.BackgroundProperty);
-                BindTemplate(root, Border.BorderBrushProperty, TemplatedControl.BorderBrushProperty);
-                BindTemplate(root, Border.CornerRadiusProperty, TemplatedControl.CornerRadiusProperty);
-                BindTemplate(root, Border.BorderThicknessProperty, TemplatedControl.BorderThicknessProperty);
+                var root = BindBorder(Part(nameScope, new Border(), "PART_TemplateRoot"));
                 BindTemplate(root, Layoutable.UseLayoutRoundingProperty, Layoutable.UseLayoutRoundingProperty);
                 return root;
+            }
+
+            /// <summary>
+            /// Gives a border the control's background, border brush, border thickness and corner radius.
+            /// </summary>
+            private static Border BindBorder(Border border)
+            {
+                BindTemplate(border, Border.BackgroundProperty, TemplatedControl.BackgroundProperty);
+                BindTemplate(border, Border.BorderBrushProperty, TemplatedControl.BorderBrushProperty);
+                BindTemplate(border, Border.BorderThicknessProperty, TemplatedControl.BorderThicknessProperty);
+                BindTemplate(border, Border.CornerRadiusProperty, TemplatedControl.CornerRadiusProperty);
+                return border;
             }
 
             /// <summary>
