@@ -13,7 +13,8 @@ public class GurnetUiThemeTests
 {
     /// <summary>
     /// With GurnetUiTheme applied as in 001's App.axaml, the 003 controls that 001's views use get their own control
-    /// themes and template parts; unprefixed ShadowContainer is 003's and unprefixed Button still Avalonia's.
+    /// themes and template parts; unprefixed ShadowContainer is 003's, and unprefixed Button, CheckBox,
+    /// RadioButton and ToggleButton are still Avalonia's.
     /// </summary>
     [AvaloniaFact]
     public void Controls_001_uses_get_their_themes_and_template_parts()
@@ -49,6 +50,9 @@ public class GurnetUiThemeTests
         Assert.Equal(Color.Parse("#FF00C881"), ((ISolidColorBrush)okButton.Background!).Color);
 
         Assert.Equal(typeof(Avalonia.Controls.Button), view.FindControl<Control>("PlainButton")!.GetType());
+        Assert.Equal(typeof(Avalonia.Controls.CheckBox), view.FindControl<Control>("PlainCheckBox")!.GetType());
+        Assert.Equal(typeof(Avalonia.Controls.RadioButton), view.FindControl<Control>("PlainRadioButton")!.GetType());
+        Assert.Equal(typeof(Avalonia.Controls.Primitives.ToggleButton), view.FindControl<Control>("PlainToggleButton")!.GetType());
     }
 
     /// <summary>
