@@ -65,7 +65,7 @@ public static class XamlIlContext
 
         object IRootObjectProvider.IntermediateRootObject => IntermediateRoot ?? RootObject;
 
-        object IProvideValueTarget.TargetObject => ProvideTargetObject ?? (_parents.Count > 0 ? _parents[^1] : RootObject);
+        object IProvideValueTarget.TargetObject => ProvideTargetObject!;
 
         object IProvideValueTarget.TargetProperty => ProvideTargetProperty!;
 

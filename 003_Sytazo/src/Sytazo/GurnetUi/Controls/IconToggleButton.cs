@@ -82,7 +82,7 @@ namespace Sytazo.GurnetUi.Controls
         public static readonly StyledProperty<IBrush?> CheckedDisabledFillProperty =
             AvaloniaProperty.Register<IconToggleButton, IBrush?>(nameof(CheckedDisabledFill));
 
-    /// <summary>
+        /// <summary>
         /// 获取或设置按钮在鼠标悬停状态下的图标几何图形.
         /// </summary>
         public Geometry? HoverData
