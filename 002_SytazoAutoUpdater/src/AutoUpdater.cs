@@ -34,28 +34,22 @@ namespace Sytazo.AutoUpdater
             // same task source, so concurrent callers share one reply.
             if (!_checkUpdateTaskSources.TryGetValue(url, out var source))
             {
-                if (!await SubscribeAndPostAsync(url, appName, appKey, OnCheckUpdate))
-                {
-                    return new CheckUpdateResult { State = GeneralState.Failed, Message = "SubscribeAndPostAsync Error" };
-                }
-
-                // The source is created only after the post succeeds; a reply arriving before this
-                // line finds no entry, and the handler completes nothing, so the caller waits
-                // until the timeout.
+                // The source is created before the post, so a reply that comes at once finds it.
                 source = new TaskCompletionSource<UpdateInfo>();
                 // Overwrites any entry left by a racing call so the handler and this caller see
                 // the same source.
                 _checkUpdateTaskSources.AddOrUpdate(url, source, (key, existingVal) => source);
+                if (!await SubscribeAndPostAsync(url, appName, appKey, OnCheckUpdate))
+                {
+                    _checkUpdateTaskSources.TryRemove(url, out _);
+                    return new CheckUpdateResult { State = GeneralState.Failed, Message = "SubscribeAndPostAsync Error" };
+                }
             }
 
             try
             {
-                // Default wait is 30 seconds; a TimeoutException here leaves the source pending
-                // for later callers.
+                // Default wait is 30 seconds.
                 var data = await source.Task.WaitAsync(timeout ?? TimeSpan.FromSeconds(CheckUpdateDefaultTimeout));
-                // The entry is removed only on success; after a timeout or failure it stays, and
-                // the next call for the same app awaits that old source instead of posting again.
-                _checkUpdateTaskSources.TryRemove(url, out _);
                 return new CheckUpdateResult
                 {
                     State = GeneralState.Success,
@@ -72,11 +66,15 @@ namespace Sytazo.AutoUpdater
                 AutoUpdaterLogger.Error($"CheckHasUpdateAsync Error", e);
                 return new CheckUpdateResult { State = GeneralState.Failed, Message = e.Message };
             }
+            finally
+            {
+                // Removed however the wait ends, so the next call for the same app posts again.
+                _checkUpdateTaskSources.TryRemove(url, out _);
+            }
 
             void OnCheckUpdate(string content)
             {
-                // The source is looked up at reply time rather than captured, because it may not
-                // exist yet when the handler is registered.
+                // The source is looked up at reply time rather than captured.
                 _checkUpdateTaskSources.TryGetValue(url, out var taskSource);
                 if (TryDeserializeData(content, AutoUpdaterJsonContext.Default.UdiEventObjectUpdateInfo, out var udiEvent))
                 {
@@ -99,20 +97,19 @@ namespace Sytazo.AutoUpdater
             var url = $"/v1/ota/download/{appName}";
             if (!_downloadTaskSources.TryGetValue(url, out var source))
             {
-                if (!await SubscribeAndPostAsync(url, appName, appKey, OnDownload))
-                {
-                    return new DownloadResult { State = GeneralState.Failed, Message = "SubscribeAndPostAsync Error" };
-                }
-
                 source = new TaskCompletionSource<UpdateInfo>();
                 _downloadTaskSources.AddOrUpdate(url, source, (key, existingVal) => source);
+                if (!await SubscribeAndPostAsync(url, appName, appKey, OnDownload))
+                {
+                    _downloadTaskSources.TryRemove(url, out _);
+                    return new DownloadResult { State = GeneralState.Failed, Message = "SubscribeAndPostAsync Error" };
+                }
             }
 
             try
             {
                 // Default wait is 5 minutes (5 * 60 seconds).
                 var data = await source.Task.WaitAsync(timeout ?? TimeSpan.FromSeconds(DownloadDefaultTimeout));
-                _downloadTaskSources.TryRemove(url, out _);
                 return new DownloadResult
                 {
                     State = GeneralState.Success,
@@ -131,6 +128,10 @@ namespace Sytazo.AutoUpdater
             {
                 AutoUpdaterLogger.Error($"CheckHasUpdateAsync Error", e);
                 return new DownloadResult { State = GeneralState.Failed, Message = e.Message };
+            }
+            finally
+            {
+                _downloadTaskSources.TryRemove(url, out _);
             }
 
             void OnDownload(string content)
@@ -157,20 +158,19 @@ namespace Sytazo.AutoUpdater
                 // progress sent right after the post is not lost. It stays registered if the post
                 // fails.
                 _udiClient.AddHandler($"/v1/ota/progress/{appName}", OnProgress);
-                if (!await SubscribeAndPostAsync(url, appName, appKey, OnInstall))
-                {
-                    return new InstallResult { State = GeneralState.Failed, Message = "SubscribeAndPostAsync Error" };
-                }
-
                 source = new TaskCompletionSource<UpdateInfo>();
                 _installTaskSources.AddOrUpdate(url, source, (key, existingVal) => source);
+                if (!await SubscribeAndPostAsync(url, appName, appKey, OnInstall))
+                {
+                    _installTaskSources.TryRemove(url, out _);
+                    return new InstallResult { State = GeneralState.Failed, Message = "SubscribeAndPostAsync Error" };
+                }
             }
 
             try
             {
                 // Default wait is 10 minutes (10 * 60 seconds).
                 var data = await source.Task.WaitAsync(timeout ?? TimeSpan.FromSeconds(InstallDefaultTimeout));
-                _installTaskSources.TryRemove(url, out _);
                 return new InstallResult
                 {
                     State = GeneralState.Success,
@@ -189,6 +189,10 @@ namespace Sytazo.AutoUpdater
             {
                 AutoUpdaterLogger.Error($"CheckHasUpdateAsync Error", e);
                 return new InstallResult { State = GeneralState.Failed, Message = e.Message };
+            }
+            finally
+            {
+                _installTaskSources.TryRemove(url, out _);
             }
 
             void OnInstall(string content)

@@ -1,9 +1,16 @@
-// Starts every stand-in host (StandInHosts.All) and serves until it is stopped.
+// Starts every stand-in host (StandInHosts.All) and serves until it is stopped (Ctrl+C or SIGTERM).
+using System.Runtime.InteropServices;
 using JalviRa.Hosts;
 
+var stop = new TaskCompletionSource();
+using var onInterrupt = PosixSignalRegistration.Create(PosixSignal.SIGINT, Stop);
+using var onTerminate = PosixSignalRegistration.Create(PosixSignal.SIGTERM, Stop);
 await using var hosts = await StandInHosts.StartAsync(StandInHosts.All());
 Console.WriteLine("stand-in hosts running; Ctrl+C stops them");
-var stop = new TaskCompletionSource();
-Console.CancelKeyPress += (_, e) => { e.Cancel = true; stop.TrySetResult(); };
-AppDomain.CurrentDomain.ProcessExit += (_, _) => stop.TrySetResult();
 await stop.Task;
+
+void Stop(PosixSignalContext context)
+{
+    context.Cancel = true;
+    stop.TrySetResult();
+}

@@ -3,6 +3,7 @@
 // server) are served from this one program on loopback, keeping their state in memory and answering from what they
 // were sent. Device facts that no request sets come from device.json beside the program.
 using System.Text.Json.Nodes;
+using JalviRa.Hosts.Udi;
 
 namespace JalviRa.Hosts;
 
@@ -59,6 +60,7 @@ public sealed class StandInHosts : IAsyncDisposable
     /// </summary>
     public static IEnumerable<IStandInHost> All() =>
     [
+        new UdiHost(),
     ];
 
     public async ValueTask DisposeAsync()
