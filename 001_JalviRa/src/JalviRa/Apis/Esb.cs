@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using Avalonia;
 using Avalonia.Controls.ApplicationLifetimes;
-using Sytazo;
 using Sytazo.AppHosting.Extensions.Configuration;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 using Sytazo.Configurations;

@@ -1,8 +1,6 @@
 using System.Collections.Immutable;
 using System.Threading.Tasks;
-using Sytazo.Mcu.Core.Models.User;
 using Sytazo.Net.WebServices.Account.Seewo.QrCode;
-using Sytazo.Net.WebServices.AuthManage.Apis.Users;
 using JalviRa.Apis.Services.Account.SsoService;
 using EventHandler = System.EventHandler;
 

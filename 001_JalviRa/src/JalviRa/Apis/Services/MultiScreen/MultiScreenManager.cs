@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading.Tasks;
 using Avalonia.Platform;
-using Sytazo.AppHosting.Extensions;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 using DotNetCampus.Logging;
 using JalviRa.Apis.Services.Foundation;

@@ -1,6 +1,5 @@
 using System.Collections.Immutable;
 using Avalonia.Platform;
-using Sytazo.IO;
 using ReactiveUI;
 using SeewoAiServiceClient;
 using JalviRa.Framework;

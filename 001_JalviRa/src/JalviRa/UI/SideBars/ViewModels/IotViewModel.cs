@@ -7,7 +7,7 @@ using Avalonia.Media.Imaging;
 using Avalonia.Platform;
 using Avalonia.Threading;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
-using Sytazo.AppHosting.Framework.Input.Commands;
+using JalviRa.Framework.Input.Commands;
 using Sytazo.Net.WebServices.EventReport.Models;
 using DotNetCampus.Logging;
 using JalviRa.Apis.Services.Foundation.FridayConfig;

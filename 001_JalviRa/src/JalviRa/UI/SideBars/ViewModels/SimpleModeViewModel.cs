@@ -1,6 +1,6 @@
 using Avalonia.Threading;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
-using Sytazo.AppHosting.Framework.Input.Commands;
+using JalviRa.Framework.Input.Commands;
 using DotNetCampus.Logging;
 using JalviRa.Apis.Services.Apps.MiniApps;
 using JalviRa.Apis.Services.SideBarActions;

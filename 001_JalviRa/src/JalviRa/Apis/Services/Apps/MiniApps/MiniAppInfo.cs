@@ -1,5 +1,5 @@
 using System.Diagnostics;
-using Sytazo.AppHosting.Framework.Input.Commands;
+using JalviRa.Framework.Input.Commands;
 
 namespace JalviRa.Apis.Services.Apps.MiniApps;
 

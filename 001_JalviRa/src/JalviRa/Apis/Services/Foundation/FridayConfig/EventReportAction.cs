@@ -1,4 +1,3 @@
-using Sytazo.ComponentModel;
 using JalviRa.UI.Settings.Abroad;
 
 namespace JalviRa.Apis.Services.Foundation.FridayConfig;

@@ -14,7 +14,6 @@ using Avalonia.Media.Immutable;
 using Avalonia.Styling;
 using Avalonia.Threading;
 using Sytazo.GurnetUi.Controls;
-using DotNetCampus.Localizations;
 using JalviRa.Services;
 using JalviRa.Services.LocalSideBarService;
 using JalviRa.Services.LocalSideBarService.MiniApp;

@@ -3,7 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Text.Json;
 using System.Threading.Tasks;
 using Avalonia.Media.Imaging;
-using Sytazo.AppHosting.Framework.Input.Commands;
+using JalviRa.Framework.Input.Commands;
 using DotNetCampus.Logging;
 using JalviRa.Apis.Services.Apps;
 using JalviRa.Apis.Services.Apps.InstalledApps;

@@ -2,7 +2,7 @@ using System.Diagnostics;
 using Avalonia;
 using Avalonia.Controls;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
-using Sytazo.AppHosting.Framework.Input.Commands;
+using JalviRa.Framework.Input.Commands;
 using DotNetCampus.Logging;
 using JalviRa.Apis.Services.DeviceInformation;
 using JalviRa.Apis.Services.Foundation;

@@ -8,7 +8,7 @@ using Avalonia.Media;
 using Avalonia.Platform;
 using Avalonia.Threading;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
-using Sytazo.AppHosting.Framework.Input.Commands;
+using JalviRa.Framework.Input.Commands;
 using Sytazo.Net.WebServices.EventReport.Models;
 using Sytazo.Udi.Service;
 using DotNetCampus.Logging;
