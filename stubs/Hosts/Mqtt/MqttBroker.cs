@@ -52,6 +52,7 @@ public sealed class MqttBroker(int port = 1883, int controlPort = 18830) : IStan
             .WithoutDefaultEndpoint()
             .WithEncryptedEndpoint()
             .WithEncryptedEndpointBoundIPAddress(IPAddress.Loopback)
+            .WithEncryptedEndpointBoundIPV6Address(IPAddress.IPv6Loopback)
             .WithEncryptedEndpointPort(Port)
             .WithEncryptionCertificate(CreateServerCertificate())
             .WithEncryptionSslProtocol(SslProtocols.Tls12)
