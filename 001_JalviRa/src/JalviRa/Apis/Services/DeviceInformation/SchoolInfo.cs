@@ -1,7 +1,6 @@
 using System.Text.Json.Serialization;
 using JalviRa.Apis.Services.希沃管家;
 using JalviRa.Framework.Core;
-using JalviRa.Framework.Core.Interfaces;
 using JalviRa.Native.Windows.NativeHelpers.Registry;
 using Microsoft.Win32;
 using DotNetCampus.Logging;

@@ -2,11 +2,10 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Net;
 using Sytazo.Net.Http;
-using Sytazo.Net.WebServices;
 
 namespace JalviRa.Apis.Services.Account.SsoService;
 
-class SingleSignOnServiceHelper(WebService webService)
+class SingleSignOnServiceHelper(Sytazo.Net.WebServices.WebService webService)
 {
     /// <summary>
     /// 请求时发送的 Referer

@@ -82,7 +82,7 @@ public class CloudResponseByPopulateBase : JsonResponse, IApiMonitorResponse
     /// <summary>
     /// 是否业务成功
     /// </summary>
-    public override bool IsSuccessBusiness => (ResponseCode == CloudResponseCode.Success) && (Error == null);
+    public override bool IsSuccessBusiness => (ResponseCode == CloudResponseCode.Ok) && (Error == null);
 
     /// <summary>
     /// 解析html

@@ -10,32 +10,60 @@ using Sytazo.Net.WebServices.Account.Seewo.UserCenter.Models;
 namespace Sytazo.Net.WebServices.Account.Seewo.QrCode;
 
 /// <summary>
-/// The states of a QR login as the callback reports them.
+/// The states of a QR login as the callback reports them. Callers name the same state in several ways, so the
+/// synonyms share one value each.
 /// </summary>
 public enum QrState
 {
+    /// <summary>
+    /// The code was scanned; the user has yet to confirm on the phone.
+    /// </summary>
     Scanned,
+    ScanSuccess = Scanned,
+    QrCodeScanned = Scanned,
+    WaitingForConfirming = Scanned,
+
+    /// <summary>
+    /// The user confirmed on the phone; the token is being checked.
+    /// </summary>
     Confirm,
+
+    /// <summary>
+    /// The code is no longer valid; a new one is needed.
+    /// </summary>
     Expired,
+    TimedOut = Expired,
+    QrCodeUnValid = Expired,
+    BarcodeInvalid = Expired,
+
+    /// <summary>
+    /// The login ended without a user: cancelled on the phone, or the token was not accepted.
+    /// </summary>
     Cancel,
+    LoginFailed = Cancel,
+
+    /// <summary>
+    /// The user centre could not be reached or failed.
+    /// </summary>
     ScanException,
+    NetError = ScanException,
+    NetworkSignalException = ScanException,
+    ServerError = ScanException,
+
+    /// <summary>
+    /// The token was checked: the user is logged in.
+    /// </summary>
     Verified,
-    ServerError,
+    LoginSuccess = Verified,
+    Logined = Verified,
+    LoggedIn = Verified,
+
+    /// <summary>
+    /// The user centre does not know the code.
+    /// </summary>
     QrCodeError,
-    QrCodeUnValid,
-    ScanSuccess,
-    LoginFailed,
-    LoginSuccess,
-    NetError,
-    BarcodeInvalid,
-    BarcodeNotExists,
-    WaitingForConfirming,
-    LoggedIn,
-    QrCodeScanned,
-    NetworkSignalException,
-    TimedOut,
-    Error,
-    Logined,
+    Error = QrCodeError,
+    BarcodeNotExists = QrCodeError,
 }
 
 /// <summary>
