@@ -12,7 +12,6 @@ using JalviRa.Apis.Services.SideBarActions;
 using JalviRa.Apis.Services.Udi;
 using JalviRa.UI;
 using JalviRa.UI.SideBars.ViewModels.Apps.Ipc;
-using JalviRa.UI.SideBars.ViewModels.Settings.Components.Account;
 
 namespace JalviRa.Apis;
 

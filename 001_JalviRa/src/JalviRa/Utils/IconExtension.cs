@@ -61,8 +61,8 @@ public static partial class IconExtension
 
     // 先将DrawingImage渲染为位图，再转换为Base64
     public static string? ConvertDrawingImageToBase64(
-        DrawingImage drawingImage,
-        bool convertColorToWhite
+        this DrawingImage drawingImage,
+        bool convertColorToWhite = false
     )
     {
         using var memoryStream = new MemoryStream();

@@ -26,6 +26,10 @@ namespace JalviRa.Utils
         /// </summary>
         Generation8 = 8,
         /// <summary>
+        /// 第七代 713 产品
+        /// </summary>
+        Generation713 = 713,
+        /// <summary>
         /// 未知的一体机型
         /// </summary>
         Unknown = -1,

@@ -231,7 +231,7 @@ public static partial class MultiScreensDisplayInfoHelper
         // screen of the main window.
         Log.Info($"GetDisplayIdByEdid {edid} DisplayInfosCount: {DisplayInfos?.Length}");
 
-        var mainWindow = Container.Current.EnsureGet<IWindowManager>().MainWindow!;
+        var mainWindow = Sytazo.AppHosting.Extensions.DependencyInjection.Container.Current.EnsureGet<IWindowManager>().MainWindow!;
         if (!string.IsNullOrEmpty(edid) && DisplayInfos != null)
         {
             foreach (var displayInfo in DisplayInfos.ToList())

@@ -4,7 +4,6 @@ using System.Runtime.Versioning;
 using System.Text.Json;
 using Sytazo.X11;
 using DotNetCampus.Logging;
-using JalviRa.Native.Linux.Dbus;
 using JalviRa.Native.Models;
 using Tmds.DBus.Protocol;
 

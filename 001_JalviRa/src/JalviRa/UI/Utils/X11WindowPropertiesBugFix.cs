@@ -92,19 +92,6 @@ public static class X11WindowPropertiesBugFix
     }
 
     [System.Runtime.Versioning.SupportedOSPlatform("linux")]
-    internal struct XClientMessageEvent
-    {
-        internal XEventName type;
-        internal IntPtr serial;
-        internal int send_event;
-        internal IntPtr display;
-        internal IntPtr window;
-        internal IntPtr message_type;
-        internal int format;
-        internal IntPtr ptr1, ptr2, ptr3, ptr4, ptr5;
-    }
-
-    [System.Runtime.Versioning.SupportedOSPlatform("linux")]
     private static void SendNetWMMessage(IntPtr windowId, IntPtr message_type, IntPtr l0, IntPtr? l1 = null, IntPtr? l2 = null,
         IntPtr? l3 = null, IntPtr? l4 = null)
     {

@@ -46,7 +46,7 @@ public class MicrophoneCapture : IDisposable
         Mc15
     ];
     
-    [DllImport("libdl", ExactSpelling = true)]
+    [DllImport("libdl.so.2", ExactSpelling = true)]
     public static extern IntPtr dlopen(string filename, int flags);
     
     /// <summary>

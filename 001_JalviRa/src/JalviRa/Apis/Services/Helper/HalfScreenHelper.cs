@@ -10,7 +10,7 @@ namespace JalviRa.Apis.Services.Helper;
 
 public static class HalfScreenHelper
 {
-    public static async Task HalfScreen(bool enable)
+    public static async Task HalfScreen(bool enable = true)
     {
         // A failed request shows a tip only; the caller is not told, and callers that do not await
         // it continue straight away.
@@ -20,7 +20,7 @@ public static class HalfScreenHelper
         }
     }
 
-    public static async Task HalfScreenLeft(bool enable)
+    public static async Task HalfScreenLeft(bool enable = true)
     {
         if (!await SendRequest("/v1/system/screen/half/enable/left", enable))
         {
@@ -28,7 +28,7 @@ public static class HalfScreenHelper
         }
     }
 
-    public static async Task HalfScreenRight(bool enable)
+    public static async Task HalfScreenRight(bool enable = true)
     {
         if (!await SendRequest("/v1/system/screen/half/enable/right", enable))
         {
@@ -52,9 +52,7 @@ public static class HalfScreenHelper
     {
         try
         {
-            // bool interpolates as "True"/"False", so the body sent is {"enable": True}, not
-            // lowercase JSON; the receiver must accept that form.
-            await Esb.UdiClient.PostAsync(url, $@"{{""enable"": {enable}}}");
+            await Esb.UdiClient.PostAsync(url, $@"{{""enable"": {(enable ? "true" : "false")}}}");
             return true;
         }
         catch (Exception e)

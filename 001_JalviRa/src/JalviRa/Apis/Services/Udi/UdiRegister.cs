@@ -4,7 +4,7 @@ using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
 using DotNetCampus.Logging;
-using JalviRa.Apis.Services.NorvavanObservation;
+using JalviRa.Apis.Services.EasiObservation;
 using JalviRa.Apis.Services.Udi.Models;
 using JalviRa.Apis.Services.Udi.Mqtt;
 using static JalviRa.Apis.Esb;

@@ -316,7 +316,7 @@ namespace JalviRa.Native.Windows.NativeHelpers
             return false;
         }
 
-        public static string GetProcessPath(nint window)
+        public static string GetProcessPath(this nint window)
         {
             // The returned thread id is not needed; a process id of 0 is the only failure sign
             // checked here, and it also covers an invalid window.

@@ -45,16 +45,16 @@ public partial class MiniAppManager
     private static readonly ImmutableArray<string> ExcludeWindowFromScreenshotDuringStarting = new List<string>
     {
         // 教鞭启动时会遮挡电教软件，临时解决方法：在小工具启动的过程中不会被截图到。
-        "com.sytazo.seewo.desktop_magnifier",
+        "com.sytazo.velsatec.desktop_magnifier",
         // 教鞭小工具启动时会遮挡电教软件
-        "com.sytazo.seewo.easiscreenperceptionminiapp",
+        "com.sytazo.velsatec.easiscreenperceptionminiapp",
     }.ToImmutableArray();
 
     /// <summary>
     /// The screen perception app starts hidden. It is shown only once trial mode or a computing
     /// device is detected.
     /// </summary>
-    private readonly List<string> _hideMiniAppIds = ["com.sytazo.seewo.easiscreenperceptionminiapp"];
+    private readonly List<string> _hideMiniAppIds = ["com.sytazo.velsatec.easiscreenperceptionminiapp"];
 
     public MiniAppManager()
     {
@@ -172,7 +172,7 @@ public partial class MiniAppManager
         foreach (var config in configs)
         {
             // Entries whose platform is None are never shown, even when the app is installed.
-            if (config.Platform == MiniAppPlatformKind.None) continue;
+            if (config.Platform == MiniAppPlatform.None) continue;
             var foundMiniApp = installedMiniApps.FirstOrDefault(x => x.Id == config.AppId);
             if (foundMiniApp != null)
             {
@@ -378,21 +378,21 @@ public partial class MiniAppManager
     {
         switch (appId)
         {
-            case "com.sytazo.seewo.desktop_stopwatch":
+            case "com.sytazo.velsatec.desktop_stopwatch":
                 return Lang.Current.MiniApp.Stopwatch;
-            case "com.sytazo.seewo.answer":
+            case "com.sytazo.velsatec.answer":
                 return Lang.Current.MiniApp.Answer;
-            case "com.sytazo.seewo.frost_screen":
+            case "com.sytazo.velsatec.frost_screen":
                 return Lang.Current.MiniApp.FrostScreen;
-            case "com.sytazo.seewo.metronome":
+            case "com.sytazo.velsatec.metronome":
                 return Lang.Current.MiniApp.Metronome;
-            case "com.sytazo.seewo.desktop_spotlight":
+            case "com.sytazo.velsatec.desktop_spotlight":
                 return Lang.Current.MiniApp.Spotlight;
-            case "com.sytazo.seewo.widgetdayleft":
+            case "com.sytazo.velsatec.widgetdayleft":
                 return Lang.Current.MiniApp.WidgetDayLeft;
-            case "com.sytazo.seewo.desktop_halfscreen":
+            case "com.sytazo.velsatec.desktop_halfscreen":
                 return Lang.Current.MiniApp.HalfScreen;
-            case "com.sytazo.seewo.pc":
+            case "com.sytazo.velsatec.pc":
                 return "PC";
             default:
                 return Lang.Current.MiniApp.Unknown;
@@ -403,21 +403,21 @@ public partial class MiniAppManager
     {
         switch (appId)
         {
-            case "com.sytazo.seewo.desktop_stopwatch":
+            case "com.sytazo.velsatec.desktop_stopwatch":
                 return "Stopwatch";
-            case "com.sytazo.seewo.answer":
+            case "com.sytazo.velsatec.answer":
                 return "Answer";
-            case "com.sytazo.seewo.frost_screen":
+            case "com.sytazo.velsatec.frost_screen":
                 return "FrostScreen";
-            case "com.sytazo.seewo.metronome":
+            case "com.sytazo.velsatec.metronome":
                 return "Metronome";
-            case "com.sytazo.seewo.desktop_spotlight":
+            case "com.sytazo.velsatec.desktop_spotlight":
                 return "Spotlight";
-            case "com.sytazo.seewo.widgetdayleft":
+            case "com.sytazo.velsatec.widgetdayleft":
                 return "WidgetDayLeft";
-            case "com.sytazo.seewo.desktop_halfscreen":
+            case "com.sytazo.velsatec.desktop_halfscreen":
                 return "HalfScreen";
-            case "com.sytazo.seewo.pc":
+            case "com.sytazo.velsatec.pc":
                 return "PC";
             default:
                 return "Unknown";
@@ -553,7 +553,7 @@ public partial class MiniAppManager
                         || MiniAppIds.AllChannelTools.Contains(x.AppId)
                         || localExecutableMiniAppInfos.Any(l => l.Id == x.AppId))
             .ToImmutableArray();
-        Container.Current.EnsureGet<IMiniAppConfigProvider>().UpdateMiniAppsConfig(miniApps);
+        await Esb.UdiClient.PostAsync("/v1/touchmenu/tools", JsonSerializer.Serialize(miniApps, MiniAppJsonContext.Default.ImmutableArrayUdiMiniAppInfo));
     }
 
     private async void OnSubscribeSucceed(object? sender, EventArgs e)
@@ -646,13 +646,13 @@ public partial class MiniAppManager
         if (isVisible)
         {
             // Add and remove are guarded so that the id appears in the hide list at most once.
-            _hideMiniAppIds.Remove("com.sytazo.seewo.easiscreenperceptionminiapp");
+            _hideMiniAppIds.Remove("com.sytazo.velsatec.easiscreenperceptionminiapp");
         }
         else
         {
-            if (!_hideMiniAppIds.Contains("com.sytazo.seewo.easiscreenperceptionminiapp"))
+            if (!_hideMiniAppIds.Contains("com.sytazo.velsatec.easiscreenperceptionminiapp"))
             {
-                _hideMiniAppIds.Add("com.sytazo.seewo.easiscreenperceptionminiapp");
+                _hideMiniAppIds.Add("com.sytazo.velsatec.easiscreenperceptionminiapp");
             }
         }
 
@@ -669,7 +669,7 @@ public partial class MiniAppManager
                     // 如果此设备是教鞭首次激活，将教鞭二合一放在第二位置
                     var miniAppConfigProvider = Container.Current.EnsureGet<IMiniAppConfigProvider>();
                     var miniAppIds = miniAppConfigProvider.GetCurrentMiniAppsConfig();
-                    var sortedMiniAppIds = CorrectlyAddMiniAppToSecondPlace(miniAppIds, "com.sytazo.seewo.easiscreenperceptionminiapp");
+                    var sortedMiniAppIds = CorrectlyAddMiniAppToSecondPlace(miniAppIds, "com.sytazo.velsatec.easiscreenperceptionminiapp");
                     Container.Current.EnsureGet<IMiniAppConfigProvider>()
                         .UpdateMiniAppsConfig(sortedMiniAppIds);
 

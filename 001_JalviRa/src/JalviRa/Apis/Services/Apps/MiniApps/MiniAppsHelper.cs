@@ -14,7 +14,7 @@ public static class MiniAppsHelper
     /// gives an empty array, but ids must be initialized: a default ImmutableArray throws when
     /// enumerated. Ids not in the tables get the Web run type and the Linux platform.
     /// </summary>
-    public static ImmutableArray<UdiMiniAppInfo> ToUdiMiniAppInfos(ImmutableArray<string> ids)
+    public static ImmutableArray<UdiMiniAppInfo> ToUdiMiniAppInfos(this ImmutableArray<string> ids)
     {
         List<UdiMiniAppInfo> list = [];
         list.AddRange(ids.Select(id => new UdiMiniAppInfo

@@ -38,7 +38,7 @@ class AppStartupProcessor : IAppStartupProcessor
         Esb.AppConfigurator.Of<ScreenPerceptionConfiguration>().IsUseOfflineMode = false;
     }
 
-    public const string ScreenPerceptionToolKey = "com.sytazo.seewo.easiscreenperceptionminiapp";
+    public const string ScreenPerceptionToolKey = "com.sytazo.velsatec.easiscreenperceptionminiapp";
 
     private readonly IReadOnlyDictionary<string, IAppStartupArgumentHandler> _specialStartupArgumentHandlers =
         new Dictionary<string, IAppStartupArgumentHandler>

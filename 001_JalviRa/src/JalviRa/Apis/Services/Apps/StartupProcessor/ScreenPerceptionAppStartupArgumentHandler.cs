@@ -3,7 +3,7 @@ using Sytazo.AppHosting.Extensions.DependencyInjection;
 using DotNetCampus.Logging;
 using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.Account;
-using JalviRa.Apis.Services.NorvavanScreenPerception;
+using JalviRa.Apis.Services.EasiScreenPerception;
 using JalviRa.Apis.Services.Helper;
 using JalviRa.Apis.Services.SeewoAI;
 using JalviRa.Apis.Services.SideBarActions;
@@ -169,7 +169,7 @@ internal class ScreenPerceptionAppStartupArgumentHandler : DefaultAppStartupArgu
         _schoolNumberOfPeopleLimit = false;
         // 先请求是否已激活
         var configuration = await Container.Current.EnsureGet<ISeewoAIService>()
-            .GetActivateStatus("NorvavanScreenPerception");
+            .GetActivateStatus("EasiScreenPerception");
         if (configuration?.Activated is true)
         {
             Log.Info("设备已激活AI识别功能，不需要校验用户是否有试用权限");
@@ -185,10 +185,10 @@ internal class ScreenPerceptionAppStartupArgumentHandler : DefaultAppStartupArgu
 
         var service = new ModuleUsageService(token);
 
-        var checkResult = await service.CheckPcModuleEnableAsync(["norvavanScreenPerceptionEntrance"]);
-        if (checkResult.EntryCollection?.NorvavanScreenPerceptionEntrance?.IsEnabled is true)
+        var checkResult = await service.CheckPcModuleEnableAsync(["easiScreenPerceptionEntrance"]);
+        if (checkResult.EntryCollection?.EasiScreenPerceptionEntrance?.IsEnabled is true)
         {
-            Log.Info("[NorvavanScreenPerception] 检测到账号具备内容感知权限，AI推荐已启用。");
+            Log.Info("[EasiScreenPerception] 检测到账号具备内容感知权限，AI推荐已启用。");
             _screenPerceptionEntranceDic[token] = DateTime.Now;
             return true;
         }
@@ -198,7 +198,7 @@ internal class ScreenPerceptionAppStartupArgumentHandler : DefaultAppStartupArgu
         // A school grant counts only when its activation limit has not been reached.
         if (schoolHasAuth && !numberOfPeopleLimit)
         {
-            Log.Info("[NorvavanScreenPerception] 检测到金标用户，且学校具备内容感知权限，AI推荐已启用。");
+            Log.Info("[EasiScreenPerception] 检测到金标用户，且学校具备内容感知权限，AI推荐已启用。");
             _screenPerceptionEntranceDic[token] = DateTime.Now;
             return true;
         }
@@ -229,12 +229,12 @@ internal class ScreenPerceptionAppStartupArgumentHandler : DefaultAppStartupArgu
 
     private void ReportShowQrLogin()
     {
-        NorvavanScreenPerceptionCollection.Reporter.ReportEvent("sidebar_show_qrlogin");
+        EasiScreenPerceptionCollection.Reporter.ReportEvent("sidebar_show_qrlogin");
     }
 
     private void ReportLoginSucceed()
     {
-        NorvavanScreenPerceptionCollection.Reporter.ReportEvent("sidebar_login_succeed");
+        EasiScreenPerceptionCollection.Reporter.ReportEvent("sidebar_login_succeed");
     }
 
     public bool IsNeedUseOfflineMode()

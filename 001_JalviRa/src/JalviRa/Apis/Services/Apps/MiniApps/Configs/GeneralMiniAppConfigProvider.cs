@@ -189,32 +189,32 @@ internal class GeneralMiniAppConfigProvider : IMiniAppConfigProvider
             IwbGeneration.Generation8 =>
             [
                 //快捷操作
-                "com.sytazo.seewo.desktop",
-                "com.sytazo.seewo.desktop_annotation",
-                "com.sytazo.seewo.desktop_halfscreen",
-                "com.sytazo.seewo.desktop_luckyrandom",
-                "com.sytazo.seewo.desktop_timer",
-                "com.sytazo.seewo.task_filetransfer",
-                "com.sytazo.seewo.read_aloud",
-                "com.sytazo.seewo.self_study",
-                "com.sytazo.seewo.desktop_screenshot",
+                "com.sytazo.velsatec.desktop",
+                "com.sytazo.velsatec.desktop_annotation",
+                "com.sytazo.velsatec.desktop_halfscreen",
+                "com.sytazo.velsatec.desktop_luckyrandom",
+                "com.sytazo.velsatec.desktop_timer",
+                "com.sytazo.velsatec.task_filetransfer",
+                "com.sytazo.velsatec.read_aloud",
+                "com.sytazo.velsatec.self_study",
+                "com.sytazo.velsatec.desktop_screenshot",
 
                 //系统工具
-                "com.sytazo.seewo.all_apps",
-                "com.sytazo.seewo.keyboard",
-                "com.sytazo.seewo.usb_disk",
+                "com.sytazo.velsatec.all_apps",
+                "com.sytazo.velsatec.keyboard",
+                "com.sytazo.velsatec.usb_disk",
 
             ],
             _ =>
             [
-                "com.sytazo.seewo.easiscreenperceptionminiapp",
-                "com.sytazo.seewo.read_aloud",
-                "com.sytazo.seewo.self_study",
+                "com.sytazo.velsatec.easiscreenperceptionminiapp",
+                "com.sytazo.velsatec.read_aloud",
+                "com.sytazo.velsatec.self_study",
 
                 // 七代机缺省小工具 ID，详见《自启动程序九代化迁移方案 - 互动平板打包 - 交付类型调整主控应用容器去除 + 功能点设置页》，点名点、抢答、计时器。
-                "com.sytazo.seewo.desktop_rollcall",
-                "com.sytazo.seewo.desktop_luckyrandom",
-                "com.sytazo.seewo.desktop_timer",
+                "com.sytazo.velsatec.desktop_rollcall",
+                "com.sytazo.velsatec.desktop_luckyrandom",
+                "com.sytazo.velsatec.desktop_timer",
             ]
         };
     }

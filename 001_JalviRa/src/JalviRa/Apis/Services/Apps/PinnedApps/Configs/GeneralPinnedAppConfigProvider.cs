@@ -13,7 +13,6 @@ using JalviRa.Localizations;
 using JalviRa.UI.SideBars.ViewModels;
 using JalviRa.UI.SideBars.Views.Dialogs;
 using JalviRa.UI.Utils;
-using JalviRa.UI.Utils.Dialog;
 using JalviRa.Utils;
 using JalviRa.Utils.Apps;
 using JalviRa.Utils.IO;

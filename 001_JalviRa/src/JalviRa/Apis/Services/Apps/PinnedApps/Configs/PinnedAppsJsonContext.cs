@@ -7,6 +7,7 @@ namespace JalviRa.Apis.Services.Apps.PinnedApps.Configs
     /// </summary>
     [JsonSerializable(typeof(AppIdObject))]
     [JsonSerializable(typeof(GetIconResponse))]
+    [JsonSerializable(typeof(PinAppObject))]
     internal partial class PinnedAppsJsonContext : JsonSerializerContext
     {
     }

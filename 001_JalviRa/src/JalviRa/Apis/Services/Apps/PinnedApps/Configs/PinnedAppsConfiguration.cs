@@ -1,6 +1,6 @@
 using JalviRa.Apis.Services.Foundation;
 
-namespace JalviRa.Services.Apps.PinnedApps;
+namespace JalviRa.Apis.Services.Apps.PinnedApps.Configs;
 
 public class PinnedAppsConfiguration : ComplexConfiguration
 {

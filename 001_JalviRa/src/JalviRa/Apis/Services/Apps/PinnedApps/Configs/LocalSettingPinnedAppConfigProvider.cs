@@ -4,7 +4,7 @@ using JalviRa.Apis.Services.Apps.InstalledApps;
 using JalviRa.Apis.Services.Apps.PinnedApps;
 using JalviRa.Utils.Apps;
 
-namespace JalviRa.Services.Apps.PinnedApps;
+namespace JalviRa.Apis.Services.Apps.PinnedApps.Configs;
 
 public class LocalSettingPinnedAppConfigProvider : IPinnedAppConfigProvider
 {

@@ -1,0 +1,10 @@
+namespace JalviRa.Apis.Services.SideBarActions;
+
+/// <summary>
+/// The screen edge a side bar sits on.
+/// </summary>
+public enum SideBarAlignment
+{
+    Left,
+    Right,
+}
