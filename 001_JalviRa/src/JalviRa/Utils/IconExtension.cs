@@ -110,7 +110,7 @@ public static partial class IconExtension
     /// <summary>
     /// Returns null when the file does not exist.
     /// </summary>
-    public static async Task<string?> ConvertSvgToBase64(string svgFile, bool convertColorToWhite)
+    public static async Task<string?> ConvertSvgToBase64(string svgFile, bool convertColorToWhite = false)
     {
         if (File.Exists(svgFile))
         {
@@ -206,7 +206,7 @@ public static partial class IconExtension
     /// Strips a data URI head, so "data:image/png;base64,AAAA" becomes "AAAA". Input without a
     /// comma is returned unchanged.
     /// </summary>
-    public static string ToBase64WithoutHead(string? base64)
+    public static string ToBase64WithoutHead(this string? base64)
     {
         if (string.IsNullOrEmpty(base64))
         {

@@ -16,7 +16,7 @@ public static class InputSourceHelper
         {
             // Any failure, including an empty or malformed response, yields an empty source list
             // instead of an exception.
-            var response = await UdiClient.GetStringAsync("/v1/source/list/all");
+            var response = await Apis.Esb.UdiClient.GetStringAsync("/v1/source/list/all");
             var data = JsonSerializer.Deserialize(response ?? "", InputSourceJsonContext.Default.InputSource);
             return data;
         }

@@ -258,7 +258,7 @@ public static partial class MultiScreensDisplayInfoHelper
     {
         try
         {
-            var location = await UdiClient.GetStringValueAsync($"/v1/device/multi/screen/location");
+            var location = await Apis.Esb.UdiClient.GetStringValueAsync($"/v1/device/multi/screen/location");
             // An unrecognised location clears PrimaryEDIDName, and the event is still raised. On
             // failure the previous value and listeners are left as they were.
             PrimaryEDIDName = location switch

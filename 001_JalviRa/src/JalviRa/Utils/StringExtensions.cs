@@ -1,3 +1,5 @@
+using System.Diagnostics.CodeAnalysis;
+
 namespace JalviRa.Utils;
 
 public static class StringExtensions
@@ -11,4 +13,9 @@ public static class StringExtensions
         startIndex = Math.Clamp(startIndex, 0, value.Length);
         return value.Substring(startIndex, Math.Clamp(length, 0, value.Length - startIndex));
     }
+
+    /// <summary>
+    /// <see cref="string.IsNullOrEmpty(string)"/> as an extension.
+    /// </summary>
+    public static bool IsNullOrEmpty([NotNullWhen(false)] this string? value) => string.IsNullOrEmpty(value);
 }

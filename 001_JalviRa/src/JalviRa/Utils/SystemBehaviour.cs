@@ -89,9 +89,9 @@ public static partial class SystemBehaviour
             ShowDesktopOnWindows();
             // These posts ask the dock to show and the launcher to hide; neither result is awaited
             // or checked.
-            UdiClient.PostAsync("/v1/container/callapi/activity/showDock",
+            Apis.Esb.UdiClient.PostAsync("/v1/container/callapi/activity/showDock",
                                 "{\"params\":[{\"status\":true}]}");
-            UdiClient.PostAsync("/v1/seewo/launcher/visible",
+            Apis.Esb.UdiClient.PostAsync("/v1/seewo/launcher/visible",
                                 "{\"visible\":false}");
             
             // 海外版需要额外隐藏启动器

@@ -1,7 +1,7 @@
 using System.Diagnostics;
 using System.Runtime.Versioning;
 using DotNetCampus.Logging;
-using static JalviRa.Apis.Esb;
+using JalviRa.Apis;
 using JalviRa.Apis.Services.Apps.InstalledApps;
 using JalviRa.Native.Windows.NativeHelpers;
 using JalviRa.UI.Utils;
@@ -25,7 +25,7 @@ public class CommonAppsCollector
 
     static CommonAppsCollector()
     {
-        Directory.Exists(Path.Combine(Path.TempFolder, IconRelativeFolder));
+        Directory.Exists(Path.Combine(Esb.Path.TempFolder, IconRelativeFolder));
 
     }
 
@@ -123,7 +123,7 @@ public class CommonAppsCollector
 
     private static string GetIconSavePath(InstalledAppInfo app)
     {
-        var saveDir = Path.Combine(Path.TempFolder, IconRelativeFolder);
+        var saveDir = Path.Combine(Esb.Path.TempFolder, IconRelativeFolder);
         Folder.EnsureDirectoryExisting(saveDir);
 
         // Named by app Id, so two apps with the same Id share one icon file.

@@ -54,7 +54,7 @@ public class InstalledAppsMonitor
     {
         // On Linux, any change to the desktop file list counts as an install change; the message
         // body is ignored.
-        UdiClient.AddHandler("/v1/iris/app/onDesktopFileListChanged", s =>
+        Apis.Esb.UdiClient.AddHandler("/v1/iris/app/onDesktopFileListChanged", s =>
         {
             onInstalledAppChanged();
         });

@@ -118,7 +118,7 @@ public static class ShellExecutor
     /// waiting, and the program's exit code is never seen.
     /// </summary>
     [System.Runtime.Versioning.SupportedOSPlatform("linux")]
-    public static void RunNohupLinuxBash(string executablePath, string arguments)
+    public static void RunNohupLinuxBash(string executablePath, string arguments = "")
     {
         // 配置进程信息
         var startInfo = new ProcessStartInfo

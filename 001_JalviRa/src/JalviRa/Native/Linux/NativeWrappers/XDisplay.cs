@@ -18,10 +18,15 @@ public readonly ref struct XDisplay
     /// <summary>
     /// Dispose closes the connection. Copies share one handle, so only one of them may be disposed.
     /// </summary>
-    public static XDisplay Open(nint display)
+    public static XDisplay Open(nint display = 0)
     {
         return new XDisplay(XLib.XOpenDisplay(display));
     }
+
+    /// <summary>
+    /// The display pointer.
+    /// </summary>
+    public nint Display => _display;
 
     public void Dispose()
     {

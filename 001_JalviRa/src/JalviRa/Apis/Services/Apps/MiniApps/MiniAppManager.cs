@@ -23,6 +23,7 @@ using JalviRa.Localizations;
 using JalviRa.UI.SideBars.ViewModels;
 using JalviRa.Utils;
 using JalviRa.Utils.Converters;
+using MQTTnet;
 
 namespace JalviRa.Apis.Services.Apps.MiniApps;
 
@@ -284,7 +285,7 @@ public partial class MiniAppManager
 
     public Task<ImmutableArray<MiniAppInfo>> FindAllAvailableMiniAppsAsync() => Task.Run(async () =>
     {
-        IList<MiniAppInfo> allMiniApps = new List<MiniAppInfo>();
+        List<MiniAppInfo> allMiniApps = new List<MiniAppInfo>();
 
         foreach (var f in _finders)
         {

@@ -185,7 +185,7 @@ class DefaultAppStartupArgumentHandler : IAppStartupArgumentHandler
 
         // This waits for the window to close and then rereads the account. Closing it without
         // signing in yields null, which the caller turns into a failed result.
-        await new QrLoginWindow(new PositionInfo(alignment == SideBarAlignment.Right, screen)).ShowAsync();
+        await new QrLoginWindow(new PositionInfo(alignment == SideBarAlignment.Right, screen, 16.0)).ShowAsync();
         if (string.IsNullOrEmpty(accountService.Token) || string.IsNullOrEmpty(accountService.UserId))
         {
             return null;

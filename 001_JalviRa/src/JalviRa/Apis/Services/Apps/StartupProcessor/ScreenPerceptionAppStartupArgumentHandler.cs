@@ -48,7 +48,7 @@ internal class ScreenPerceptionAppStartupArgumentHandler : DefaultAppStartupArgu
             var account = Container.Current.EnsureGet<IAccountService>();
             // 显示用户未激活的提示
             ShowUserNonActivatedTips(account,
-                new PositionInfo(alignment == SideBarAlignment.Right, screen, Margin: 16.0));
+                new PositionInfo(alignment == SideBarAlignment.Right, screen, OffsetX: 16.0));
 
             // Relies on IsActivated having just set this flag for the same request.
             var messageSnippet = _schoolNumberOfPeopleLimit

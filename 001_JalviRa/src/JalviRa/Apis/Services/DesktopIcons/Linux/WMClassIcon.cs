@@ -19,7 +19,7 @@ public static class WMClassIcon
     /// <param name="iconName">通过解析窗口 _NET_WM_ICON_NAME 的到的图标名称</param>
     /// <param name="desiredUniformSize">理想的图标边长。如果为 null 则默认按应用来源的 64px … 32px 逐级查找。</param>
     /// <returns>返回匹配的文件路径列表。由窗口进程解释 PNG 或 SVG 等图片格式。</returns>
-    public static string? LookupIconPathFromIconName(string iconName, int? desiredUniformSize)
+    public static string? LookupIconPathFromIconName(string iconName, int? desiredUniformSize = null)
     {
         // Directories come lazily in priority order. Missing ones are dropped, and a repeated
         // directory keeps only its first position, so the first directory that holds a matching

@@ -30,7 +30,7 @@ public class GeneralPinnedAppConfigProvider : IPinnedAppConfigProvider
     public GeneralPinnedAppConfigProvider()
     {
         InstalledAppsManager.Instance.InstalledAppsChanged += OnInstalledAppsChanged;
-        UdiClient.AddHandler("/v1/touchmenu/app/fixed", UpdatePinnedApps);
+        Esb.UdiClient.AddHandler("/v1/touchmenu/app/fixed", UpdatePinnedApps);
         UdiRegister.RequestReceived += OnRequestReceived;
         UdiRegister.SubscribeSucceed += OnSubscribeSucceed;
     }
@@ -217,7 +217,7 @@ public class GeneralPinnedAppConfigProvider : IPinnedAppConfigProvider
     {
         try
         {
-            var result = await UdiClient.GetStringAsync("/v1/touchmenu/app/fixed");
+            var result = await Esb.UdiClient.GetStringAsync("/v1/touchmenu/app/fixed");
             if (!string.IsNullOrEmpty(result))
             {
                 UpdatePinnedApps(result);
@@ -258,7 +258,7 @@ public class GeneralPinnedAppConfigProvider : IPinnedAppConfigProvider
 
     private async Task UpdateAndroidAppIcon(InstalledAppInfo pinnedApp)
     {
-        var result = await UdiClient.PostStringAsync(
+        var result = await Esb.UdiClient.PostStringAsync(
             "/v1/touchmenu/app/icon",
             JsonSerializer.Serialize(new AppIdObject() { AppId = pinnedApp.Id },
                 PinnedAppsJsonContext.Default.AppIdObject));
