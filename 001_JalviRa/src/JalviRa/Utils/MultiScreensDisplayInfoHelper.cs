@@ -231,7 +231,7 @@ public static partial class MultiScreensDisplayInfoHelper
         // screen of the main window.
         Log.Info($"GetDisplayIdByEdid {edid} DisplayInfosCount: {DisplayInfos?.Length}");
 
-        var mainWindow = Container.Current.EnsureGet<IWindowManager>().MainWindow!;
+        var mainWindow = Sytazo.AppHosting.Extensions.DependencyInjection.Container.Current.EnsureGet<IWindowManager>().MainWindow!;
         if (!string.IsNullOrEmpty(edid) && DisplayInfos != null)
         {
             foreach (var displayInfo in DisplayInfos.ToList())
@@ -258,7 +258,7 @@ public static partial class MultiScreensDisplayInfoHelper
     {
         try
         {
-            var location = await UdiClient.GetStringValueAsync($"/v1/device/multi/screen/location");
+            var location = await Apis.Esb.UdiClient.GetStringValueAsync($"/v1/device/multi/screen/location");
             // An unrecognised location clears PrimaryEDIDName, and the event is still raised. On
             // failure the previous value and listeners are left as they were.
             PrimaryEDIDName = location switch
