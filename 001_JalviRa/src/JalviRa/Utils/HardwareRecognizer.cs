@@ -11,7 +11,7 @@ using Sytazo.AppHosting.Extensions.DependencyInjection;
 using Sytazo.Mcu;
 using DotNetCampus.Logging;
 using static JalviRa.Apis.Esb;
-using JalviRa.Apis.Services.NorvavanObservation;
+using JalviRa.Apis.Services.EasiObservation;
 using JalviRa.Native.Windows.NativeHelpers.Registry;
 using LibUsbDotNet.LibUsb;
 using Microsoft.Win32;
@@ -106,7 +106,7 @@ public static class HardwareRecognizer
     {
         // When the mock is on, the device is reported as a Future generation 7 model, and no USB,
         // model or BIOS query is made.
-        if (Container.Current.EnsureGet<NorvavanObservationConfigurator>().OpenAdaptedDeviceMock)
+        if (Container.Current.EnsureGet<EasiObservationConfigurator>().OpenAdaptedDeviceMock)
         {
             Log.Info("[Hardware] 适配设备模拟开启");
             Gen7ProductModel = Generation7ProductModel.Future;

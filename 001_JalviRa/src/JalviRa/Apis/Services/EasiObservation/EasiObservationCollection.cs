@@ -20,11 +20,11 @@ public static class EasiObservationCollection
     [MemberNotNull(nameof(Reporter))]
     public static void Initialize()
     {
-        var appKey = FridayConfig.FridayKey;
+        var appKey = EasiObservationFridayKeys.FridayKey;
         var observationCollection = Container.Current.EnsureGet<EasiObservation.EasiObservationConfigurator>();
         if (observationCollection.IsUseTestEnvironment)
         {
-            appKey = FridayConfig.FridayTestKey;
+            appKey = EasiObservationFridayKeys.FridayTestKey;
         }
 
         Reporter = new EventCollection(appKey);

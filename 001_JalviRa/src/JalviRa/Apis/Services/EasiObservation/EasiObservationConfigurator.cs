@@ -6,7 +6,7 @@ using JalviRa.Utils.IO;
 
 namespace JalviRa.Apis.Services.EasiObservation;
 
-internal static class FridayConfig
+internal static class EasiObservationFridayKeys
 {
     /// <summary>
     /// 生产环境appKey
