@@ -8,7 +8,6 @@ using Avalonia.Input;
 using Avalonia.Interactivity;
 using Avalonia.Platform;
 using Avalonia.Platform.Storage;
-using JalviRa.Apis.Helpers.Network;
 using JalviRa.Apis.Services.Foundation.FridayConfig;
 using JalviRa.CommandLines;
 using JalviRa.Localizations;

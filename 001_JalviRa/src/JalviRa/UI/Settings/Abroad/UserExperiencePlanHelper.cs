@@ -1,6 +1,5 @@
 using JalviRa.Native.Windows.NativeHelpers.Registry;
 using Microsoft.Win32;
-using JalviRa.Utils.AppUtils;
 using System;
 
 namespace JalviRa.UI.Settings.Abroad;

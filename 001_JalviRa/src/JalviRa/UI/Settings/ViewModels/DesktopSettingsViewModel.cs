@@ -93,7 +93,7 @@ public class DesktopSettingsViewModel : ViewModelBase
                                                        {
                                                            ["desktop_style_default"] = value ? "希沃桌面" : "windows",
                                                        });
-            SeewoLauncherUtils.SetLauncherAutomaticStartup(value);
+            VelsatecLauncherUtils.SetLauncherAutomaticStartup(value);
         }
     }
 
@@ -108,7 +108,7 @@ public class DesktopSettingsViewModel : ViewModelBase
                                                        {
                                                            ["desktop_assistant_startup"] = value ? "开" : "关",
                                                        });
-            SeewoLauncherUtils.SetDesktopAssistantAutomaticStartup(value);
+            VelsatecLauncherUtils.SetDesktopAssistantAutomaticStartup(value);
         }
     }
 
@@ -123,7 +123,7 @@ public class DesktopSettingsViewModel : ViewModelBase
                                                        {
                                                            ["desktop_switch"] = value ? "开" : "关",
                                                        });
-            SeewoLauncherUtils.SetLauncherBackButtonShown(value);
+            VelsatecLauncherUtils.SetLauncherBackButtonShown(value);
         }
     }
 
@@ -172,7 +172,7 @@ public class DesktopSettingsViewModel : ViewModelBase
                                                                {
                                                                    ["wallpaper_number"] = WallpaperItems.IndexOf(wallpaper),
                                                                });
-                    await SeewoLauncherUtils.SetLauncherWallpaper(wallpaper.LocalUrl);
+                    await VelsatecLauncherUtils.SetLauncherWallpaper(wallpaper.LocalUrl);
                     // The system desktop is only updated once the screen check has finished and
                     // found a single screen; while it is unknown (null) it is skipped.
                     if (IsSyncWallpaperToSystem && OperatingSystem.IsWindows() && _isMultiScreen == false)
@@ -204,7 +204,7 @@ public class DesktopSettingsViewModel : ViewModelBase
                     }
 
                     FridayConfig.EventReportAction.ReportEvent("settings_2_personalization_wallpaper_page_customize_set");
-                    await SeewoLauncherUtils.SetLauncherWallpaper(localPath);
+                    await VelsatecLauncherUtils.SetLauncherWallpaper(localPath);
                     if (IsSyncWallpaperToSystem && OperatingSystem.IsWindows() && _isMultiScreen == false)
                     {
                         SystemParametersInfoW(0x0014, 0, localPath, 0x0003);
@@ -260,7 +260,7 @@ public class DesktopSettingsViewModel : ViewModelBase
                 return [];
             }
 
-            var dataModel = JsonSerializer.Deserialize<WallpaperItemsDataModel>(response.Data!, JsonSerializerOptions);
+            var dataModel = JsonSerializer.Deserialize<WallpaperResultModel>(response.Data!, JsonSerializerOptions);
             var wallpapers = dataModel?.Result.Select(x =>
             {
                 return new WallpaperItemViewModel(
@@ -358,7 +358,7 @@ public class DesktopSettingsViewModel : ViewModelBase
 
     private async Task UpdateLauncherAutomaticStartupAsync()
     {
-        (bool? launcher, bool? desktopAssistant) = await SeewoLauncherUtils.GetLauncherAndDesktopAssistantAutomaticStartup();
+        (bool? launcher, bool? desktopAssistant) = await VelsatecLauncherUtils.GetLauncherAndDesktopAssistantAutomaticStartup();
         // When the query gives null, the current value is kept; the backing field is set directly
         // so the setter's report and launcher call do not run.
         this.RaiseAndSetIfChanged(ref _isSeewoDesktopEnabled, launcher ?? IsSeewoDesktopEnabled, nameof(IsSeewoDesktopEnabled));
@@ -367,7 +367,7 @@ public class DesktopSettingsViewModel : ViewModelBase
 
     private async Task UpdateLauncherBackButtonShownAsync()
     {
-        var isShown = await SeewoLauncherUtils.GetLauncherBackButtonShown();
+        var isShown = await VelsatecLauncherUtils.GetLauncherBackButtonShown();
         this.RaiseAndSetIfChanged(ref _isLauncherBackButtonShown, isShown, nameof(IsLauncherBackButtonShown));
     }
 

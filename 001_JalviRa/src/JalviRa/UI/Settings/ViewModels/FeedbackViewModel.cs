@@ -1,5 +1,4 @@
 using JalviRa.Framework.Mvvm;
-using JalviRa.UI.Framework;
 using ReactiveUI;
 
 namespace JalviRa.UI.Settings.ViewModels;

@@ -11,7 +11,6 @@ using Avalonia.Media;
 using JalviRa.Framework.Input.Commands;
 using JalviRa.Apis;
 using JalviRa.Framework.Mvvm;
-using JalviRa.Resources.Localized;
 using ReactiveUI;
 using CommandWpf = System.Windows.Input.ICommand;
 

@@ -1,26 +1,15 @@
 using System;
 using System.Threading.Tasks;
+using DotNetCampus.Logging;
 
 namespace JalviRa.UI.Settings.ViewModels;
 
 /// <summary>
-/// Continuation helpers that await a task and then pass its result on. Exceptions surface in the
+/// Continuation helpers beside <see cref="JalviRa.Utils.TaskExtension"/>. Exceptions surface in the
 /// returned task, which callers may not observe.
 /// </summary>
 internal static class NotifyTaskCompletion
 {
-    public static async Task Then<TSource>(this Task<TSource> task, Action<TSource> action)
-    {
-        var source = await task;
-        action(source);
-    }
-
-    public static async Task<TTarget> Then<TSource, TTarget>(this Task<TSource> task, Func<TSource, TTarget> action)
-    {
-        var source = await task;
-        return action(source);
-    }
-
     /// <summary>
     /// Runs the next asynchronous step only after the first one finishes, for example a delay
     /// followed by a request.
@@ -29,5 +18,13 @@ internal static class NotifyTaskCompletion
     {
         await task;
         return await action();
+    }
+
+    /// <summary>
+    /// 不等待任务，只把它的异常写入日志
+    /// </summary>
+    public static void ListenErrors(this Task task)
+    {
+        task.ContinueWith(t => Log.Error("[NotifyTaskCompletion] 后台任务失败", t.Exception), TaskContinuationOptions.OnlyOnFaulted);
     }
 }

@@ -9,7 +9,6 @@ using JalviRa.Apis.Services.Foundation;
 using JalviRa.UI.Settings.Views.Pages;
 using JalviRa.UI.Settings.Views.Dialogs;
 using DotNetCampus.Logging;
-using JalviRa.UI.Extensions;
 using JalviRa.UI.Utils;
 using System.Runtime.InteropServices;
 using Avalonia.Platform;
@@ -21,7 +20,6 @@ using Lsj.Util.Win32.Enums;
 using JalviRa.Native.Linux;
 using Sytazo.X11;
 using System.Text;
-using JalviRa.Sample.Tool.Extensions;
 using JalviRa.Utils;
 using Sytazo.Net.WebServices.EventReport.Models;
 using RECT = Lsj.Util.Win32.Structs.RECT;
@@ -445,7 +443,7 @@ public partial class SettingsWindow : Window
                 && !_startMousePoint.HasValue
                 && !_startRect.HasValue)
             {
-                var pointOnScreen = PointToScreen(point);
+                var pointOnScreen = this.PointToScreen(point);
                 if ((bool)User32.GetWindowRect((HWND)hWnd, out var rect))
                 {
                     _startMousePoint = pointOnScreen;
@@ -467,7 +465,7 @@ public partial class SettingsWindow : Window
             if (_startMousePoint is { } p
                 && _startRect is { } r
                 && e.GetCurrentPoint(this).Position is { } position
-                && PointToScreen(position) is { } nowMousePoint)
+                && this.PointToScreen(position) is { } nowMousePoint)
             {
                 var diffX = nowMousePoint.X - p.X;
                 var diffY = nowMousePoint.Y - p.Y;

@@ -6,7 +6,6 @@ using Sytazo.Net.WebServices.EventReport.Models;
 using DotNetCampus.Logging;
 using JalviRa.Apis.Services.Foundation.FridayConfig;
 using JalviRa.Localizations;
-using JalviRa.UI.Settings.Abroad.Utils;
 using JalviRa.UI.Utils;
 using System;
 using JalviRa.Utils;

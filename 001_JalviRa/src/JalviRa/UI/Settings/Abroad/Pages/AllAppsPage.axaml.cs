@@ -16,7 +16,6 @@ using DotNetCampus.Logging;
 using JalviRa.Apis.Services.Apps;
 using JalviRa.Apis.Services.Apps.InstalledApps;
 using JalviRa.Apis.Services.Apps.PinnedApps.Configs;
-using JalviRa.Apis.Utils;
 using JalviRa.Framework.Mvvm;
 using JalviRa.Localizations;
 using JalviRa.UI.SideBars.Views.Dialogs;

@@ -1,4 +1,3 @@
-using JalviRa.UI.Settings.Pages.AppSettingsContent;
 using System;
 using Avalonia.Controls;
 using Avalonia.Layout;

@@ -3,6 +3,7 @@ using System.Collections.Immutable;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
+using System.Threading.Tasks;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Interactivity;
@@ -12,6 +13,7 @@ using JalviRa.Apis.Services.Apps.MiniApps;
 using JalviRa.Apis.Services.Apps.MiniApps.Configs;
 using JalviRa.Framework.Mvvm;
 using JalviRa.Localizations;
+using JalviRa.UI.Settings.ViewModels;
 using JalviRa.UI.SideBars.Views.Dialogs;
 
 namespace JalviRa.UI.Settings.Abroad.Pages;
@@ -39,6 +41,36 @@ public partial class MiniAppPage : UserControl
 		// restore does nothing.
 		_abroadSettingWindow = TopLevel.GetTopLevel(this) as AbroadSettingWindow;
 		UpdateData().ListenErrors();
+	}
+
+	/// <summary>
+	/// 按小应用配置刷新已添加与更多工具：更多工具是默认与更多工具中未添加的那些。
+	/// </summary>
+	private async Task UpdateData()
+	{
+		await _updateSemaphore.WaitAsync();
+		try
+		{
+			var config = await Container.Current.EnsureGet<IMiniAppConfigProvider>().GetMiniAppsConfigAsync();
+			var addedItems = config is { } infos
+				? infos.Select(ToAddedConfigMiniAppInfo).ToList()
+				: MiniAppsConstValues.DefaultMiniAppIds.Select(CreateAddedConfigMiniAppInfo).ToList();
+			var moreItems = MiniAppsConstValues.DefaultMiniAppIds.Concat(MiniAppsConstValues.MoreMiniAppIds)
+				.Except(addedItems.Select(x => x.Id))
+				.Select(CreateMoreConfigMiniAppInfo);
+
+			AddedTools.CollectionChanged -= AddedToolsOnCollectionChanged;
+			AddedTools.Clear();
+			AddedTools.AddRange(addedItems);
+			AddedTools.CollectionChanged += AddedToolsOnCollectionChanged;
+
+			MoreTools.Clear();
+			MoreTools.AddRange(moreItems.OrderBy(m => m.Priority));
+		}
+		finally
+		{
+			_updateSemaphore.Release();
+		}
 	}
 
 	private AddedConfigMiniAppInfo CreateAddedConfigMiniAppInfo(string id)
@@ -86,23 +118,23 @@ public partial class MiniAppPage : UserControl
 	{
 		return id switch
 		{
-			"com.sytazo.seewo.desktop_annotation" => Lang.Current.MiniApp.Annotation,
-			"com.sytazo.seewo.desktop_timer" => Lang.Current.MiniApp.Timer,
-			"com.sytazo.seewo.desktop_screenshot" => Lang.Current.MiniApp.ScreenShot,
-			"com.sytazo.seewo.desktop_magnifier" => Lang.Current.MiniApp.Magnifier,
-			"com.sytazo.seewo.record" => Lang.Current.MiniApp.Record,
-			"com.sytazo.seewo.frost_screen" => Lang.Current.MiniApp.FrostScreen,
-			"com.sytazo.seewo.upload" => Lang.Current.MiniApp.Upload,
-			"com.sytazo.seewo.desktop_luckyrandom" => Lang.Current.MiniApp.LuckyRandom,
-			"com.sytazo.seewo.desktop_rollcall" => Lang.Current.MiniApp.RollCall,
-			"com.sytazo.seewo.read_aloud" => Lang.Current.MiniApp.NoiseMeter,
-			"com.sytazo.seewo.keyboard" => Lang.Current.MiniApp.Keyboard,
-			"com.sytazo.seewo.program_maximize" => Lang.Current.MiniApp.ProgramMaximize,
-			"com.sytazo.seewo.program_minimize" => Lang.Current.MiniApp.ProgramMinimize,
-			"com.sytazo.seewo.program_exit" => Lang.Current.MiniApp.ProgramExit,
-			"com.sytazo.seewo.folder" => Lang.Current.MiniApp.Folder,
-			"com.sytazo.seewo.task_manager" => Lang.Current.MiniApp.TaskManager,
-			"com.sytazo.seewo.run_cmd" => Lang.Current.MiniApp.RunCmd,
+			"com.sytazo.velsatec.desktop_annotation" => Lang.Current.MiniApp.Annotation,
+			"com.sytazo.velsatec.desktop_timer" => Lang.Current.MiniApp.Timer,
+			"com.sytazo.velsatec.desktop_screenshot" => Lang.Current.MiniApp.ScreenShot,
+			"com.sytazo.velsatec.desktop_magnifier" => Lang.Current.MiniApp.Magnifier,
+			"com.sytazo.velsatec.record" => Lang.Current.MiniApp.Record,
+			"com.sytazo.velsatec.frost_screen" => Lang.Current.MiniApp.FrostScreen,
+			"com.sytazo.velsatec.upload" => Lang.Current.MiniApp.Upload,
+			"com.sytazo.velsatec.desktop_luckyrandom" => Lang.Current.MiniApp.LuckyRandom,
+			"com.sytazo.velsatec.desktop_rollcall" => Lang.Current.MiniApp.RollCall,
+			"com.sytazo.velsatec.read_aloud" => Lang.Current.MiniApp.NoiseMeter,
+			"com.sytazo.velsatec.keyboard" => Lang.Current.MiniApp.Keyboard,
+			"com.sytazo.velsatec.program_maximize" => Lang.Current.MiniApp.ProgramMaximize,
+			"com.sytazo.velsatec.program_minimize" => Lang.Current.MiniApp.ProgramMinimize,
+			"com.sytazo.velsatec.program_exit" => Lang.Current.MiniApp.ProgramExit,
+			"com.sytazo.velsatec.folder" => Lang.Current.MiniApp.Folder,
+			"com.sytazo.velsatec.task_manager" => Lang.Current.MiniApp.TaskManager,
+			"com.sytazo.velsatec.run_cmd" => Lang.Current.MiniApp.RunCmd,
 			_ => Lang.Current.MiniApp.Unknown,
 		};
 	}
@@ -115,23 +147,23 @@ public partial class MiniAppPage : UserControl
 	{
 		return id switch
 		{
-			"com.sytazo.seewo.desktop_annotation" => 0,
-			"com.sytazo.seewo.desktop_timer" => 1,
-			"com.sytazo.seewo.desktop_screenshot" => 2,
-			"com.sytazo.seewo.desktop_magnifier" => 3,
-			"com.sytazo.seewo.record" => 4,
-			"com.sytazo.seewo.frost_screen" => 5,
-			"com.sytazo.seewo.upload" => 6,
-			"com.sytazo.seewo.desktop_luckyrandom" => 7,
-			"com.sytazo.seewo.desktop_rollcall" => 8,
-			"com.sytazo.seewo.read_aloud" => 9,
-			"com.sytazo.seewo.keyboard" => 10,
-			"com.sytazo.seewo.program_maximize" => 11,
-			"com.sytazo.seewo.program_minimize" => 12,
-			"com.sytazo.seewo.program_exit" => 13,
-			"com.sytazo.seewo.folder" => 14,
-			"com.sytazo.seewo.task_manager" => 15,
-			"com.sytazo.seewo.run_cmd" => 16,
+			"com.sytazo.velsatec.desktop_annotation" => 0,
+			"com.sytazo.velsatec.desktop_timer" => 1,
+			"com.sytazo.velsatec.desktop_screenshot" => 2,
+			"com.sytazo.velsatec.desktop_magnifier" => 3,
+			"com.sytazo.velsatec.record" => 4,
+			"com.sytazo.velsatec.frost_screen" => 5,
+			"com.sytazo.velsatec.upload" => 6,
+			"com.sytazo.velsatec.desktop_luckyrandom" => 7,
+			"com.sytazo.velsatec.desktop_rollcall" => 8,
+			"com.sytazo.velsatec.read_aloud" => 9,
+			"com.sytazo.velsatec.keyboard" => 10,
+			"com.sytazo.velsatec.program_maximize" => 11,
+			"com.sytazo.velsatec.program_minimize" => 12,
+			"com.sytazo.velsatec.program_exit" => 13,
+			"com.sytazo.velsatec.folder" => 14,
+			"com.sytazo.velsatec.task_manager" => 15,
+			"com.sytazo.velsatec.run_cmd" => 16,
 			_ => 99,
 		};
 	}
@@ -140,23 +172,23 @@ public partial class MiniAppPage : UserControl
 	{
 		var name = id switch
 		{
-			"com.sytazo.seewo.desktop_annotation" => "Image.MiniApp.Setting.Annotation",
-			"com.sytazo.seewo.desktop_timer" => "Image.MiniApp.Setting.Timer",
-			"com.sytazo.seewo.desktop_screenshot" => "Image.MiniApp.Setting.Screenshot",
-			"com.sytazo.seewo.desktop_magnifier" => "Image.MiniApp.Setting.Magnifier",
-			"com.sytazo.seewo.record" => "Image.MiniApp.Setting.Record",
-			"com.sytazo.seewo.frost_screen" => "Image.MiniApp.Setting.FrostScreen",
-			"com.sytazo.seewo.upload" => "Image.MiniApp.Setting.Upload",
-			"com.sytazo.seewo.desktop_luckyrandom" => "Image.MiniApp.Setting.LuckyRandom",
-			"com.sytazo.seewo.desktop_rollcall" => "Image.MiniApp.Setting.RollCall",
-			"com.sytazo.seewo.read_aloud" => "Image.MiniApp.Setting.NoiseMeter",
-			"com.sytazo.seewo.keyboard" => "Image.MiniApp.Setting.Keyboard",
-			"com.sytazo.seewo.program_maximize" => "Image.MiniApp.Setting.ProgramMaximize",
-			"com.sytazo.seewo.program_minimize" => "Image.MiniApp.Setting.ProgramMinimize",
-			"com.sytazo.seewo.program_exit" => "Image.MiniApp.Setting.ProgramExit",
-			"com.sytazo.seewo.folder" => "Image.MiniApp.Setting.Folder",
-			"com.sytazo.seewo.task_manager" => "Image.MiniApp.Setting.TaskManager",
-			"com.sytazo.seewo.run_cmd" => "Image.MiniApp.Setting.RunCmd",
+			"com.sytazo.velsatec.desktop_annotation" => "Image.MiniApp.Setting.Annotation",
+			"com.sytazo.velsatec.desktop_timer" => "Image.MiniApp.Setting.Timer",
+			"com.sytazo.velsatec.desktop_screenshot" => "Image.MiniApp.Setting.Screenshot",
+			"com.sytazo.velsatec.desktop_magnifier" => "Image.MiniApp.Setting.Magnifier",
+			"com.sytazo.velsatec.record" => "Image.MiniApp.Setting.Record",
+			"com.sytazo.velsatec.frost_screen" => "Image.MiniApp.Setting.FrostScreen",
+			"com.sytazo.velsatec.upload" => "Image.MiniApp.Setting.Upload",
+			"com.sytazo.velsatec.desktop_luckyrandom" => "Image.MiniApp.Setting.LuckyRandom",
+			"com.sytazo.velsatec.desktop_rollcall" => "Image.MiniApp.Setting.RollCall",
+			"com.sytazo.velsatec.read_aloud" => "Image.MiniApp.Setting.NoiseMeter",
+			"com.sytazo.velsatec.keyboard" => "Image.MiniApp.Setting.Keyboard",
+			"com.sytazo.velsatec.program_maximize" => "Image.MiniApp.Setting.ProgramMaximize",
+			"com.sytazo.velsatec.program_minimize" => "Image.MiniApp.Setting.ProgramMinimize",
+			"com.sytazo.velsatec.program_exit" => "Image.MiniApp.Setting.ProgramExit",
+			"com.sytazo.velsatec.folder" => "Image.MiniApp.Setting.Folder",
+			"com.sytazo.velsatec.task_manager" => "Image.MiniApp.Setting.TaskManager",
+			"com.sytazo.velsatec.run_cmd" => "Image.MiniApp.Setting.RunCmd",
 			_ => "Image.MiniApp.Setting.Default",
 		};
 		
@@ -266,21 +298,4 @@ public partial class MiniAppPage : UserControl
 		var toastWindow = new ToastWindow(Lang.Current.Toast.RestoreDefaultSuccess);
 		toastWindow.Show();
 	}
-}
-
-/// <summary>
-/// One row in either list. Id is the key used to match rows and to save the configuration.
-/// </summary>
-public class ConfigMiniAppInfo
-{
-	public required string Id { get; set; }
-	public required string Name { get; set; }
-	public IImage? Image { get; set; }
-}
-
-public class AddedConfigMiniAppInfo : ConfigMiniAppInfo;
-
-public class MoreConfigMiniAppInfo : ConfigMiniAppInfo
-{
-	public int Priority { get; set; }
 }

@@ -12,7 +12,6 @@ using JalviRa.Apis.Services;
 using JalviRa.Apis.Services.Foundation;
 using JalviRa.Framework.Mvvm;
 using JalviRa.UI.Settings.ViewModels;
-using JalviRa.UI.SideBars.Extensions.ServiceOrWidgets.Services;
 using JalviRa.UI.SideBars.Views.Dialogs;
 using ReactiveUI;
 using ObservableCollection = JalviRa.Framework.Mvvm.ObservableCollection<JalviRa.UI.Settings.ViewModels.WallpaperItemViewModelBase>;
@@ -125,7 +124,7 @@ public class WallpaperViewModel : ViewModelBase
         {
             // Any failure, including the post, the picker or an unknown item type, ends in this
             // toast instead of reaching the command.
-            new ToastWindow("设置壁纸失败", SideBarActions.TipColor.Orange).Show();
+            new ToastWindow("设置壁纸失败", Apis.Services.SideBarActions.TipColor.Orange).Show();
         }
         finally
         {

@@ -1,7 +1,6 @@
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Interactivity;
-using Avalonia.Markup.Xaml;
 using Avalonia.VisualTree;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 using Sytazo.Net.WebServices.EventReport.Models;
@@ -14,13 +13,11 @@ using JalviRa.Utils;
 using Newtonsoft.Json;
 using SeewoAiServiceClient.Models;
 using System;
-using System.CodeDom.Compiler;
-using System.Diagnostics.CodeAnalysis;
 using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.Settings.Views.Activate;
 
-public class ActivateListView : UserControl
+public partial class ActivateListView : UserControl
 {
     public ActivateViewModel ViewModel { get; }
 
@@ -104,13 +101,5 @@ public class ActivateListView : UserControl
         }
 
         FridayConfig.EventReportAction.ReportEvent("settings_2_system_ai_activate_page_status", eventParams);
-    }
-
-    [GeneratedCode("Avalonia.Generators.NameGenerator.InitializeComponentCodeGenerator", "11.3.6.0")]
-    [ExcludeFromCodeCoverage]
-    public void InitializeComponent(bool loadXaml = true)
-    {
-        if (loadXaml)
-            AvaloniaXamlLoader.Load(this);
     }
 }

@@ -14,11 +14,7 @@ using Avalonia.Media.Immutable;
 using Avalonia.Styling;
 using Avalonia.Threading;
 using Sytazo.GurnetUi.Controls;
-using JalviRa.Services;
-using JalviRa.Services.LocalSideBarService;
-using JalviRa.Services.LocalSideBarService.MiniApp;
 using JalviRa.UI.Controls;
-using JalviRa.UI.Settings.ViewModels.Pages;
 using JalviRa.Utils.Converters;
 using Window = Avalonia.Controls.Window;
 

@@ -20,9 +20,7 @@ using DotNetCampus.Logging;
 using JalviRa.Apis.Services.Foundation.FridayConfig;
 using JalviRa.Framework.Mvvm;
 using JalviRa.UI.Controls;
-using JalviRa.UI.Framework.AppTunnel;
 using JalviRa.UI.Settings.ViewModels;
-using JalviRa.UI.Toasts;
 using JalviRa.Utils;
 using DragEventArgs = JalviRa.UI.Controls.DragEventArgs;
 
