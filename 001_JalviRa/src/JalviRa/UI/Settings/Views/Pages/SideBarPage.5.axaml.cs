@@ -32,12 +32,6 @@ public partial class SideBarPage : UserControl, IDisposable
 
     private CancellationTokenSource? TokenSource { get; set; }
 
-    public void Dispose()
-    {
-        TokenSource?.Cancel();
-        GC.SuppressFinalize(this);
-    }
-
     private Control BuildMiniAppItem()
     {
         var root = new Grid();
@@ -183,7 +177,7 @@ public partial class SideBarPage : UserControl, IDisposable
             VerticalAlignment = VerticalAlignment.Center,
         });
 
-        // Both tips are added to every tile; only the one whose converter matches Platform is
+        // Both tips are added to every tile; only the one whose converter matches PlatformId is
         // visible.
         root.Children.Add(CreatePlatformTipButton("Image.AndroidTip", "ZeroToTrueConverter", "仅安卓通道可用"));
         root.Children.Add(CreatePlatformTipButton("Image.PcTip", "OneToTrueConverter", "仅PC通道可用"));
@@ -194,14 +188,14 @@ public partial class SideBarPage : UserControl, IDisposable
     /// <summary>
     /// The image and converter are resolved from resources by key, so the keys must exist on this
     /// control or an ancestor. If the converter key is missing, the "as" cast yields null and the
-    /// binding passes Platform straight to IsVisible.
+    /// binding passes PlatformId straight to IsVisible.
     /// </summary>
     private ImageButton CreatePlatformTipButton(string imageKey, string converterKey, string tip)
     {
         var tipButton = new ImageButton();
         tipButton.SetValue(ImageButton.ImageSourceProperty, this.FindResource(imageKey));
         tipButton.Layout = ImageButtonLayout.ImageOnly;
-        tipButton.Bind(Visual.IsVisibleProperty, new Binding("Platform")
+        tipButton.Bind(Visual.IsVisibleProperty, new Binding("PlatformId")
         {
             Converter = this.FindResource(converterKey) as IValueConverter,
         });

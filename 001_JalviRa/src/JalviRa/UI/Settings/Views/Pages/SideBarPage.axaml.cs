@@ -7,6 +7,7 @@ using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Interactivity;
 using Avalonia.Controls.Shapes;
+using Avalonia.Controls.Templates;
 using Avalonia.Input;
 using Avalonia.Layout;
 using Avalonia.Media;
@@ -39,6 +40,8 @@ public partial class SideBarPage : UserControl, IDisposable
         AddedAppItemsControl.RemoveHandler(PointerCaptureLostEvent, OnAddedAppItemsControlPointerCaptureLost);
         AddedAppItemsControl.RemoveHandler(PointerMovedEvent, OnAddedAppItemsControlPointerMoved);
         (DataContext as IDisposable)?.Dispose();
+        TokenSource?.Cancel();
+        GC.SuppressFinalize(this);
     }
     #endregion
 
@@ -49,11 +52,13 @@ public partial class SideBarPage : UserControl, IDisposable
         _points = [];
 
         InitializeComponent();
+        // The tiles of all mini-apps are built in code (BuildMiniAppItem).
+        AllAppItemsControl.ItemTemplate = new FuncDataTemplate<SettingsMiniAppViewModel>((_, _) => BuildMiniAppItem());
 
-        // The result is not used here. A failure is only logged, so the page still opens without
-        // the view model.
+        // The view model becomes the DataContext once created. A failure is only logged, so the
+        // page still opens without the view model.
         SideBarSettingsViewModel.CreateInstance()
-            .Then(t => t)
+            .Then(ApplyViewModel)
             .Catch(ex =>
             {
                 Log.Error("Failed to create SideBarSettingsViewModel instance.", ex);
