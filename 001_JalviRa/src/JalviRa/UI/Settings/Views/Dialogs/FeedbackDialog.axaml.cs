@@ -82,7 +82,7 @@ public partial class FeedbackDialog : UserControl, ISettingsDialog
 
     private async Task<string?> SelectImage()
     {
-        if (GetTopLevel(this)?.StorageProvider is { } storageProvider)
+        if (TopLevel.GetTopLevel(this)?.StorageProvider is { } storageProvider)
         {
             var files = await storageProvider.OpenFilePickerAsync(new FilePickerOpenOptions
             {
