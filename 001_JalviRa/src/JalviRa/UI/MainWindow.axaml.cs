@@ -28,7 +28,6 @@ using JalviRa.UI.SideBars.Views.Core;
 using JalviRa.UI.SideBars.Views.SideModules;
 using JalviRa.UI.Utils;
 using JalviRa.Utils;
-using ContentDialog = JalviRa.Framework.Controls.ContentDialog;
 using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI;

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Avalonia.Controls;
+using dotnetCampus.Threading.Reentrancy;
 using JalviRa.Utils;
 
 namespace JalviRa.UI.Utils;

@@ -4,6 +4,7 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Platform;
 using Avalonia.Threading;
+using dotnetCampus.Threading.Reentrancy;
 using JalviRa.Utils;
 
 namespace JalviRa.UI.Utils;

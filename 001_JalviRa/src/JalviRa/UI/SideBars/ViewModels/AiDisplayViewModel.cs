@@ -218,7 +218,7 @@ public class AiDisplayViewModel : ServiceViewModel, ISideBarDataProvider
     {
         var stopwatch = new Stopwatch();
         stopwatch.Start();
-        var qrImage = await _accountService.GetQrCodePictureAsync(account_from: "SeewoLauncher");
+        var qrImage = await _accountService.GetQrCodePictureAsync(appName: "SeewoLauncher");
         stopwatch.Stop();
 
         // 获取二维码图片的请求，如果小于200ms完成，则等待200ms，这是为了显示“加载中”的时间

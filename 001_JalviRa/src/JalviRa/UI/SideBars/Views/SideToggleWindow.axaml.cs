@@ -10,18 +10,13 @@ using Avalonia.Media;
 using Avalonia.Platform;
 using Avalonia.VisualTree;
 using DotNetCampus.Logging;
-using JalviRa.UI.Settings.Pages;
-using JalviRa.UI.Settings.Pages.AboutPages;
 using JalviRa.UI.Utils;
-using JalviRa.UI.Views.ActionCenterPages;
-using JalviRa.UI.Views.ActionCenterPages.AdvancedPages;
 using Avalonia;
 using Avalonia.Animation;
 using Lsj.Util.Win32;
 using Lsj.Util.Win32.Enums;
 using JalviRa.Apis;
 using JalviRa.Apis.Services.SideBarActions;
-using JalviRa.Apis.Services.Windows;
 
 namespace JalviRa.UI.SideBars.Views;
 
@@ -186,7 +181,7 @@ public partial class SideToggleWindow : Window
     public async Task ForceShowMainWindow()
     {
         if (Esb.App?.MainWindow is MainWindow mainWindow &&
-            mainWindow.AnimatedState is MainWindowAnimatedState.Showed or MainWindowAnimatedState.BeforeShowing)
+            mainWindow.AnimatedState is MainWindowAnimatedState.Shown or MainWindowAnimatedState.Showing)
         {
             // Hide with zero duration first, so a main window already showing or about to show is
             // placed again at once.

@@ -1,5 +1,6 @@
 using System;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using Avalonia.Threading;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 using JalviRa.Apis.Services.EasiObservation;

@@ -2,9 +2,6 @@ using System.Runtime.CompilerServices;
 using System.Reactive.Subjects;
 using System.Reactive.Linq;
 using JalviRa.Utils;
-using JalviRa.UI.SideBars.ViewModels.Apps.Observation;
-using JalviRa.Utils.EasiObservation;
-using JalviRa.Utils.EasiObservation.Api.Model;
 
 namespace JalviRa.UI.SideBars.ViewModels.EasiObservation;
 

@@ -808,7 +808,7 @@ public class EasiObservationViewModel : ServiceViewModel
     {
         // Code 64 goes with the expired state, and a plain refresh clears the error code.
         ErrorCode = isTokenExpired ? 64 : 0;
-        LoginStatus = isTokenExpired ? LoginStatus.QrCodeExpired : LoginStatus.QrCode;
+        LoginStatus = isTokenExpired ? LoginStatus.TokenExpired : LoginStatus.QrCode;
         _lastUserId = string.Empty;
         QrCodeStatus = QrCodeStatus.LoadingQrCode;
         QrCodeImageObject? qrImage = null;

@@ -9,7 +9,6 @@ using JalviRa.Apis.Services.Foundation;
 using JalviRa.Apis.Services.Helper;
 using JalviRa.Apis.Services.SideBarActions;
 using JalviRa.Apis.Services.希沃管家;
-using JalviRa.Extensions.Configs;
 using JalviRa.Framework.Core;
 using JalviRa.Framework.Mvvm;
 using JalviRa.Localizations;

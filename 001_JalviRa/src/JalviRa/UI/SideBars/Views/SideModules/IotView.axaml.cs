@@ -20,21 +20,11 @@ using Avalonia.Markup.Xaml.MarkupExtensions;
 
 namespace JalviRa.UI.SideBars.Views.SideModules
 {
-    public class IotView : UserControl
+    public partial class IotView : UserControl
     {
         public IotView()
         {
             InitializeComponent();
-        }
-
-        [GeneratedCodeAttribute("Avalonia.Generators.NameGenerator.InitializeComponentCodeGenerator",                 "11.3.6.0")]
-        [System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
-        public void InitializeComponent(bool loadXaml = true)
-        {
-            if (loadXaml)
-            {
-                global::Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
-            }
         }
     }
 
