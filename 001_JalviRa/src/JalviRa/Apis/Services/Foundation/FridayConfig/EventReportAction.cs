@@ -1,4 +1,5 @@
 using JalviRa.UI.Settings.Abroad;
+using Sytazo.Net.WebServices.EventReport.Models;
 
 namespace JalviRa.Apis.Services.Foundation.FridayConfig;
 
@@ -42,9 +43,10 @@ public static class EventReportAction
     /// 上报事件
     /// </summary>
     /// <param name="eventId">事件名</param>
-    /// <param name="parameters">事件的相关参数</param>
-    public static void ReportEvent(string eventId, IDictionary<string, object?> parameters)
+    /// <param name="parameters">事件的相关参数；不传时为空</param>
+    public static void ReportEvent(string eventId, EventParamDictionary? parameters = null)
     {
+        parameters ??= new();
         // When the user has opted out, events are dropped, not queued.
         if (ClientEdition.Current.FeatureSwitches.UserExperiencePlanEnabled && !UserExperiencePlanHelper.IsEnabled)
         {
