@@ -23,7 +23,8 @@ internal static class StandInControl
         };
         using var response = await Direct.SendAsync(request);
         response.EnsureSuccessStatusCode();
-        return JsonNode.Parse(await response.Content.ReadAsStringAsync());
+        var text = await response.Content.ReadAsStringAsync();
+        return text.Length == 0 ? null : JsonNode.Parse(text);
     }
 
     public static async Task<JsonNode?> PostFileAsync(Uri host, string pathAndQuery, byte[] bytes)
