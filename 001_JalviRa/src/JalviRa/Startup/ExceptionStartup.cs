@@ -4,7 +4,6 @@ using Avalonia.Threading;
 using DotNetCampus.Logging;
 using static JalviRa.Apis.Esb;
 using JalviRa.Framework.Hosting;
-using JalviRa.Framework.Logging;
 using JalviRa.UI.SideBars.Views;
 
 namespace JalviRa.Startup;

@@ -4,12 +4,11 @@ using Sytazo.AppHosting.Extensions.DependencyInjection;
 using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.Audio;
 using JalviRa.Apis.Services.DeviceInformation;
-using JalviRa.Apis.Services.NorvavanObservation;
+using JalviRa.Apis.Services.EasiObservation;
 using JalviRa.Apis.Services.Feedback;
 using JalviRa.Apis.Services.OTA;
-using JalviRa.Apis.Services.Presentation;
-using JalviRa.Apis.Services.VelsatecAI;
-using JalviRa.Apis.Services.VelsatecAI.EnvironmentTest;
+using JalviRa.Apis.Services.SeewoAI;
+using JalviRa.Apis.Services.SeewoAI.EnvironmentTest;
 using JalviRa.Apis.Services.SideBarActions;
 using JalviRa.Apis.Services.SystemUpdate;
 using JalviRa.Customs;
@@ -43,7 +42,7 @@ public static class ServiceCollectionStartup
             .AddSingleton<IAudioVolumeManager>(s => new AudioVolumeManager())
 
             // 易观埋点
-            .AddSingleton<NorvavanObservationConfigurator>(s => new NorvavanObservationConfigurator())
+            .AddSingleton<EasiObservationConfigurator>(s => new EasiObservationConfigurator())
 
             // OTA 升级
             .AddSingleton<UpdateProvider>(s => new UpdateProvider())
@@ -59,9 +58,9 @@ public static class ServiceCollectionStartup
 
         // The AI services are registered only when the edition's feature switch is on. Code that
         // resolves them must allow for them being absent.
-        if (ClientEdition.Current.FeatureSwitches.UseVelsatecAI)
+        if (ClientEdition.Current.FeatureSwitches.UseSeewoAI)
         {
-            collection.AddSingleton<IVelsatecAIService>(s => new VelsatecAIService());
+            collection.AddSingleton<ISeewoAIService>(s => new SeewoAIService());
             collection.AddSingleton<IEnvironmentTester>(s => new EnvironmentTester());
         }
 

@@ -183,7 +183,7 @@ Tip = new NotifiableLocalizedValues_School_Tip(provider);
 // Tip texts already gets the new language.
 await ((NotifiableLocalizedValues_School_Tip)Tip).SetProvider(newProvider);
             // Bind is the only text School owns directly. Tip itself is not announced because its
-            // reference never changes; the Tip group raises InstallSeewoServiceFirst itself.
+            // reference never changes; the Tip group raises InstallVelsatecServiceFirst itself.
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Bind)));
         }
         /// <summary>
@@ -273,17 +273,17 @@ await ((NotifiableLocalizedValues_School_Tip)Tip).SetProvider(newProvider);
             LocalizedStringProvider = newProvider;
 
             // The only text of this group. The parent School group does not raise it, so screens
-            // bound to School.Tip.InstallSeewoServiceFirst refresh only through this line.
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(InstallSeewoServiceFirst)));
+            // bound to School.Tip.InstallVelsatecServiceFirst refresh only through this line.
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(InstallVelsatecServiceFirst)));
         }
         /// <summary>
         /// <para>表示以下资源键的本地化资源。</para>
-        /// <para>原始资源键：“School.Tip.InstallSeewoServiceFirst”。</para>
+        /// <para>原始资源键：“School.Tip.InstallVelsatecServiceFirst”。</para>
         /// </summary>
         /// <remarks>
         /// <para>绑定此属性的 XAML 示例见 <see cref="ILocalizedValues_School_Tip"/>.</para>
         /// </remarks>
-        public LocalizedString InstallSeewoServiceFirst => LocalizedStringProvider.Get0("School.Tip.InstallSeewoServiceFirst");
+        public LocalizedString InstallVelsatecServiceFirst => LocalizedStringProvider.Get0("School.Tip.InstallVelsatecServiceFirst");
 
         /// <inheritdoc />
         public event PropertyChangedEventHandler PropertyChanged;
@@ -292,7 +292,7 @@ await ((NotifiableLocalizedValues_School_Tip)Tip).SetProvider(newProvider);
         public override string ToString()
         {
             // The group path, not a text. The key of its only text is
-            // "School.Tip.InstallSeewoServiceFirst".
+            // "School.Tip.InstallVelsatecServiceFirst".
             return "Lang.School.Tip.";
         }
     }
@@ -456,7 +456,7 @@ return "Lang.ProcessManager.";
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SystemDesktop)));
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Stopwatch)));
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Spotlight)));
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SeewoDesktop)));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(VelsatecDesktop)));
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(ScreenShot)));
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(RunCmd)));
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(RollCall)));
@@ -568,12 +568,12 @@ return "Lang.ProcessManager.";
         public LocalizedString Spotlight => LocalizedStringProvider.Get0("MiniApp.Spotlight");
     /// <summary>
     /// <para>表示以下资源键的本地化资源。</para>
-    /// <para>原始资源键：“MiniApp.SeewoDesktop”。</para>
+    /// <para>原始资源键：“MiniApp.VelsatecDesktop”。</para>
     /// </summary>
     /// <remarks>
     /// <para>绑定此属性的 XAML 示例见 <see cref="ILocalizedValues_MiniApp"/>.</para>
     /// </remarks>
-        public LocalizedString SeewoDesktop => LocalizedStringProvider.Get0("MiniApp.SeewoDesktop");
+        public LocalizedString VelsatecDesktop => LocalizedStringProvider.Get0("MiniApp.VelsatecDesktop");
     /// <summary>
     /// <para>表示以下资源键的本地化资源。</para>
     /// <para>原始资源键：“MiniApp.ScreenShot”。</para>

@@ -99,52 +99,52 @@ internal sealed class ImmutableLocalizedValues_ThreeScreen : ILocalizedValues_Th
     public LocalizedString BlackBoard => LocalizedStringProviderExtensions.Get0(LocalizedStringProvider, "ThreeScreen.BlackBoard");
 }
 /// <summary>
-/// NorvavanNote5 and NorvavanNote5C declare the same member names with different key prefixes, so
+/// EasiNote5 and EasiNote5C declare the same member names with different key prefixes, so
 /// their VersionLow and NotFound texts are looked up separately.
 /// </summary>
-[DebuggerDisplay("[{LocalizedStringProvider.IetfLanguageTag}] Lang.NorvavanNote5.???")]
+[DebuggerDisplay("[{LocalizedStringProvider.IetfLanguageTag}] Lang.EasiNote5.???")]
 [EditorBrowsable(EditorBrowsableState.Never)]
-internal sealed class ImmutableLocalizedValues_NorvavanNote5 : ILocalizedValues_NorvavanNote5
+internal sealed class ImmutableLocalizedValues_EasiNote5 : ILocalizedValues_EasiNote5
 {
-    public ImmutableLocalizedValues_NorvavanNote5(ILocalizedStringProvider provider)
+    public ImmutableLocalizedValues_EasiNote5(ILocalizedStringProvider provider)
         {
             __provider = provider;
         }
 
     // ToString()
-    public override string ToString() => "Lang.NorvavanNote5.";
+    public override string ToString() => "Lang.EasiNote5.";
 
     // LocalizedStringProvider
     public ILocalizedStringProvider LocalizedStringProvider => __provider;
     ILocalizedStringProvider __provider;
 
     // VersionLow
-    public LocalizedString VersionLow => LocalizedStringProviderExtensions.Get0(LocalizedStringProvider, "NorvavanNote5.VersionLow");
+    public LocalizedString VersionLow => LocalizedStringProviderExtensions.Get0(LocalizedStringProvider, "EasiNote5.VersionLow");
 
     // NotFound
-    public LocalizedString NotFound => LocalizedStringProviderExtensions.Get0(LocalizedStringProvider, "NorvavanNote5.NotFound");
+    public LocalizedString NotFound => LocalizedStringProviderExtensions.Get0(LocalizedStringProvider, "EasiNote5.NotFound");
 }
-[DebuggerDisplay("[{LocalizedStringProvider.IetfLanguageTag}] Lang.NorvavanNote5C.???")]
+[DebuggerDisplay("[{LocalizedStringProvider.IetfLanguageTag}] Lang.EasiNote5C.???")]
 [EditorBrowsable(EditorBrowsableState.Never)]
-internal sealed class ImmutableLocalizedValues_NorvavanNote5C : ILocalizedValues_NorvavanNote5C
+internal sealed class ImmutableLocalizedValues_EasiNote5C : ILocalizedValues_EasiNote5C
 {
-    public ImmutableLocalizedValues_NorvavanNote5C(ILocalizedStringProvider provider)
+    public ImmutableLocalizedValues_EasiNote5C(ILocalizedStringProvider provider)
         {
             __provider = provider;
         }
 
     // ToString()
-    public override string ToString() => "Lang.NorvavanNote5C.";
+    public override string ToString() => "Lang.EasiNote5C.";
 
     // LocalizedStringProvider
     public ILocalizedStringProvider LocalizedStringProvider => __provider;
     ILocalizedStringProvider __provider;
 
     // VersionLow
-    public LocalizedString VersionLow => LocalizedStringProviderExtensions.Get0(LocalizedStringProvider, "NorvavanNote5C.VersionLow");
+    public LocalizedString VersionLow => LocalizedStringProviderExtensions.Get0(LocalizedStringProvider, "EasiNote5C.VersionLow");
 
     // NotFound
-    public LocalizedString NotFound => LocalizedStringProviderExtensions.Get0(LocalizedStringProvider, "NorvavanNote5C.NotFound");
+    public LocalizedString NotFound => LocalizedStringProviderExtensions.Get0(LocalizedStringProvider, "EasiNote5C.NotFound");
 }
 /// <summary>
 /// This group has a single key, "HalfScreen.EnvironmentErrorCannotHalfScreen".
@@ -284,8 +284,8 @@ internal sealed class ImmutableLocalizedValues_SideBarSettings_Desktop : ILocali
     public ILocalizedStringProvider LocalizedStringProvider => __provider;
     ILocalizedStringProvider __provider;
 
-    // SeewoDesktop
-    public LocalizedString SeewoDesktop => LocalizedStringProviderExtensions.Get0(LocalizedStringProvider, "SideBarSettings.Desktop.SeewoDesktop");
+    // VelsatecDesktop
+    public LocalizedString VelsatecDesktop => LocalizedStringProviderExtensions.Get0(LocalizedStringProvider, "SideBarSettings.Desktop.VelsatecDesktop");
 }
 [DebuggerDisplay("[{LocalizedStringProvider.IetfLanguageTag}] Lang.SideBarSettings.Activete.???")]
 [EditorBrowsable(EditorBrowsableState.Never)]

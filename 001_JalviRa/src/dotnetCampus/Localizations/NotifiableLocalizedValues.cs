@@ -27,8 +27,8 @@ internal sealed class NotifiableLocalizedValues : ILocalizedValues, ILocalizedSt
         this.Iot = new NotifiableLocalizedValues_Iot(provider);
         this.MultiScreen = new NotifiableLocalizedValues_MultiScreen(provider);
         this.ThreeScreen = new NotifiableLocalizedValues_ThreeScreen(provider);
-        this.NorvavanNote5 = new NotifiableLocalizedValues_NorvavanNote5(provider);
-        this.NorvavanNote5C = new NotifiableLocalizedValues_NorvavanNote5C(provider);
+        this.EasiNote5 = new NotifiableLocalizedValues_EasiNote5(provider);
+        this.EasiNote5C = new NotifiableLocalizedValues_EasiNote5C(provider);
         this.HalfScreen = new NotifiableLocalizedValues_HalfScreen(provider);
         this.Tips = new NotifiableLocalizedValues_Tips(provider);
         this.Toast = new NotifiableLocalizedValues_Toast(provider);
@@ -85,8 +85,8 @@ internal sealed class NotifiableLocalizedValues : ILocalizedValues, ILocalizedSt
         await ((NotifiableLocalizedValues_Iot) this.Iot).SetProvider(newProvider);
         await ((NotifiableLocalizedValues_MultiScreen) this.MultiScreen).SetProvider(newProvider);
         await ((NotifiableLocalizedValues_ThreeScreen) this.ThreeScreen).SetProvider(newProvider);
-        await ((NotifiableLocalizedValues_NorvavanNote5) this.NorvavanNote5).SetProvider(newProvider);
-        await ((NotifiableLocalizedValues_NorvavanNote5C) this.NorvavanNote5C).SetProvider(newProvider);
+        await ((NotifiableLocalizedValues_EasiNote5) this.EasiNote5).SetProvider(newProvider);
+        await ((NotifiableLocalizedValues_EasiNote5C) this.EasiNote5C).SetProvider(newProvider);
         await ((NotifiableLocalizedValues_HalfScreen) this.HalfScreen).SetProvider(newProvider);
         await ((NotifiableLocalizedValues_Tips) this.Tips).SetProvider(newProvider);
         await ((NotifiableLocalizedValues_Toast) this.Toast).SetProvider(newProvider);
@@ -108,8 +108,8 @@ internal sealed class NotifiableLocalizedValues : ILocalizedValues, ILocalizedSt
    public ILocalizedValues_Iot Iot { get; }
    public ILocalizedValues_MultiScreen MultiScreen { get; }
    public ILocalizedValues_ThreeScreen ThreeScreen { get; }
-   public ILocalizedValues_NorvavanNote5 NorvavanNote5 { get; }
-   public ILocalizedValues_NorvavanNote5C NorvavanNote5C { get; }
+   public ILocalizedValues_EasiNote5 EasiNote5 { get; }
+   public ILocalizedValues_EasiNote5C EasiNote5C { get; }
    public ILocalizedValues_HalfScreen HalfScreen { get; }
    public ILocalizedValues_Tips Tips { get; }
    public ILocalizedValues_Toast Toast { get; }

@@ -32,3 +32,34 @@ public sealed class ActionCommand(Action action)
         Execute();
     }
 }
+
+/// <summary>
+/// Same as <see cref="ActionCommand"/>, but passes the command parameter to the action.
+/// </summary>
+public sealed class ActionCommand<T>(Action<T> action)
+    : CanExecuteObservableCommand<ActionCommand<T>>
+{
+    public void Execute(T parameter)
+    {
+        try
+        {
+            action(parameter);
+            ReportCompleted();
+        }
+        catch (Exception e)
+        {
+            if (!ReportError(e))
+            {
+                throw;
+            }
+        }
+    }
+
+    /// <summary>
+    /// A parameter of another type throws InvalidCastException.
+    /// </summary>
+    public override void Execute(object? parameter)
+    {
+        Execute((T)parameter!);
+    }
+}

@@ -34,3 +34,42 @@ public sealed class AsyncCommand(Func<Task> asyncAction)
         await ExecuteAsync();
     }
 }
+
+/// <summary>
+/// Same as <see cref="AsyncCommand"/>, but passes the command parameter to the function.
+/// </summary>
+public sealed class AsyncCommand<T>(Func<T, Task> asyncAction)
+    : CanExecuteObservableCommand<AsyncCommand<T>>
+{
+    public async Task ExecuteAsync(T parameter)
+    {
+        try
+        {
+            await asyncAction(parameter);
+            ReportCompleted();
+        }
+        catch (Exception e)
+        {
+            if (!ReportError(e))
+            {
+                throw;
+            }
+        }
+    }
+
+    /// <summary>
+    /// This is async void, like <see cref="AsyncCommand.Execute(object?)"/>.
+    /// </summary>
+    public async void Execute(T parameter)
+    {
+        await ExecuteAsync(parameter);
+    }
+
+    /// <summary>
+    /// A parameter of another type throws InvalidCastException.
+    /// </summary>
+    public override void Execute(object? parameter)
+    {
+        Execute((T)parameter!);
+    }
+}

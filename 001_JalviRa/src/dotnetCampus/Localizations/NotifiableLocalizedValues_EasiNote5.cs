@@ -9,13 +9,13 @@ using global::System.Text;
 using global::System.Threading.Tasks;
 
 /// <summary>
-/// 包含本地化文本 <c>Lang.NorvavanNote5C.*</c> 的可更改类型。
+/// 包含本地化文本 <c>Lang.EasiNote5.*</c> 的可更改类型。
 /// </summary>
-[DebuggerDisplay("[{LocalizedStringProvider.IetfLanguageTag}] Lang.NorvavanNote5C.???")]
+[DebuggerDisplay("[{LocalizedStringProvider.IetfLanguageTag}] Lang.EasiNote5.???")]
 [EditorBrowsable(EditorBrowsableState.Never)]
-internal sealed class NotifiableLocalizedValues_NorvavanNote5C: ILocalizedValues_NorvavanNote5C, INotifyPropertyChanged
+internal sealed class NotifiableLocalizedValues_EasiNote5: ILocalizedValues_EasiNote5, INotifyPropertyChanged
 {
-    public NotifiableLocalizedValues_NorvavanNote5C(ILocalizedStringProvider provider)
+    public NotifiableLocalizedValues_EasiNote5(ILocalizedStringProvider provider)
     {
         this.LocalizedStringProvider = provider;
     }
@@ -46,14 +46,14 @@ internal sealed class NotifiableLocalizedValues_NorvavanNote5C: ILocalizedValues
         this.PropertyChanged?.Invoke(this, new(nameof(this.NotFound)));
     }
    /// <summary>
-   /// The property names match the NorvavanNote5 group, but the keys differ, for example
-   /// "NorvavanNote5C.VersionLow", so each group keeps its own texts.
+   /// Values are fetched on each read and never stored, so the events above are the only refresh
+   /// signal bindings get.
    /// </summary>
-   public LocalizedString VersionLow => LocalizedStringProvider.Get("NorvavanNote5C.VersionLow");
-   public LocalizedString NotFound => LocalizedStringProvider.Get("NorvavanNote5C.NotFound");
+   public LocalizedString VersionLow => LocalizedStringProvider.Get("EasiNote5.VersionLow");
+   public LocalizedString NotFound => LocalizedStringProvider.Get("EasiNote5.NotFound");
 #pragma warning disable CS0067
     /// <inheritdoc />
     public event PropertyChangedEventHandler PropertyChanged;
 #pragma warning restore CS0067
-    public override string ToString() => "Lang.NorvavanNote5C.";
+    public override string ToString() => "Lang.EasiNote5.";
 }

@@ -9,13 +9,13 @@ using global::System.Text;
 using global::System.Threading.Tasks;
 
 /// <summary>
-/// 包含本地化文本 <c>Lang.NorvavanNote5.*</c> 的可更改类型。
+/// 包含本地化文本 <c>Lang.EasiNote5C.*</c> 的可更改类型。
 /// </summary>
-[DebuggerDisplay("[{LocalizedStringProvider.IetfLanguageTag}] Lang.NorvavanNote5.???")]
+[DebuggerDisplay("[{LocalizedStringProvider.IetfLanguageTag}] Lang.EasiNote5C.???")]
 [EditorBrowsable(EditorBrowsableState.Never)]
-internal sealed class NotifiableLocalizedValues_NorvavanNote5: ILocalizedValues_NorvavanNote5, INotifyPropertyChanged
+internal sealed class NotifiableLocalizedValues_EasiNote5C: ILocalizedValues_EasiNote5C, INotifyPropertyChanged
 {
-    public NotifiableLocalizedValues_NorvavanNote5(ILocalizedStringProvider provider)
+    public NotifiableLocalizedValues_EasiNote5C(ILocalizedStringProvider provider)
     {
         this.LocalizedStringProvider = provider;
     }
@@ -46,14 +46,14 @@ internal sealed class NotifiableLocalizedValues_NorvavanNote5: ILocalizedValues_
         this.PropertyChanged?.Invoke(this, new(nameof(this.NotFound)));
     }
    /// <summary>
-   /// Values are fetched on each read and never stored, so the events above are the only refresh
-   /// signal bindings get.
+   /// The property names match the EasiNote5 group, but the keys differ, for example
+   /// "EasiNote5C.VersionLow", so each group keeps its own texts.
    /// </summary>
-   public LocalizedString VersionLow => LocalizedStringProvider.Get("NorvavanNote5.VersionLow");
-   public LocalizedString NotFound => LocalizedStringProvider.Get("NorvavanNote5.NotFound");
+   public LocalizedString VersionLow => LocalizedStringProvider.Get("EasiNote5C.VersionLow");
+   public LocalizedString NotFound => LocalizedStringProvider.Get("EasiNote5C.NotFound");
 #pragma warning disable CS0067
     /// <inheritdoc />
     public event PropertyChangedEventHandler PropertyChanged;
 #pragma warning restore CS0067
-    public override string ToString() => "Lang.NorvavanNote5.";
+    public override string ToString() => "Lang.EasiNote5C.";
 }

@@ -1,0 +1,46 @@
+#nullable disable
+
+namespace dotnetCampus.Localizations;
+
+using global::System;
+using global::System.ComponentModel;
+using global::System.Diagnostics;
+using global::System.Threading.Tasks;
+
+/// <summary>
+/// 包含本地化文本 <c>Lang.Iot.*</c> 的可更改类型。
+/// </summary>
+[DebuggerDisplay("[{LocalizedStringProvider.IetfLanguageTag}] Lang.Iot.???")]
+[EditorBrowsable(EditorBrowsableState.Never)]
+internal sealed class NotifiableLocalizedValues_Iot: ILocalizedValues_Iot, INotifyPropertyChanged
+{
+    public NotifiableLocalizedValues_Iot(ILocalizedStringProvider provider)
+    {
+        this.LocalizedStringProvider = provider;
+    }
+    /// <summary>
+    /// 获取提供本地化文本的提供程序。
+    /// </summary>
+    public ILocalizedStringProvider LocalizedStringProvider { get; private set; }
+    internal async ValueTask SetProvider(ILocalizedStringProvider newProvider)
+    {
+        if (newProvider is null)
+        {
+            throw new ArgumentNullException(nameof(newProvider));
+        }
+
+        if (ReferenceEquals(this.LocalizedStringProvider, newProvider))
+        {
+            return;
+        }
+
+        this.LocalizedStringProvider = newProvider;
+        this.PropertyChanged?.Invoke(this, new(nameof(this.More)));
+    }
+   public LocalizedString More => LocalizedStringProvider.Get0("Iot.More");
+#pragma warning disable CS0067
+    /// <inheritdoc />
+    public event PropertyChangedEventHandler PropertyChanged;
+#pragma warning restore CS0067
+    public override string ToString() => "Lang.Iot.";
+}

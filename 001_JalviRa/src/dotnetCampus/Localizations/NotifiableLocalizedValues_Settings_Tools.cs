@@ -1,0 +1,50 @@
+#nullable disable
+
+namespace dotnetCampus.Localizations;
+
+using global::System;
+using global::System.ComponentModel;
+using global::System.Diagnostics;
+using global::System.Threading.Tasks;
+
+/// <summary>
+/// 包含本地化文本 <c>Lang.Settings.Tools.*</c> 的可更改类型。
+/// </summary>
+[DebuggerDisplay("[{LocalizedStringProvider.IetfLanguageTag}] Lang.Settings.Tools.???")]
+[EditorBrowsable(EditorBrowsableState.Never)]
+internal sealed class NotifiableLocalizedValues_Settings_Tools: ILocalizedValues_Settings_Tools, INotifyPropertyChanged
+{
+    public NotifiableLocalizedValues_Settings_Tools(ILocalizedStringProvider provider)
+    {
+        this.LocalizedStringProvider = provider;
+    }
+    /// <summary>
+    /// 获取提供本地化文本的提供程序。
+    /// </summary>
+    public ILocalizedStringProvider LocalizedStringProvider { get; private set; }
+    internal async ValueTask SetProvider(ILocalizedStringProvider newProvider)
+    {
+        if (newProvider is null)
+        {
+            throw new ArgumentNullException(nameof(newProvider));
+        }
+
+        if (ReferenceEquals(this.LocalizedStringProvider, newProvider))
+        {
+            return;
+        }
+
+        this.LocalizedStringProvider = newProvider;
+        this.PropertyChanged?.Invoke(this, new(nameof(this.RestoreDefault)));
+        this.PropertyChanged?.Invoke(this, new(nameof(this.MoreTools)));
+        this.PropertyChanged?.Invoke(this, new(nameof(this.AddedTools)));
+    }
+   public LocalizedString RestoreDefault => LocalizedStringProvider.Get0("Settings.Tools.RestoreDefault");
+   public LocalizedString MoreTools => LocalizedStringProvider.Get0("Settings.Tools.MoreTools");
+   public LocalizedString AddedTools => LocalizedStringProvider.Get0("Settings.Tools.AddedTools");
+#pragma warning disable CS0067
+    /// <inheritdoc />
+    public event PropertyChangedEventHandler PropertyChanged;
+#pragma warning restore CS0067
+    public override string ToString() => "Lang.Settings.Tools.";
+}
