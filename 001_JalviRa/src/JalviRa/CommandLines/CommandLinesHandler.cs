@@ -97,13 +97,14 @@ public static class CommandLinesHandler
     }
 
     /// <summary>
-    /// A null page is passed on to SettingHelper unchanged.
+    /// A null page is passed on to SettingHelper unchanged. The window opens on the main window's
+    /// screen.
     /// </summary>
     private static void OpenSettings(SettingPage? page)
     {
         Dispatcher.UIThread.InvokeAsync(() =>
         {
-            SettingHelper.OpenSetting(page: page);
+            SettingHelper.OpenSetting(Container.Current.EnsureGet<IWindowManager>().GetCurrentMonitor()!, page);
         });
     }
 
