@@ -78,7 +78,7 @@ public static class CommandLinesHandler
             // waiting, so Handle returns before the panel opens.
             Dispatcher.UIThread.InvokeAsync(() =>
             {
-                var window = App?.Windows
+                var window = Esb.App?.Windows
                                .OfType<SideToggleWindow>()
                                .FirstOrDefault(w => w.HorizontalAlignment == Avalonia.Layout.HorizontalAlignment.Right);
                 window?.ForceShowMainWindow();
@@ -88,7 +88,7 @@ public static class CommandLinesHandler
         {
             Dispatcher.UIThread.InvokeAsync(() =>
             {
-                var window = App?.Windows
+                var window = Esb.App?.Windows
                                .OfType<SideToggleWindow>()
                                .FirstOrDefault(w => w.HorizontalAlignment == Avalonia.Layout.HorizontalAlignment.Left);
                 window?.ForceShowMainWindow();
@@ -121,13 +121,13 @@ public static class CommandLinesHandler
     {
         Dispatcher.UIThread.InvokeAsync(async () =>
         {
-            var window = App?.Windows
+            var window = Esb.App?.Windows
                 .OfType<SideToggleWindow>()
                 .FirstOrDefault(w => w.HorizontalAlignment == Avalonia.Layout.HorizontalAlignment.Right);
             window?.ForceShowMainWindow();
 
             // Nothing more happens if the main window's DataContext is not a MainViewModel.
-            var easiObservation = (App?.MainWindow?.DataContext as MainViewModel)?.EasiObservation;
+            var easiObservation = (Esb.App?.MainWindow?.DataContext as MainViewModel)?.EasiObservation;
             if (easiObservation is not null)
             {
                 // Both statuses are read only after this 3-second wait, so they reflect the state
@@ -155,12 +155,12 @@ public static class CommandLinesHandler
     {
         Dispatcher.UIThread.InvokeAsync(async () =>
         {
-            var window = App?.Windows
+            var window = Esb.App?.Windows
                 .OfType<SideToggleWindow>()
                 .FirstOrDefault(w => w.HorizontalAlignment == Avalonia.Layout.HorizontalAlignment.Right);
             window?.ForceShowMainWindow();
 
-            var easiObservation = (App?.MainWindow?.DataContext as MainViewModel)?.EasiObservation;
+            var easiObservation = (Esb.App?.MainWindow?.DataContext as MainViewModel)?.EasiObservation;
             if (easiObservation is not null)
             {
                 await easiObservation.End();

@@ -53,7 +53,7 @@ public static class ExceptionStartup
             {
                 // A failure while resetting one toolbar is logged, but it stops the reset of any
                 // toolbars left in the loop.
-                foreach (var sideBar in App.Windows.OfType<SideToggleWindow>())
+                foreach (var sideBar in Apis.Esb.App!.Windows.OfType<SideToggleWindow>())
                 {
                     sideBar.SafeResetWhenDispatcherUnhandledException();
                 }
