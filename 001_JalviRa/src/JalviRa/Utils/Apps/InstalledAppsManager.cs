@@ -50,8 +50,7 @@ public class InstalledAppsManager
     private async Task GetInstalledApps()
     {
         var appInfos = await new InstalledAppsFinder().Find();
-        // InstalledAppsChanged is not raised here, so subscribers are not notified when the list
-        // is refreshed.
         _installedApps = appInfos.ToImmutableArray();
+        OnInstalledAppsChanged();
     }
 }
