@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 using Sytazo.Mcu;
 using DotNetCampus.Logging;
-using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.EasiObservation;
 using JalviRa.Native.Windows.NativeHelpers.Registry;
 using LibUsbDotNet.LibUsb;
@@ -260,7 +259,7 @@ public static class HardwareRecognizer
     {
         try
         {
-            string result = await UdiClient.GetStringAsync("/v1/device/product/model");
+            string result = await Apis.Esb.UdiClient.GetStringAsync("/v1/device/product/model");
             if (!string.IsNullOrEmpty(result))
             {
                 ProductModel? model = JsonSerializer.Deserialize(result, HardwareModelContext.Default.ProductModel);
@@ -332,7 +331,7 @@ public static class HardwareRecognizer
     {
         try
         {
-            var result = await UdiClient.PostStringAsync("/v1/iris/system/firmwareEnvironmentVariable",
+            var result = await Apis.Esb.UdiClient.PostStringAsync("/v1/iris/system/firmwareEnvironmentVariable",
                 """{"name":"SytazoHashKey","guid":"{67a17184-a208-4bb6-b601-4a4dcf628ef0}","dataLength":48}""");
 
             Log.Info($"GetBiosInfoByUdi:{result}");
