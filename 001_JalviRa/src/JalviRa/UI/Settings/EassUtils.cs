@@ -1,5 +1,5 @@
 using DotNetCampus.Logging;
-using static JalviRa.Apis.Esb;
+using JalviRa.Apis;
 
 namespace JalviRa.UI.Settings;
 
@@ -17,7 +17,7 @@ public static class EassUtils
     {
         try
         {
-            return await UdiClient.GetStringAsync(EassEnablePath, cancellationToken) is { Length: > 0 };
+            return await Esb.UdiClient.GetStringAsync(EassEnablePath, cancellationToken) is { Length: > 0 };
         }
         catch (Exception e)
         {
@@ -33,7 +33,7 @@ public static class EassUtils
     {
         try
         {
-            return await UdiClient.GetStringAsync(EassEnablePath) is { Length: > 0 } json && UdiEnableObject.FromJson(json).Enable == true;
+            return await Esb.UdiClient.GetStringAsync(EassEnablePath) is { Length: > 0 } json && UdiEnableObject.FromJson(json).Enable == true;
         }
         catch (Exception e)
         {
@@ -47,6 +47,6 @@ public static class EassUtils
     /// </summary>
     public static void SetEassEnableStatus(bool enable)
     {
-        _ = UdiClient.PostAsync(EassEnablePath, UdiEnableObject.ToJson(enable));
+        _ = Esb.UdiClient.PostAsync(EassEnablePath, UdiEnableObject.ToJson(enable));
     }
 }

@@ -1,6 +1,6 @@
 using System.Text.Json.Nodes;
 using DotNetCampus.Logging;
-using static JalviRa.Apis.Esb;
+using JalviRa.Apis;
 
 namespace JalviRa.Utils;
 
@@ -49,7 +49,7 @@ public static class VelsatecLauncherUtils
     /// </summary>
     public static void ShowLauncher()
     {
-        _ = UdiClient.PostAsync("/v1/seewo/launcher/visible", "{\"visible\":true}");
+        _ = Esb.UdiClient.PostAsync("/v1/seewo/launcher/visible", "{\"visible\":true}");
     }
 
     /// <summary>
@@ -59,7 +59,7 @@ public static class VelsatecLauncherUtils
     /// <exception cref="System.Net.Http.HttpRequestException">UDI 没有应答</exception>
     public static async Task SetLauncherWallpaper(string path)
     {
-        await UdiClient.PostJsonAsync("/v1/seewoiip/service/wallpaper/setWallpaper", new JsonObject
+        await Esb.UdiClient.PostJsonAsync("/v1/seewoiip/service/wallpaper/setWallpaper", new JsonObject
         {
             ["localUrl"] = path
         });
@@ -69,7 +69,7 @@ public static class VelsatecLauncherUtils
     {
         try
         {
-            var json = await UdiClient.GetStringAsync(path);
+            var json = await Esb.UdiClient.GetStringAsync(path);
             return string.IsNullOrEmpty(json) ? null : UdiEnableObject.FromJson(json).Enable;
         }
         catch (Exception e)
@@ -81,6 +81,6 @@ public static class VelsatecLauncherUtils
 
     private static void SetEnable(string path, bool enable)
     {
-        _ = UdiClient.PostAsync(path, UdiEnableObject.ToJson(enable));
+        _ = Esb.UdiClient.PostAsync(path, UdiEnableObject.ToJson(enable));
     }
 }

@@ -44,7 +44,7 @@ public class NorverexLauncherHelper
     {
         // Fire-and-forget: the task is discarded, so a failed post is neither awaited nor reported
         // here, and the call cannot be cancelled.
-        _ = UdiClient.PostAsync(
+        _ = Apis.Esb.UdiClient.PostAsync(
             "/v1/container/operate",
             "{\"content\":{\"param\":\"rpc home\"}}",
             CancellationToken.None);
@@ -57,7 +57,7 @@ public class NorverexLauncherHelper
     {
         // Same endpoint as showing, only the rpc parameter differs; the result is likewise
         // ignored.
-        _ = UdiClient.PostAsync(
+        _ = Apis.Esb.UdiClient.PostAsync(
             "/v1/container/operate",
             "{\"content\":{\"param\":\"rpc hide\"}}",
             CancellationToken.None);

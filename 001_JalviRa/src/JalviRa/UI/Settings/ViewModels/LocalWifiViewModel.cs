@@ -6,6 +6,7 @@ using System.Reactive.Linq;
 using System.Threading.Tasks;
 using DotNetCampus.Logging;
 using JalviRa.Apis;
+using JalviRa.Utils;
 using ReactiveUI;
 
 namespace JalviRa.UI.Settings.ViewModels;

@@ -11,6 +11,7 @@ using Avalonia.Media;
 using JalviRa.Framework.Input.Commands;
 using JalviRa.Apis;
 using JalviRa.Framework.Mvvm;
+using JalviRa.Utils;
 using ReactiveUI;
 using CommandWpf = System.Windows.Input.ICommand;
 
@@ -51,7 +52,7 @@ public class NetworkSettingsViewModel : ViewModelBase
     /// </summary>
     public void OnEnter()
     {
-        UdiClient.GetJsonIrisAsync(Esb.UdiClient, WlanEnumInterfaceList)
+        UdiClientExtensions.GetJsonIrisAsync(Esb.UdiClient, WlanEnumInterfaceList)
             .Then(x =>
             {
                 // Only the first adapter in the result is shown; an empty or missing result leaves
@@ -64,7 +65,7 @@ public class NetworkSettingsViewModel : ViewModelBase
             });
         // Adapter changes re-run the same enumeration, so the shown adapter follows plug and
         // unplug events.
-        UdiClient.ListenIris(Esb.UdiClient, WlanOnInterfaceChanged, new JsonObject()
+        UdiClientExtensions.ListenIris(Esb.UdiClient, WlanOnInterfaceChanged, new JsonObject()
         {
             ["id"] = Guid.NewGuid().ToString(),
         }, HandleWlanOnInterfaceChanged);
@@ -76,7 +77,7 @@ public class NetworkSettingsViewModel : ViewModelBase
     {
         // Cancelling only stops the loop at its next check, so one more probe can still run.
         _loopCancellationTokenSource?.Cancel();
-        UdiClient.UnListenIris(Esb.UdiClient, WlanOnInterfaceChanged, new JsonObject()
+        UdiClientExtensions.UnListenIris(Esb.UdiClient, WlanOnInterfaceChanged, new JsonObject()
         {
             ["id"] = Guid.NewGuid().ToString(),
         }, HandleWlanOnInterfaceChanged);
@@ -88,7 +89,7 @@ public class NetworkSettingsViewModel : ViewModelBase
     /// </summary>
     private void HandleWlanOnInterfaceChanged(string obj)
     {
-        UdiClient.GetJsonIrisAsync(Esb.UdiClient, WlanEnumInterfaceList)
+        UdiClientExtensions.GetJsonIrisAsync(Esb.UdiClient, WlanEnumInterfaceList)
             .Then(x =>
             {
                 LocalWifiViewModel = x?["result"]?.AsArray().OfType<JsonObject>().Select(y => new LocalWifiViewModel(

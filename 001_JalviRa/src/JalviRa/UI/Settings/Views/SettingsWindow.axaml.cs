@@ -17,7 +17,7 @@ using Avalonia.Threading;
 using Lsj.Util.Win32;
 using Lsj.Util.Win32.BaseTypes;
 using Lsj.Util.Win32.Enums;
-using JalviRa.Native.Linux;
+using NativeHelpers = JalviRa.Native.Linux.NativeHelpers;
 using Sytazo.X11;
 using System.Text;
 using JalviRa.Utils;
@@ -126,7 +126,7 @@ public partial class SettingsWindow : Window
         }
     }
 
-    public unsafe SettingsWindow(Screen screen)
+    public SettingsWindow(Screen screen)
     {
         _screen = screen;
         InitializeComponent();
@@ -199,14 +199,17 @@ public partial class SettingsWindow : Window
                 // The bytes end in a zero so the native side reads a C string. The pointer is only
                 // pinned inside this block, so XSetClassHint has to run here. res_name and
                 // res_class share the same buffer.
-                fixed (byte* ptr = Encoding.Latin1.GetBytes("com.example.jalvira.settings\0"))
+                unsafe
                 {
-                    var classHint = new NativeHelpers.XClassHint
+                    fixed (byte* ptr = Encoding.Latin1.GetBytes("com.example.jalvira.settings\0"))
                     {
-                        res_name = (nint)ptr,
-                        res_class = (nint)ptr
-                    };
-                    NativeHelpers.XLib.XSetClassHint((nint)display, handle, in classHint);
+                        var classHint = new NativeHelpers.XClassHint
+                        {
+                            res_name = (nint)ptr,
+                            res_class = (nint)ptr
+                        };
+                        NativeHelpers.XLib.XSetClassHint((nint)display, handle, in classHint);
+                    }
                 }
             }
 

@@ -62,7 +62,7 @@ public partial class UpdatePage : UserControl
             // A missing value or empty path falls through to the warning toast.
             if (!string.IsNullOrEmpty(filePath))
             {
-                ShellExecutor.StartProcessWithShellProcessToken(filePath);
+                ShellExecutor.StartProcessWithShellProcessToken(filePath, null);
                 return;
             }
         }

@@ -580,13 +580,13 @@ public partial class ActivatingView : UserControl
                 else
                 {
                     Log.Warn("[ActivatingView] 打开升级助手失败。升级助手路径无效或不存在。");
-                    new ToastWindow("打开升级助手失败", tipColor: TipColor.Orange).Show();
+                    new ToastWindow("打开升级助手失败", color: TipColor.Orange).Show();
                 }
             }
             catch (Exception exception)
             {
                 Log.Warn("[ActivatingView] 打开升级助手失败。", exception);
-                new ToastWindow("打开升级助手失败", tipColor: TipColor.Orange).Show();
+                new ToastWindow("打开升级助手失败", color: TipColor.Orange).Show();
             }
 
         }
@@ -609,13 +609,13 @@ public partial class ActivatingView : UserControl
                 catch (Exception exception)
                 {
                     Log.Warn("[ActivatingView] 打开升级助手失败。", exception);
-                    new ToastWindow("打开升级助手失败", tipColor: TipColor.Orange).Show();
+                    new ToastWindow("打开升级助手失败", color: TipColor.Orange).Show();
                 }
             }
             else
             {
                 Log.Warn("[ActivatingView] 打开升级助手失败。升级助手路径无效或不存在。");
-                new ToastWindow("打开升级助手失败", tipColor: TipColor.Orange).Show();
+                new ToastWindow("打开升级助手失败", color: TipColor.Orange).Show();
             }
         }
         else

@@ -56,7 +56,7 @@ public partial class AboutPage : UserControl,
             {
                 try
                 {
-                    var deviceInfo = await UdiClient.GetJsonAsync("/v1/seewo/ifp/deviceinfo");
+                    var deviceInfo = await Apis.Esb.UdiClient.GetJsonAsync("/v1/seewo/ifp/deviceinfo");
                     // Controls may only be touched on the UI thread.
                     _ = Dispatcher.UIThread.InvokeAsync(() =>
                     {

@@ -6,6 +6,7 @@ using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Shapes;
 using Avalonia.Data;
 using Avalonia.Data.Converters;
+using Avalonia.Input;
 using Avalonia.Interactivity;
 using Avalonia.Layout;
 using Avalonia.Markup.Xaml;
@@ -17,6 +18,8 @@ using Sytazo.GurnetUi.Controls;
 using JalviRa.UI.Controls;
 using JalviRa.Utils.Converters;
 using Window = Avalonia.Controls.Window;
+using Button = Avalonia.Controls.Button;
+using Path = Avalonia.Controls.Shapes.Path;
 
 namespace JalviRa.UI.Settings.Views.Pages;
 
