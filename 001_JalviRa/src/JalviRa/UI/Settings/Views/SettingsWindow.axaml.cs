@@ -211,9 +211,9 @@ public partial class SettingsWindow : Window
                         NativeHelpers.XLib.XSetClassHint((nint)display, handle, in classHint);
                     }
                 }
-            }
 
-            X11.XCloseDisplay(display);
+                X11.XCloseDisplay(display);
+            }
         }
 
         #endregion
