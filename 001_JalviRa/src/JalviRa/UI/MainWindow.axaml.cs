@@ -539,7 +539,7 @@ public partial class MainWindow : Window, ISideBarService
         }
         else
         {
-            SetWindowNonClickThrough();
+            this.SetWindowNonClickThrough();
         }
     }
 

@@ -5,7 +5,11 @@ using Avalonia.Controls;
 using Avalonia.Platform;
 using Avalonia.Threading;
 using dotnetCampus.Threading.Reentrancy;
+using JalviRa.Native.Linux.NativeHelpers;
+using JalviRa.Native.Linux.NativeWrappers;
 using JalviRa.Utils;
+using Lsj.Util.Win32;
+using Lsj.Util.Win32.Enums;
 
 namespace JalviRa.UI.Utils;
 
@@ -122,6 +126,31 @@ public static class WindowExtensions
 			// The handler detaches itself so that the completion source is set exactly once.
 			window.Closed -= OnClosed;
 			taskCompletionSource.SetResult();
+		}
+	}
+
+	/// <summary>
+	/// 取消窗口的点击穿透，使整个窗口重新接收输入（与简约模式只保留侧边条可点击相对）。
+	/// </summary>
+	public static unsafe void SetWindowNonClickThrough(this Window window)
+	{
+		if (window.TryGetPlatformHandle() is not { } handle)
+		{
+			return;
+		}
+
+		if (OperatingSystem.IsLinux())
+		{
+			// The X input shape is set back to one rectangle over the whole window.
+			using var display = XDisplay.Open();
+			var size = PixelSize.FromSize(window.ClientSize, window.RenderScaling);
+			var rectangle = new XLib.XRectangle { x = 0, y = 0, width = (ushort)size.Width, height = (ushort)size.Height };
+			XLib.XShapeCombineRectangles((nint)display, handle.Handle, XLib.ShapeKind.Input, 0, 0, &rectangle, 1, XLib.ShapeOp.Set, XLib.Ordering.UnSorted);
+		}
+		else if (OperatingSystem.IsWindows())
+		{
+			var exStyle = (int)(nint)User32.GetWindowLong(handle.Handle, GetWindowLongIndexes.GWL_EXSTYLE);
+			User32.SetWindowLong(handle.Handle, GetWindowLongIndexes.GWL_EXSTYLE, (nint)(exStyle & ~(int)WindowStylesEx.WS_EX_TRANSPARENT));
 		}
 	}
 }

@@ -32,6 +32,7 @@ public sealed class MainViewModel : ServiceViewModel
         DesktopFiles = CreateChild<DesktopFilesViewModel>();
         ProcessManager = CreateChild<ProcessManagerViewModel>();
         AllApps = CreateChild<AllAppsViewModel>();
+        LocalApps = CreateChild<LocalAppsViewModel>();
         HandyTools=CreateChild<HandyToolsViewModel>();
         MultiScreen = CreateChild<MultiScreenModeViewModel>();
         // The task keeps only the latest pending request: calls made during an update wait for it
@@ -62,6 +63,7 @@ public sealed class MainViewModel : ServiceViewModel
     public ProcessManagerViewModel ProcessManager { get; }
     public DesktopFilesViewModel DesktopFiles { get; }
     public AllAppsViewModel AllApps { get; }
+    public LocalAppsViewModel LocalApps { get; }
 
     /// <summary>
     /// 多屏模式管理

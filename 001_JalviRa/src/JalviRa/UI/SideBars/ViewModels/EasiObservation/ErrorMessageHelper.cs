@@ -24,7 +24,7 @@ internal static  class ErrorMessageHelper
                 21 => Localizations.Lang.Current.EO.Error.MicrophoneErrorTryRestartDevice, // 麦克风异常，请重启设备
                 32 or 33 => Localizations.Lang.Current.EO.Error.NoComputeDeviceTryContactKeeper,// 未找到可用的算力设备，请联系学校管理员
                 34 => Localizations.Lang.Current.EO.Error.ComputeDeviceNotActivated, // 算力设备未激活
-                46 => Localizations.Lang.Current.EO.Error.SeewoServiceNotInstalled, // 未安装服务
+                46 => Localizations.Lang.Current.EO.Error.VelsatecServiceNotInstalled, // 未安装服务
                 47 => Localizations.Lang.Current.EO.Error.UnboundSchool, // 未绑定学校
                 48 or 49 => Localizations.Lang.Current.EO.Error.NetworkErrorTryLater, // "请稍后重试",
                 _ => Localizations.Lang.Current.EO.Error.ServiceErrorTryContactKeeper
@@ -33,7 +33,7 @@ internal static  class ErrorMessageHelper
             0x50 => Localizations.Lang.Current.EO.Error.CourseStartFailedTryContactKeeper, // "上课失败，请联系学校管理员",
             <= 0x5f and >= 0x51 => Localizations.Lang.Current.EO.Error.CourseStartFailedTryAgain, // "上课失败，请稍后重试",
             <= 0x6f and >= 0x60 => Localizations.Lang.Current.EO.Error.CourseStopAbnormallyDataMayLost, // "课程异常，已异常中止，老师注意印读数据不会被记录",
-            <= 0xaf and >= 0xa0 => Localizations.Lang.Current.EO.Error.ServiceErrorInstallSeewoService, // 上课异常，未安装相关组件，请联系管理员
+            <= 0xaf and >= 0xa0 => Localizations.Lang.Current.EO.Error.ServiceErrorInstallVelsatecService, // 上课异常，未安装相关组件，请联系管理员
             <= 0xbe and >= 0xb0 => errorCode switch
             {
                 0xb0 => Localizations.Lang.Current.EO.Error.ServiceErrorDataMayLost, // 服务异常，老师注意印读数据不会被记录

@@ -162,7 +162,7 @@ public sealed class SchoolClassroomViewModel : ServiceViewModel, ISideBarDataPro
 
         if (!File.Exists(exePath))
         {
-            FailMessage = Lang.Current.School.Tip.InstallSeewoServiceFirst;
+            FailMessage = Lang.Current.School.Tip.InstallVelsatecServiceFirst;
         }
 
         try
@@ -172,7 +172,7 @@ public sealed class SchoolClassroomViewModel : ServiceViewModel, ISideBarDataPro
         }
         catch (Exception ex)
         {
-            FailMessage = Lang.Current.School.Tip.InstallSeewoServiceFirst;
+            FailMessage = Lang.Current.School.Tip.InstallVelsatecServiceFirst;
             Log.Error($"[SeewoServiceAssistant] Start SeewoServiceAssistant Failed", ex);
         }
         FridayConfig.EventReportAction.ReportEvent("sidebar_top_school_click");

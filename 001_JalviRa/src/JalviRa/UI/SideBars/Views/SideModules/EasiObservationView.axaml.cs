@@ -3,9 +3,12 @@ using Avalonia;
 using Avalonia.Animation;
 using Avalonia.Animation.Easings;
 using Avalonia.Controls;
+using Avalonia.Controls.Templates;
+using Avalonia.Data.Converters;
 using Avalonia.Input;
 using Avalonia.Interactivity;
 using Avalonia.Media;
+using Avalonia.Styling;
 using Avalonia.Threading;
 using Sytazo.Mcu;
 using DotNetCampus.Logging;
@@ -46,9 +49,19 @@ public partial class EasiObservationView : UserControl
         set => SetValue(IsInSimpleModeProperty, value);
     }
 
+    /// <summary>
+    /// 课堂智能反馈系统的错误码转为提示文字
+    /// </summary>
+    public static FuncValueConverter<int, string> ErrorCodeToMessageConverter { get; } = new(code => ErrorMessageHelper.GetErrorMessageByErrorCode(code));
+
     public EasiObservationView()
     {
         InitializeComponent();
+        // The button templates and the zoom icon come from the code-built part of this view.
+        Styles.Add(new Style(x => x.OfType<Button>()) { Setters = { new Setter(TemplateProperty, new FuncControlTemplate(CreateContentPresenterTemplate)) } });
+        Styles.Add(new Style(x => x.OfType<Button>().Class("OnlyText")) { Setters = { new Setter(TemplateProperty, new FuncControlTemplate(CreateRoundedTextTemplate)) } });
+        Styles.Add(new Style(x => x.OfType<Button>().Class("Centered")) { Setters = { new Setter(TemplateProperty, new FuncControlTemplate(CreateCenteredContentTemplate)) } });
+        ZoomInImage.Source = CreateZoomInIcon();
     }
 
     public EasiObservationView(EasiObservationViewModel viewModel) : this()

@@ -9,7 +9,7 @@ using Avalonia.Media.Immutable;
 
 namespace JalviRa.UI.SideBars.Views.SideModules;
 
-public partial class NorvavanObservationView : UserControl
+public partial class EasiObservationView
 {
     /// <summary>
     /// Returns a fresh pen on each call, so the three strokes never share one Pen instance.
