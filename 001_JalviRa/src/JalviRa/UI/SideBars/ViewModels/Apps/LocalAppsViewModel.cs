@@ -12,6 +12,7 @@ using DotNetCampus.Logging;
 using dotnetCampus.Threading.Reentrancy;
 using JalviRa.Apis.Services.Apps;
 using JalviRa.Apis.Services.Apps.InstalledApps;
+using JalviRa.Apis.Services.Apps.PinnedApps;
 using JalviRa.Apis.Services.Apps.PinnedApps.Configs;
 using JalviRa.Apis.Services.DesktopWindows;
 using JalviRa.Apis.Services.SideBarActions;
