@@ -4,7 +4,6 @@ using Avalonia.Controls;
 using Avalonia.Layout;
 using Avalonia.Platform;
 using DotNetCampus.Logging;
-using JalviRa.Services;
 
 namespace JalviRa.UI.Utils;
 
