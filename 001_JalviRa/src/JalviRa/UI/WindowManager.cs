@@ -286,7 +286,7 @@ public class WindowManager : IWindowManager
         // The timestamp is whole seconds since the Unix epoch, in UTC.
         var timestamp = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         // The request is fire-and-forget, so a failed report does not affect the side bars.
-        _ = UdiClient.PostAsync("/v1/seewoIfp/apm/appStartupTime", $$"""
+        _ = Apis.Esb.UdiClient.PostAsync("/v1/seewoIfp/apm/appStartupTime", $$"""
                     {"type": 1, "timestamp":{{timestamp}}, "appName":"residentsidebar"}
                     """);
     }

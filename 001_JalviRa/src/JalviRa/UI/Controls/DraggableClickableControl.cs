@@ -8,6 +8,7 @@ using Avalonia.Controls;
 using Avalonia.Controls.Metadata;
 using Avalonia.Input;
 using Avalonia.Interactivity;
+using Avalonia.LogicalTree;
 using Avalonia.VisualTree;
 
 namespace JalviRa.UI.Controls;
@@ -295,7 +296,7 @@ public class DraggableClickableControl : ContentControl
     {
         // Skipped while detached. The result is recomputed only on the next Command,
         // CommandParameter or CanExecuteChanged change.
-        if (IsAttachedToLogicalTree is false)
+        if (((ILogical)this).IsAttachedToLogicalTree is false)
         {
             return;
         }

@@ -86,7 +86,7 @@ public class SolidColorImageControl : Control
 
         var sourceRect = new Rect(bounds.Size);
         var topLevel = this.GetTopLevelWindow();
-        var transform = TransformToVisual(topLevel) ?? Matrix.Identity;
+        var transform = this.TransformToVisual(topLevel) ?? Matrix.Identity;
         var scaling = VisualRoot?.RenderScaling ?? 1.0;
         var scalingMatrix = Matrix.CreateScale(scaling, scaling);
         var matrix = scalingMatrix * transform;
@@ -173,7 +173,7 @@ public class SolidColorImageControl : Control
         /// <inheritdoc />
         public void Render(ImmediateDrawingContext context)
         {
-            var leaseFeature = context.TryGetFeature<ISkiaSharpApiLeaseFeature>();
+            var leaseFeature = context.TryGetFeature(typeof(ISkiaSharpApiLeaseFeature)) as ISkiaSharpApiLeaseFeature;
             if (leaseFeature is null)
             {
                 return;

@@ -116,7 +116,7 @@ public class DebugViewModel : ReactiveObject
     private IEnumerable<TopLevel> EnumerateMainTopLevels()
     {
         // ReSharper disable once LoopCanBeConvertedToQuery
-        foreach (var window in App.Windows)
+        foreach (var window in Apis.Esb.App.Windows)
         {
             if (window is
                 {

@@ -16,7 +16,7 @@ public static partial class ImageLoader
     /// Returns null when the path is null, the file is missing, the extension is not .svg or .png,
     /// or loading throws.
     /// </summary>
-    public static Bitmap? TryLoadFromFile(string? filePath, int? desiredUniformSize)
+    public static Bitmap? TryLoadFromFile(string? filePath, int? desiredUniformSize = null)
     {
         if (filePath is null || File.Exists(filePath) is false)
         {

@@ -49,13 +49,13 @@ public class InputElementDragMove
     /// 它是新的实现方式，适用于 Avalonia UI 11.0 及以上的版本。
     /// 获取窗口坐标系统的位置。
     /// </summary>
-    public required Func<Point>? PositionGetter { get; init; }
+    public Func<Point>? PositionGetter { get; init; }
 
     /// <summary>
     /// 它是新的实现方式，适用于 Avalonia UI 11.0 及以上的版本。
     /// 设置窗口坐标系统的位置。
     /// </summary>
-    public required Action<Point>? PositionSetter { get; init; }
+    public Action<Point>? PositionSetter { get; init; }
 
     /// <summary>
     /// 如果拖拽取消，自动恢复之前的位置。

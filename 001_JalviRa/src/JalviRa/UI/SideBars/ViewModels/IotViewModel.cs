@@ -229,7 +229,7 @@ public class IotViewModel : ServiceViewModel
         // Hiding and sending the command are started without awaiting, so the command completes at
         // once and their failures are not observed here.
         _ = Container.Current.EnsureGet<ISideBarService>().HideAsync();
-        _ = UdiClient.SendCommandAsync("/v1/touchmenu/control", "MORE_SETTING");
+        _ = Apis.Esb.UdiClient.SendCommandAsync("/v1/touchmenu/control", "MORE_SETTING");
         return Task.CompletedTask;
     }
 

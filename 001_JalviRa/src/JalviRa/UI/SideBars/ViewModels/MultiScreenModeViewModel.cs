@@ -110,8 +110,8 @@ public class MultiScreenModeViewModel : ServiceViewModel, ISideBarDataProvider
     {
         // Notification handlers are registered before the initial fetches start, so a change
         // pushed during startup is not missed.
-        UdiClient.AddHandler("/v1/seewomulti_screen/service/info/multi_teachingInfo", HandleMultiTeachingMode);
-        UdiClient.AddHandler("/v1/seewoIfp/screen/currentmode", HandleScreenMode);
+        Apis.Esb.UdiClient.AddHandler("/v1/seewomulti_screen/service/info/multi_teachingInfo", HandleMultiTeachingMode);
+        Apis.Esb.UdiClient.AddHandler("/v1/seewoIfp/screen/currentmode", HandleScreenMode);
 
         _ = InitScreenModeAsync();
         _ = RefreshViewAsync();
@@ -220,7 +220,7 @@ public class MultiScreenModeViewModel : ServiceViewModel, ISideBarDataProvider
             {
                 // On failure IsShow and the button state keep their previous values; only the
                 // error is logged.
-                var mode = await UdiClient.GetStringAsync("/v1/seewomulti_screen/service/info/multi_teachingInfo");
+                var mode = await Apis.Esb.UdiClient.GetStringAsync("/v1/seewomulti_screen/service/info/multi_teachingInfo");
                 Log.Info($"GetMultiTeachingMode {mode}");
                 UpdateIsMultiTeachingMode(mode);
                 RefreshButtonState();
@@ -335,7 +335,7 @@ public class MultiScreenModeViewModel : ServiceViewModel, ISideBarDataProvider
     {
         try
         {
-            var content = await UdiClient.GetStringAsync("/v1/seewoIfp/screen/currentmode");
+            var content = await Apis.Esb.UdiClient.GetStringAsync("/v1/seewoIfp/screen/currentmode");
             if (string.IsNullOrEmpty(content))
             {
                 return;

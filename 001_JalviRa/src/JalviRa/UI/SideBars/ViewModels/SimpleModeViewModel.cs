@@ -38,7 +38,7 @@ public class SimpleModeViewModel : ServiceViewModel, ISideBarDataProvider
     {
         // Mode changes pushed on this path go through the same parsing as the reply to the initial
         // query.
-        UdiClient.AddHandler("/v1/touchmenu/mode", DockModeHandler);
+        Apis.Esb.UdiClient.AddHandler("/v1/touchmenu/mode", DockModeHandler);
         
         SystemDesktopCommand = new ActionCommand(SystemBehaviour.ShowDesktop);
         VelsatecDesktopCommand = new ActionCommand(VelsatecLauncherUtils.ShowLauncher);
@@ -96,7 +96,7 @@ public class SimpleModeViewModel : ServiceViewModel, ISideBarDataProvider
         // configuration alone.
         if (HardwareRecognizer.IsGeneration8Device)
         {
-            return UdiClient.PostAsync("/v1/touchmenu/mode", JsonSerializer.Serialize(new UdiStringModeObject { Mode = isSimpleMode ? "1" : "0" }, SimpleModeJsonContext.Default.UdiStringModeObject));
+            return Apis.Esb.UdiClient.PostAsync("/v1/touchmenu/mode", JsonSerializer.Serialize(new UdiStringModeObject { Mode = isSimpleMode ? "1" : "0" }, SimpleModeJsonContext.Default.UdiStringModeObject));
         }
         return Task.CompletedTask;
     }
@@ -132,7 +132,7 @@ public class SimpleModeViewModel : ServiceViewModel, ISideBarDataProvider
         }
         try
         {
-            var content = await UdiClient.GetStringAsync("/v1/touchmenu/mode");
+            var content = await Apis.Esb.UdiClient.GetStringAsync("/v1/touchmenu/mode");
             UpdateSimpleMode(content);
         }
         catch (Exception ex)
@@ -159,7 +159,7 @@ public class SimpleModeViewModel : ServiceViewModel, ISideBarDataProvider
         }
         try
         {
-            var content = await UdiClient.GetStringAsync("/v1/touchmenu/mode");
+            var content = await Apis.Esb.UdiClient.GetStringAsync("/v1/touchmenu/mode");
             UpdateSimpleMode(content);
         }
         catch (Exception ex)
@@ -227,7 +227,7 @@ public class SimpleModeViewModel : ServiceViewModel, ISideBarDataProvider
 
     private void HalfScreenEnabled()
     {
-        _ = UdiClient.SetEnableAsync("/v1/system/screen/half/enable", true);
+        _ = Apis.Esb.UdiClient.SetEnableAsync("/v1/system/screen/half/enable", true);
     }
     
     private void OpenSetting(Avalonia.Controls.Control control)
@@ -246,7 +246,7 @@ public class SimpleModeViewModel : ServiceViewModel, ISideBarDataProvider
         // The side bar is hidden without waiting before the input-source menu is requested.
         Container.Current.EnsureGet<ISideBarService>().HideAsync(null);
     
-        _ = UdiClient.PostAsync("/v1/system/show/input/menu", "");
+        _ = Apis.Esb.UdiClient.PostAsync("/v1/system/show/input/menu", "");
     }
 
     private static MainWindow? GetMainWindow()

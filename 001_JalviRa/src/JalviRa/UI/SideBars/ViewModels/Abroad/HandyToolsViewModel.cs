@@ -106,7 +106,7 @@ public class HandyToolsViewModel : ServiceViewModel, ISideBarDataProvider
     private Task OpenInputSourceAsync()
     {
         Container.Current.EnsureGet<ISideBarService>().HideAsync();
-        return UdiClient.PostAsync("/v1/system/show/input/menu", "");
+        return Apis.Esb.UdiClient.PostAsync("/v1/system/show/input/menu", "");
     }
 
     private void SideBarCapabilityProviderOnRequestReceived(object? sender, UdiServiceRequest e)

@@ -11,6 +11,7 @@ using JalviRa.Framework.Mvvm;
 using JalviRa.UI.Core;
 using JalviRa.UI.Utils;
 using JalviRa.Utils;
+using JalviRa.Utils.ComponentModel;
 using JalviRa.Utils.IO;
 using ReactiveUI;
 using static JalviRa.Apis.Esb;

@@ -693,11 +693,11 @@ public class EasiObservationViewModel : ServiceViewModel
     {
         if (HardwareRecognizer.Gen7ProductModel == Generation7ProductModel.Light)
         {
-            UdiClient.PostAsync("/v1/source/change/intercept/enable", "{\"enable\":true}");
+            Apis.Esb.UdiClient.PostAsync("/v1/source/change/intercept/enable", "{\"enable\":true}");
         }
         else if (HardwareRecognizer.Gen7ProductModel is Generation7ProductModel.Flagship or Generation7ProductModel.Future)
         {
-            UdiClient.PostAsync("/v1/system/usb/camera/source", "{\"value\":\"PC_FIRST\"}");
+            Apis.Esb.UdiClient.PostAsync("/v1/system/usb/camera/source", "{\"value\":\"PC_FIRST\"}");
         }
     }
 
@@ -705,11 +705,11 @@ public class EasiObservationViewModel : ServiceViewModel
     {
         if (HardwareRecognizer.Gen7ProductModel == Generation7ProductModel.Light)
         {
-            UdiClient.PostAsync("/v1/source/change/intercept/enable", "{\"enable\":false}");
+            Apis.Esb.UdiClient.PostAsync("/v1/source/change/intercept/enable", "{\"enable\":false}");
         }
         else if (HardwareRecognizer.Gen7ProductModel is Generation7ProductModel.Flagship or Generation7ProductModel.Future)
         {
-            UdiClient.PostAsync("/v1/system/usb/camera/source", "{\"value\":\"WITH_CHANNEL\"}");
+            Apis.Esb.UdiClient.PostAsync("/v1/system/usb/camera/source", "{\"value\":\"WITH_CHANNEL\"}");
         }
     }
 
@@ -1009,7 +1009,7 @@ public class EasiObservationViewModel : ServiceViewModel
             TryRecoverData();
             // The handlers that recover data and end lessons from the launcher are registered only
             // when the entry is shown.
-            UdiClient.AddHandler("/v1/seewo/launcher/onekey/outofclass", OnOneKeyOutOfClass);
+            Apis.Esb.UdiClient.AddHandler("/v1/seewo/launcher/onekey/outofclass", OnOneKeyOutOfClass);
         }
     }
 

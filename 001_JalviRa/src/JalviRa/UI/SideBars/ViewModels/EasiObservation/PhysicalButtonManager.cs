@@ -54,7 +54,7 @@ public class PhysicalButtonManager
             return;
         }
 
-        var udiClient = UdiClient;
+        var udiClient = Apis.Esb.UdiClient;
         const string urlPath = "/v1/seewoIfp/controlLight/changeLightStatus";
         var jsonContent = JsonSerializer.Serialize(new ChangeLightStatusInfo
         {
@@ -116,7 +116,7 @@ public class PhysicalButtonManager
 
     private void HeartBeatTimerOnElapsed(object? sender, ElapsedEventArgs e)
     {
-        var udiClient = UdiClient;
+        var udiClient = Apis.Esb.UdiClient;
         const string urlPath = "/v1/seewoIfp/controlLight/appHeartbeat";
         var jsonContent = JsonSerializer.Serialize(new HeartBeatInfo
         {

@@ -6,6 +6,7 @@ using JalviRa.Framework.Input.Commands;
 using JalviRa.Framework.Mvvm;
 using JalviRa.UI.Utils;
 using JalviRa.Utils.IO;
+using ReactiveUI;
 using Lsj.Util.Win32;
 using Lsj.Util.Win32.Structs;
 using EventParams = Sytazo.Net.WebServices.EventReport.Models.EventParamDictionary;
@@ -24,13 +25,13 @@ public class ProcessInfo : ServiceViewModel
     public IImage? Icon
     {
         get => _icon;
-        set => RaiseAndSetIfChanged(ref _icon, value);
+        set => this.RaiseAndSetIfChanged(ref _icon, value);
     }
 
     public IImage? Thumbnail
     {
         get => _thumbnail;
-        set => RaiseAndSetIfChanged(ref _thumbnail, value);
+        set => this.RaiseAndSetIfChanged(ref _thumbnail, value);
     }
 
     public ICommand ActivateCommand { get; }
@@ -68,6 +69,6 @@ public class ProcessInfo : ServiceViewModel
     public string Title
     {
         get => _title;
-        set => RaiseAndSetIfChanged(ref _title, value);
+        set => this.RaiseAndSetIfChanged(ref _title, value);
     }
 }

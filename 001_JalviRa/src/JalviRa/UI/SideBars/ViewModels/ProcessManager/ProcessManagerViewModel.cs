@@ -18,6 +18,7 @@ using JalviRa.UI.Core;
 using JalviRa.UI.Utils;
 using JalviRa.Utils;
 using JalviRa.Utils.ComponentModel;
+using ReactiveUI;
 using Lsj.Util.Win32;
 using Lsj.Util.Win32.NativeUI;
 using Lsj.Util.Win32.Structs;
@@ -39,13 +40,13 @@ public class ProcessManagerViewModel : ServiceViewModel, ISideBarDataProvider
     public bool ManageButtonEnabled
     {
         get => _manageButtonEnabled;
-        set => RaiseAndSetIfChanged(ref _manageButtonEnabled, value);
+        set => this.RaiseAndSetIfChanged(ref _manageButtonEnabled, value);
     }
 
     public bool IsShow
     {
         get => _isShow;
-        private set => RaiseAndSetIfChanged(ref _isShow, value);
+        private set => this.RaiseAndSetIfChanged(ref _isShow, value);
     }
 
     public void SetIsShow(bool isShow)
@@ -95,7 +96,7 @@ public class ProcessManagerViewModel : ServiceViewModel, ISideBarDataProvider
                 }
                 // Enumeration and the network call run on the thread pool so the delegate returns
                 // at once; the result is then handed to the UI thread.
-                _ = Task.Run(async () =>
+                Task.Run(async () =>
                 {
                     _processes = await GetProcessesAsync();
                     Dispatcher.UIThread.InvokeAsync(UpdateProcesses);
@@ -194,7 +195,7 @@ public class ProcessManagerViewModel : ServiceViewModel, ISideBarDataProvider
         var processes = new List<ProcessInfo>();
         try
         {
-            var content = await UdiClient.GetStringAsync("/v1/iris/window/visible").ConfigureAwait(false);
+            var content = await Esb.UdiClient.GetStringAsync("/v1/iris/window/visible").ConfigureAwait(false);
             if (string.IsNullOrEmpty(content)) return processes;
 
             var messageWrapper = JsonSerializer.Deserialize<MessageWrapper>(content, ProcessManagerJsonContext.Default.MessageWrapper);
@@ -207,7 +208,7 @@ public class ProcessManagerViewModel : ServiceViewModel, ISideBarDataProvider
             {
                 // The main window handle is looked up lazily and cached, because the window may
                 // not exist yet at construction.
-                _mainWindowHandle ??= App?.MainWindow?.TryGetPlatformHandle()?.Handle.ToInt64();
+                _mainWindowHandle ??= Esb.App?.MainWindow?.TryGetPlatformHandle()?.Handle.ToInt64();
                 if (handle == _mainWindowHandle) continue;
                 processes.Add(new ProcessInfo() { Handle = handle });
                 // The list is capped at four entries, which is the number of slots the sidebar
@@ -237,7 +238,7 @@ public class ProcessManagerViewModel : ServiceViewModel, ISideBarDataProvider
         try
         {
             // All windows of this app are excluded so that the sidebar never lists itself.
-            var ignoreWindowHandles = App?.Windows.Where(w => w.TryGetPlatformHandle() is not null)
+            var ignoreWindowHandles = Esb.App?.Windows.Where(w => w.TryGetPlatformHandle() is not null)
                 .Select(w => w.TryGetPlatformHandle()!.Handle).ToList() ?? [];
             var desktopHandle = WindowEnumerator.GetDesktopWindow();
             var desktopShellHandle = WindowEnumerator.GetShellWindow();
@@ -314,7 +315,7 @@ public class ProcessManagerViewModel : ServiceViewModel, ISideBarDataProvider
     {
         try
         {
-            var content = await UdiClient.GetStringAsync($"/v1/iris/window/details?handle={handle}").ConfigureAwait(false);
+            var content = await Esb.UdiClient.GetStringAsync($"/v1/iris/window/details?handle={handle}").ConfigureAwait(false);
             if (string.IsNullOrEmpty(content)) return (false, null);
             var messageWrapper = JsonSerializer.Deserialize<MessageWrapper>(content, ProcessManagerJsonContext.Default.MessageWrapper);
             if (string.IsNullOrEmpty(messageWrapper?.Message)) return (false, null);

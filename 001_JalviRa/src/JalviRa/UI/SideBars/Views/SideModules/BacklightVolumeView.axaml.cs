@@ -1,5 +1,6 @@
 using Avalonia.Controls;
 using Avalonia.Input;
+using Avalonia.Interactivity;
 using Sytazo.Net.WebServices.EventReport.Models;
 using JalviRa.Apis.Services.Foundation.FridayConfig;
 using JalviRa.UI.SideBars.Views.Core;

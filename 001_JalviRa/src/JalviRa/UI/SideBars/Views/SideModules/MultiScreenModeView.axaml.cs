@@ -217,7 +217,7 @@ public partial class MultiScreenModeView : UserControl
         // would not reach the click handler.
         try
         {
-            var response = await UdiClient.PostAsync("/v1/seewoIfp/residentSideBar/switcher"
+            var response = await Apis.Esb.UdiClient.PostAsync("/v1/seewoIfp/residentSideBar/switcher"
                 , JsonConvert.SerializeObject(new InvokeParams<IntPoint>(new IntPoint(point.X, point.Y))));
             Log.Info($"[IwbSourceManager] ShowThreeScreenSwitcher {point.X},{point.Y} {response}");
         }

@@ -19,6 +19,6 @@ public partial class AbroadTitle : UserControl
     /// </summary>
     private void SettingsButton_Click(object sender, RoutedEventArgs e)
     {
-        this.SafeGetScreen().OpenSetting(SettingPage.DisplayMode);
+        SettingHelper.OpenSetting(this.SafeGetScreen(), SettingPage.DisplayMode);
     }
 }
