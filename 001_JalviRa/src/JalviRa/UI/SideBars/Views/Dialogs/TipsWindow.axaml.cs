@@ -20,6 +20,11 @@ public partial class TipsWindow : Window
     /// </summary>
     private readonly PositionInfo _info;
 
+    public TipsWindow()
+    {
+        InitializeComponent();
+    }
+
     public TipsWindow(string info)
     {
         InitializeComponent();
