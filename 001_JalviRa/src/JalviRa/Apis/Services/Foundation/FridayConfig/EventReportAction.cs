@@ -1,4 +1,5 @@
 using JalviRa.UI.Settings.Abroad;
+using Sytazo.Net.WebServices.EventReport.Models;
 
 namespace JalviRa.Apis.Services.Foundation.FridayConfig;
 
@@ -43,8 +44,10 @@ public static class EventReportAction
     /// </summary>
     /// <param name="eventId">事件名</param>
     /// <param name="parameters">事件的相关参数</param>
-    public static void ReportEvent(string eventId, IDictionary<string, object?> parameters)
+    public static void ReportEvent(string eventId, EventParamDictionary? parameters = null)
     {
+        parameters ??= new();
+
         // When the user has opted out, events are dropped, not queued.
         if (ClientEdition.Current.FeatureSwitches.UserExperiencePlanEnabled && !UserExperiencePlanHelper.IsEnabled)
         {
