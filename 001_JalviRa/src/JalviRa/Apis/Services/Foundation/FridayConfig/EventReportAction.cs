@@ -43,10 +43,11 @@ public static class EventReportAction
     /// 上报事件
     /// </summary>
     /// <param name="eventId">事件名</param>
-    /// <param name="parameters">事件的相关参数；不传时为空</param>
+    /// <param name="parameters">事件的相关参数</param>
     public static void ReportEvent(string eventId, EventParamDictionary? parameters = null)
     {
         parameters ??= new();
+
         // When the user has opted out, events are dropped, not queued.
         if (ClientEdition.Current.FeatureSwitches.UserExperiencePlanEnabled && !UserExperiencePlanHelper.IsEnabled)
         {
