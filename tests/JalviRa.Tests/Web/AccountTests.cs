@@ -82,7 +82,7 @@ public class AccountTests(JalviRaFixture fixture)
         try
         {
             var account = Container.Current.EnsureGet<IAccountService>();
-            var sso = await account.GetSsoUserInfoAsync(null!);
+            var sso = await account.GetSsoUserInfoAsync("");
 
             Assert.True(await account.LoginBySsoUserInfoAsync(sso!));
 

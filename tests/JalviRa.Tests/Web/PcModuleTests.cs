@@ -36,5 +36,6 @@ public class PcModuleTests(JalviRaFixture fixture)
 
         Assert.False(response.Success);
         Assert.Equal(CloudResponseCode.AuthFail, response.ResponseCode);
+        Assert.Null(response.EntryCollection);
     }
 }
