@@ -20,9 +20,11 @@ public partial class TipsWindow : Window
     /// </summary>
     private readonly PositionInfo _info;
 
+    [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+    [Obsolete("For XAML runtime loader only", true)]
     public TipsWindow()
     {
-        InitializeComponent();
+        //Do nothing. For xaml runtime loader only.
     }
 
     public TipsWindow(string info)
