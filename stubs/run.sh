@@ -14,18 +14,22 @@ mkdir -p "$state"
 
 log() { echo "[run.sh] $*" >&2; }
 
-# The environment that points the program at the stand-in hosts (README, "Stand-ins and replacements").
-export UDI_URL=http://127.0.0.1:17001
-export AI_SERVICE_URL=http://127.0.0.1:17004
-export HTTP_PROXY=http://127.0.0.1:17002 HTTPS_PROXY=http://127.0.0.1:17002
-export http_proxy=$HTTP_PROXY https_proxy=$HTTPS_PROXY
-export NO_PROXY=127.0.0.1,localhost,::1 no_proxy=127.0.0.1,localhost,::1
-export STANDIN_CA_BUNDLE=${STANDIN_CA_BUNDLE:-/tmp/jalvira-standin/ca-bundle.pem}
-export SSL_CERT_FILE=$STANDIN_CA_BUNDLE
+# The environment that points the program at the stand-in hosts (README, "Stand-ins and replacements"); set only for
+# the program, so that apt and the build reach the network as usual.
+program_env() {
+    export UDI_URL=http://127.0.0.1:17001
+    export AI_SERVICE_URL=http://127.0.0.1:17004
+    export HTTP_PROXY=http://127.0.0.1:17002 HTTPS_PROXY=http://127.0.0.1:17002
+    export http_proxy=$HTTP_PROXY https_proxy=$HTTPS_PROXY
+    export NO_PROXY=127.0.0.1,localhost,::1 no_proxy=127.0.0.1,localhost,::1
+    export STANDIN_CA_BUNDLE=${STANDIN_CA_BUNDLE:-/tmp/jalvira-standin/ca-bundle.pem}
+    export SSL_CERT_FILE=$STANDIN_CA_BUNDLE
+}
 
 # A run is going: start the program again, which hands its arguments to the running one (singleton forwarding).
 if [[ -f $state/program.pid ]] && kill -0 "$(cat "$state/program.pid")" 2>/dev/null; then
     export DISPLAY=${DISPLAY:-$(cat "$state/display")}
+    program_env
     exec dotnet "$program_dir/JalviRa.dll" "$@"
 fi
 
@@ -38,8 +42,10 @@ done
 if ((${#missing[@]})); then
     if [[ $(id -u) == 0 ]] && command -v apt-get >/dev/null; then
         log "installing ${missing[*]}"
-        DEBIAN_FRONTEND=noninteractive apt-get install -y --no-install-recommends "${missing[@]}" >/dev/null \
-            || { apt-get update >/dev/null && DEBIAN_FRONTEND=noninteractive apt-get install -y --no-install-recommends "${missing[@]}" >/dev/null; }
+        export DEBIAN_FRONTEND=noninteractive
+        apt-get install -qq -y --no-install-recommends "${missing[@]}" >"$state/apt.log" 2>&1 \
+            || { apt-get update -qq >>"$state/apt.log" 2>&1 && apt-get install -qq -y --no-install-recommends "${missing[@]}" >>"$state/apt.log" 2>&1; } \
+            || log "apt-get could not install them (see $state/apt.log)"
     else
         log "missing Debian packages (install them as root): ${missing[*]}"
     fi
@@ -92,9 +98,10 @@ else
 fi
 
 # The stand-in hosts; the program starts once the UDI stand-in answers.
+program_env
 (cd "$hosts_dir" && exec dotnet JalviRa.Hosts.dll) >"$state/hosts.log" 2>&1 &
 started+=($!)
-for _ in $(seq 100); do curl -s -o /dev/null "$UDI_URL/v1/device/product/model" && break; sleep 0.1; done
+for _ in $(seq 100); do curl -s -o /dev/null --noproxy '*' "$UDI_URL/v1/device/product/model" && break; sleep 0.1; done
 
 # The MQTT broker setting: Configs.coin's DebugConfiguration key MqttBrokerEndPoint, else the board's fixed address.
 coin=${XDG_CONFIG_HOME:-$HOME/.config}/Fabrikam/JalviRa/Data/Configs.coin
