@@ -58,6 +58,8 @@ dotnet build "$root/001_JalviRa/src/JalviRa/JalviRa.csproj" -v q -nologo -p:Clie
 started=()
 cleanup() {
     rm -f "$state/program.pid"
+    # The program's own children (the observation server it starts) go with it.
+    [[ -n ${program:-} ]] && pkill -TERM -P "$program" 2>/dev/null || true
     for ((i = ${#started[@]} - 1; i >= 0; i--)); do kill "${started[i]}" 2>/dev/null || true; done
 }
 trap cleanup EXIT
