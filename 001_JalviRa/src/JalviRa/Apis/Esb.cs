@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using Avalonia;
 using Avalonia.Controls.ApplicationLifetimes;
-using Sytazo;
 using Sytazo.AppHosting.Extensions.Configuration;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 using Sytazo.Configurations;
@@ -13,7 +12,6 @@ using JalviRa.Apis.Services.SideBarActions;
 using JalviRa.Apis.Services.Udi;
 using JalviRa.UI;
 using JalviRa.UI.SideBars.ViewModels.Apps.Ipc;
-using JalviRa.UI.SideBars.ViewModels.Settings.Components.Account;
 
 namespace JalviRa.Apis;
 

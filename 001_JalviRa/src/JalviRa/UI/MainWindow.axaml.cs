@@ -28,7 +28,7 @@ using JalviRa.UI.SideBars.Views.Core;
 using JalviRa.UI.SideBars.Views.SideModules;
 using JalviRa.UI.Utils;
 using JalviRa.Utils;
-using ContentDialog = JalviRa.Framework.Controls.ContentDialog;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI;
 
@@ -539,7 +539,7 @@ public partial class MainWindow : Window, ISideBarService
         }
         else
         {
-            SetWindowNonClickThrough();
+            this.SetWindowNonClickThrough();
         }
     }
 

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Threading.Tasks;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 
 namespace JalviRa.Utils;
 
@@ -16,7 +16,7 @@ public static class InputSourceHelper
         {
             // Any failure, including an empty or malformed response, yields an empty source list
             // instead of an exception.
-            var response = await UdiClient.GetStringAsync("/v1/source/list/all");
+            var response = await Apis.Esb.UdiClient.GetStringAsync("/v1/source/list/all");
             var data = JsonSerializer.Deserialize(response ?? "", InputSourceJsonContext.Default.InputSource);
             return data;
         }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Avalonia.Controls;
 using Avalonia.Media;
 using Avalonia.Rendering;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using ReactiveUI;
 
 namespace JalviRa.UI.Debugging;
@@ -116,7 +116,7 @@ public class DebugViewModel : ReactiveObject
     private IEnumerable<TopLevel> EnumerateMainTopLevels()
     {
         // ReSharper disable once LoopCanBeConvertedToQuery
-        foreach (var window in App.Windows)
+        foreach (var window in Apis.Esb.App.Windows)
         {
             if (window is
                 {

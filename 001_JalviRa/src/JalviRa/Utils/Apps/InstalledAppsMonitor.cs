@@ -1,6 +1,6 @@
 using System.Runtime.Versioning;
 using DotNetCampus.Logging;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Native.Windows.NativeHelpers.Registry;
 using Microsoft.Win32;
 
@@ -54,7 +54,7 @@ public class InstalledAppsMonitor
     {
         // On Linux, any change to the desktop file list counts as an install change; the message
         // body is ignored.
-        UdiClient.AddHandler("/v1/iris/app/onDesktopFileListChanged", s =>
+        Apis.Esb.UdiClient.AddHandler("/v1/iris/app/onDesktopFileListChanged", s =>
         {
             onInstalledAppChanged();
         });

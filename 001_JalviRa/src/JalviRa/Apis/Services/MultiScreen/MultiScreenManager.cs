@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading.Tasks;
 using Avalonia.Platform;
-using Sytazo.AppHosting.Extensions;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 using DotNetCampus.Logging;
 using JalviRa.Apis.Services.Foundation;
@@ -14,6 +13,7 @@ using JalviRa.Utils;
 using JalviRa.Utils.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.Apis.Services.MultiScreen;
 

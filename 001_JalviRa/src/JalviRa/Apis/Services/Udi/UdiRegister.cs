@@ -4,10 +4,10 @@ using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
 using DotNetCampus.Logging;
-using JalviRa.Apis.Services.NorvavanObservation;
+using JalviRa.Apis.Services.EasiObservation;
 using JalviRa.Apis.Services.Udi.Models;
 using JalviRa.Apis.Services.Udi.Mqtt;
-using Esb;
+using static JalviRa.Apis.Esb;
 using MQTTnet;
 
 namespace JalviRa.Apis.Services.Udi;

@@ -1,12 +1,12 @@
 using System.Collections.Immutable;
 using Avalonia.Platform;
-using Sytazo.IO;
 using ReactiveUI;
 using SeewoAiServiceClient;
 using JalviRa.Framework;
 using JalviRa.Framework.Mvvm;
 using JalviRa.Apis.Services.Foundation;
 using JalviRa.Utils;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.Settings.ViewModels;
 

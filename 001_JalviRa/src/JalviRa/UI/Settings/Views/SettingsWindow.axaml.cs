@@ -9,7 +9,6 @@ using JalviRa.Apis.Services.Foundation;
 using JalviRa.UI.Settings.Views.Pages;
 using JalviRa.UI.Settings.Views.Dialogs;
 using DotNetCampus.Logging;
-using JalviRa.UI.Extensions;
 using JalviRa.UI.Utils;
 using System.Runtime.InteropServices;
 using Avalonia.Platform;
@@ -18,12 +17,9 @@ using Avalonia.Threading;
 using Lsj.Util.Win32;
 using Lsj.Util.Win32.BaseTypes;
 using Lsj.Util.Win32.Enums;
-using JalviRa.Native.Linux;
+using NativeHelpers = JalviRa.Native.Linux.NativeHelpers;
 using Sytazo.X11;
-using Sytazo.X11.Kernel.WindowsAndScreens;
 using System.Text;
-using JalviRa.Sample.Tool.Extensions;
-using Sytazo.X11.Enums;
 using JalviRa.Utils;
 using Sytazo.Net.WebServices.EventReport.Models;
 using RECT = Lsj.Util.Win32.Structs.RECT;
@@ -31,6 +27,7 @@ using XEvent = Sytazo.X11.Structs.XEvent;
 using X11Window = Sytazo.X11.BaseTypes.Window;
 using X11Bool = Sytazo.X11.BaseTypes.Bool;
 using Atom = Sytazo.X11.BaseTypes.Atom;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.Settings.Views;
 
@@ -129,7 +126,7 @@ public partial class SettingsWindow : Window
         }
     }
 
-    public unsafe SettingsWindow(Screen screen)
+    public SettingsWindow(Screen screen)
     {
         _screen = screen;
         InitializeComponent();
@@ -202,18 +199,21 @@ public partial class SettingsWindow : Window
                 // The bytes end in a zero so the native side reads a C string. The pointer is only
                 // pinned inside this block, so XSetClassHint has to run here. res_name and
                 // res_class share the same buffer.
-                fixed (byte* ptr = Encoding.Latin1.GetBytes("com.example.jalvira.settings\0"))
+                unsafe
                 {
-                    var classHint = new NativeHelpers.XClassHint
+                    fixed (byte* ptr = Encoding.Latin1.GetBytes("com.example.jalvira.settings\0"))
                     {
-                        res_name = (nint)ptr,
-                        res_class = (nint)ptr
-                    };
-                    NativeHelpers.XLib.XSetClassHint((nint)display, handle, in classHint);
+                        var classHint = new NativeHelpers.XClassHint
+                        {
+                            res_name = (nint)ptr,
+                            res_class = (nint)ptr
+                        };
+                        NativeHelpers.XLib.XSetClassHint((nint)display, handle, in classHint);
+                    }
                 }
-            }
 
-            X11.XCloseDisplay(display);
+                X11.XCloseDisplay(display);
+            }
         }
 
         #endregion
@@ -446,7 +446,7 @@ public partial class SettingsWindow : Window
                 && !_startMousePoint.HasValue
                 && !_startRect.HasValue)
             {
-                var pointOnScreen = PointToScreen(point);
+                var pointOnScreen = this.PointToScreen(point);
                 if ((bool)User32.GetWindowRect((HWND)hWnd, out var rect))
                 {
                     _startMousePoint = pointOnScreen;
@@ -468,7 +468,7 @@ public partial class SettingsWindow : Window
             if (_startMousePoint is { } p
                 && _startRect is { } r
                 && e.GetCurrentPoint(this).Position is { } position
-                && PointToScreen(position) is { } nowMousePoint)
+                && this.PointToScreen(position) is { } nowMousePoint)
             {
                 var diffX = nowMousePoint.X - p.X;
                 var diffY = nowMousePoint.Y - p.Y;

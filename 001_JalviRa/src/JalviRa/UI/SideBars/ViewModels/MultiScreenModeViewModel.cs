@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -7,7 +6,7 @@ using System.Threading.Tasks;
 using Avalonia.Media;
 using Avalonia.Threading;
 using DotNetCampus.Logging;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.SideBarActions;
 using JalviRa.Framework.Mvvm;
 using JalviRa.Localizations;
@@ -111,8 +110,8 @@ public class MultiScreenModeViewModel : ServiceViewModel, ISideBarDataProvider
     {
         // Notification handlers are registered before the initial fetches start, so a change
         // pushed during startup is not missed.
-        UdiClient.AddHandler("/v1/seewomulti_screen/service/info/multi_teachingInfo", HandleMultiTeachingMode);
-        UdiClient.AddHandler("/v1/seewoIfp/screen/currentmode", HandleScreenMode);
+        Apis.Esb.UdiClient.AddHandler("/v1/seewomulti_screen/service/info/multi_teachingInfo", HandleMultiTeachingMode);
+        Apis.Esb.UdiClient.AddHandler("/v1/seewoIfp/screen/currentmode", HandleScreenMode);
 
         _ = InitScreenModeAsync();
         _ = RefreshViewAsync();
@@ -221,7 +220,7 @@ public class MultiScreenModeViewModel : ServiceViewModel, ISideBarDataProvider
             {
                 // On failure IsShow and the button state keep their previous values; only the
                 // error is logged.
-                var mode = await UdiClient.GetStringAsync("/v1/seewomulti_screen/service/info/multi_teachingInfo");
+                var mode = await Apis.Esb.UdiClient.GetStringAsync("/v1/seewomulti_screen/service/info/multi_teachingInfo");
                 Log.Info($"GetMultiTeachingMode {mode}");
                 UpdateIsMultiTeachingMode(mode);
                 RefreshButtonState();
@@ -336,7 +335,7 @@ public class MultiScreenModeViewModel : ServiceViewModel, ISideBarDataProvider
     {
         try
         {
-            var content = await UdiClient.GetStringAsync("/v1/seewoIfp/screen/currentmode");
+            var content = await Apis.Esb.UdiClient.GetStringAsync("/v1/seewoIfp/screen/currentmode");
             if (string.IsNullOrEmpty(content))
             {
                 return;

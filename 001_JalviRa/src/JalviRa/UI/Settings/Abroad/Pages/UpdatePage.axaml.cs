@@ -9,6 +9,7 @@ using JalviRa.Utils.IO;
 using Sytazo.Net.WebServices.EventReport.Models;
 using JalviRa.Apis.Services.SideBarActions;
 using Microsoft.Win32;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.Settings.Abroad.Pages;
 
@@ -61,7 +62,7 @@ public partial class UpdatePage : UserControl
             // A missing value or empty path falls through to the warning toast.
             if (!string.IsNullOrEmpty(filePath))
             {
-                ShellExecutor.StartProcessWithShellProcessToken(filePath);
+                ShellExecutor.StartProcessWithShellProcessToken(filePath, null);
                 return;
             }
         }

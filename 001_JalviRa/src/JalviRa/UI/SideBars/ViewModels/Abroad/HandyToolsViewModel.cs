@@ -3,7 +3,7 @@ using System.Windows.Input;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 using Sytazo.Udi.Service;
 using DotNetCampus.Logging;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.SideBarActions;
 using JalviRa.Apis.Services.Udi;
 using JalviRa.Framework.Input.Commands;
@@ -106,7 +106,7 @@ public class HandyToolsViewModel : ServiceViewModel, ISideBarDataProvider
     private Task OpenInputSourceAsync()
     {
         Container.Current.EnsureGet<ISideBarService>().HideAsync();
-        return UdiClient.PostAsync("/v1/system/show/input/menu", "");
+        return Apis.Esb.UdiClient.PostAsync("/v1/system/show/input/menu", "");
     }
 
     private void SideBarCapabilityProviderOnRequestReceived(object? sender, UdiServiceRequest e)

@@ -10,7 +10,7 @@ using Sytazo.AppHosting.Extensions.DependencyInjection;
 using Sytazo.Mcu;
 using Sytazo.Net.WebServices.Account.Seewo.QrCode;
 using DotNetCampus.Logging;
-using JalviRa.Apis.Esb;
+using static JalviRa.Apis.Esb;
 using JalviRa.Apis.Services.Account;
 using JalviRa.Apis.Services.EasiObservation;
 using JalviRa.Framework.Mvvm;
@@ -693,11 +693,11 @@ public class EasiObservationViewModel : ServiceViewModel
     {
         if (HardwareRecognizer.Gen7ProductModel == Generation7ProductModel.Light)
         {
-            UdiClient.PostAsync("/v1/source/change/intercept/enable", "{\"enable\":true}");
+            Apis.Esb.UdiClient.PostAsync("/v1/source/change/intercept/enable", "{\"enable\":true}");
         }
         else if (HardwareRecognizer.Gen7ProductModel is Generation7ProductModel.Flagship or Generation7ProductModel.Future)
         {
-            UdiClient.PostAsync("/v1/system/usb/camera/source", "{\"value\":\"PC_FIRST\"}");
+            Apis.Esb.UdiClient.PostAsync("/v1/system/usb/camera/source", "{\"value\":\"PC_FIRST\"}");
         }
     }
 
@@ -705,11 +705,11 @@ public class EasiObservationViewModel : ServiceViewModel
     {
         if (HardwareRecognizer.Gen7ProductModel == Generation7ProductModel.Light)
         {
-            UdiClient.PostAsync("/v1/source/change/intercept/enable", "{\"enable\":false}");
+            Apis.Esb.UdiClient.PostAsync("/v1/source/change/intercept/enable", "{\"enable\":false}");
         }
         else if (HardwareRecognizer.Gen7ProductModel is Generation7ProductModel.Flagship or Generation7ProductModel.Future)
         {
-            UdiClient.PostAsync("/v1/system/usb/camera/source", "{\"value\":\"WITH_CHANNEL\"}");
+            Apis.Esb.UdiClient.PostAsync("/v1/system/usb/camera/source", "{\"value\":\"WITH_CHANNEL\"}");
         }
     }
 
@@ -808,7 +808,7 @@ public class EasiObservationViewModel : ServiceViewModel
     {
         // Code 64 goes with the expired state, and a plain refresh clears the error code.
         ErrorCode = isTokenExpired ? 64 : 0;
-        LoginStatus = isTokenExpired ? LoginStatus.QrCodeExpired : LoginStatus.QrCode;
+        LoginStatus = isTokenExpired ? LoginStatus.TokenExpired : LoginStatus.QrCode;
         _lastUserId = string.Empty;
         QrCodeStatus = QrCodeStatus.LoadingQrCode;
         QrCodeImageObject? qrImage = null;
@@ -1009,7 +1009,7 @@ public class EasiObservationViewModel : ServiceViewModel
             TryRecoverData();
             // The handlers that recover data and end lessons from the launcher are registered only
             // when the entry is shown.
-            UdiClient.AddHandler("/v1/seewo/launcher/onekey/outofclass", OnOneKeyOutOfClass);
+            Apis.Esb.UdiClient.AddHandler("/v1/seewo/launcher/onekey/outofclass", OnOneKeyOutOfClass);
         }
     }
 

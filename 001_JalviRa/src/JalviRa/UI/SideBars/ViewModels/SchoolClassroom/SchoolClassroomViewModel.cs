@@ -2,14 +2,13 @@ using System.Diagnostics;
 using Avalonia;
 using Avalonia.Controls;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
-using Sytazo.AppHosting.Framework.Input.Commands;
+using JalviRa.Framework.Input.Commands;
 using DotNetCampus.Logging;
 using JalviRa.Apis.Services.DeviceInformation;
 using JalviRa.Apis.Services.Foundation;
 using JalviRa.Apis.Services.Helper;
 using JalviRa.Apis.Services.SideBarActions;
 using JalviRa.Apis.Services.希沃管家;
-using JalviRa.Extensions.Configs;
 using JalviRa.Framework.Core;
 using JalviRa.Framework.Mvvm;
 using JalviRa.Localizations;
@@ -18,6 +17,7 @@ using JalviRa.UI.Settings;
 using JalviRa.UI.Utils;
 using JalviRa.Utils;
 using ReactiveUI;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.SideBars.ViewModels.SchoolClassroom;
 
@@ -162,7 +162,7 @@ public sealed class SchoolClassroomViewModel : ServiceViewModel, ISideBarDataPro
 
         if (!File.Exists(exePath))
         {
-            FailMessage = Lang.Current.School.Tip.InstallSeewoServiceFirst;
+            FailMessage = Lang.Current.School.Tip.InstallVelsatecServiceFirst;
         }
 
         try
@@ -172,7 +172,7 @@ public sealed class SchoolClassroomViewModel : ServiceViewModel, ISideBarDataPro
         }
         catch (Exception ex)
         {
-            FailMessage = Lang.Current.School.Tip.InstallSeewoServiceFirst;
+            FailMessage = Lang.Current.School.Tip.InstallVelsatecServiceFirst;
             Log.Error($"[SeewoServiceAssistant] Start SeewoServiceAssistant Failed", ex);
         }
         FridayConfig.EventReportAction.ReportEvent("sidebar_top_school_click");

@@ -8,6 +8,7 @@ using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Data;
 using Avalonia.Interactivity;
+using Avalonia.Layout;
 using Avalonia.LogicalTree;
 using Avalonia.Media;
 using Avalonia.Media.Imaging;
@@ -24,6 +25,7 @@ using JalviRa.UI.SideBars.Views.SideModules;
 using JalviRa.UI.Utils;
 using ReactiveUI;
 using static JalviRa.Native.Linux.NativeHelpers.XLib;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.SideBars.Views.Main;
 

@@ -8,7 +8,7 @@ using Avalonia.Media;
 using Avalonia.Platform;
 using Avalonia.Threading;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
-using Sytazo.AppHosting.Framework.Input.Commands;
+using JalviRa.Framework.Input.Commands;
 using Sytazo.Net.WebServices.EventReport.Models;
 using Sytazo.Udi.Service;
 using DotNetCampus.Logging;
@@ -21,6 +21,7 @@ using JalviRa.UI.Core;
 using JalviRa.UI.SideBars.ViewModels.Apps;
 using JalviRa.UI.SideBars.Views.Core;
 using JalviRa.UI.Utils;
+using FridayConfig = JalviRa.Apis.Services.Foundation.FridayConfig;
 
 namespace JalviRa.UI.SideBars.Views.SideModules;
 
