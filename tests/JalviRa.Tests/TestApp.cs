@@ -1,4 +1,5 @@
 using Avalonia;
+using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Headless;
 using Avalonia.Themes.Fluent;
 using Sytazo.GurnetUi;
@@ -20,6 +21,16 @@ public static class TestAppBuilder
 /// </summary>
 public class TestApp : Application
 {
+    /// <summary>
+    /// The desktop lifetime the program starts with (its main window is where the settings find the main view model);
+    /// it can only be set before the application's setup completes.
+    /// </summary>
+    public override void RegisterServices()
+    {
+        ApplicationLifetime = new ClassicDesktopStyleApplicationLifetime { ShutdownMode = Avalonia.Controls.ShutdownMode.OnExplicitShutdown };
+        base.RegisterServices();
+    }
+
     public override void Initialize()
     {
         Styles.Add(new FluentTheme());

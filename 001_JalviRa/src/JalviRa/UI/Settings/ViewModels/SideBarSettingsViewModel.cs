@@ -136,7 +136,7 @@ public class SideBarSettingsViewModel : ViewModelBase, IDisposable
                         {
                             item.IsEnabled = false;
                             var TipText = (string)Lang.Current.Toast.UpToTwentyFourMiniAppsMost;
-                            var TipColors = TipColor.None;
+                            var TipColors = TipColor.Blue;
 
                             var TempTaskBar = SettingsWindow.Instance?.SafeGetScreen();
 
