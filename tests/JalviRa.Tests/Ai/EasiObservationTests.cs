@@ -1,0 +1,88 @@
+using System.Diagnostics;
+using System.Text.Json.Nodes;
+using Avalonia.Headless.XUnit;
+using JalviRa.Apis.Services.Account;
+using JalviRa.Apis.Services.EasiObservation;
+using JalviRa.Hosts.Observation;
+using JalviRa.Tests.Support;
+using JalviRa.Tests.Web;
+using JalviRa.UI.SideBars.ViewModels.EasiObservation;
+using Sytazo.AppHosting.Extensions.DependencyInjection;
+
+namespace JalviRa.Tests.Ai;
+
+/// <summary>
+/// Job 15: classroom observation through its view model, which starts the observation server (the stand-in, laid out
+/// under /opt/apps as stubs/device has it) and records over IPC with the signed-in user's token.
+/// </summary>
+[Collection(JalviRaCollection.Name)]
+public class EasiObservationTests(JalviRaFixture fixture)
+{
+    private const string AppFolder = "/opt/apps/com.brightlane.easiobservation";
+
+    [AvaloniaFact]
+    public async Task RecordsWithTheUsersTokenAndGetsTheStatisticsOfTheRecording()
+    {
+        var laidOut = LayOutServer();
+        try
+        {
+            var token = (await StandInControl.SendAsync(HttpMethod.Post, fixture.Web.ProxyAddress, "/_control/tokens",
+                new JsonObject { ["uid"] = "10003", ["nickname"] = "Teacher Qin" }))!["token"]!.GetValue<string>();
+            Assert.True(await Container.Current.EnsureGet<IAccountService>().UpdateUserInfo(token));
+
+            var viewModel = new EasiObservationViewModel();
+            // The server shows the entry once it runs.
+            await AiDevice.UntilAsync(() => EasiObservationHelper.NeedShowEasiObservation, 60);
+
+            viewModel.Start();
+            await AiDevice.UntilAsync(() => viewModel.ObservationStatus == EasiObservationStatus.Observating
+                                            || viewModel.IsStartFailed, 40);
+            Assert.Equal(EasiObservationStatus.Observating, viewModel.ObservationStatus);
+
+            await viewModel.End();
+            // The statistics answer a recording of a few seconds, shorter than the server's minimum for a report.
+            Assert.Equal((EasiObservationStatus.End, true, 0),
+                (viewModel.ObservationStatus, viewModel.IsRecordTooShort, viewModel.ErrorCode));
+        }
+        finally
+        {
+            if (laidOut)
+            {
+                // Without the entry the side bar can't start the server again when it ends.
+                Directory.Delete(AppFolder, true);
+                foreach (var server in Process.GetProcessesByName("EasiObservation"))
+                {
+                    server.Kill();
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Lays out the observation server's entry from stubs/device, pointing at the hosts program built beside the tests,
+    /// unless one is there (stubs/run.sh lays it out too); true when it did.
+    /// </summary>
+    private static bool LayOutServer()
+    {
+        if (Directory.Exists(AppFolder))
+        {
+            return false;
+        }
+        var root = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!Directory.Exists(Path.Combine(root.FullName, "stubs", "device")))
+        {
+            root = root.Parent!;
+        }
+        var source = Path.Combine(root.FullName, "stubs", "device", AppFolder.TrimStart('/'));
+        foreach (var file in Directory.EnumerateFiles(source, "*", SearchOption.AllDirectories))
+        {
+            var target = Path.Combine(AppFolder, Path.GetRelativePath(source, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target)!);
+            File.Copy(file, target);
+        }
+        var executable = Path.Combine(AppFolder, "files", "EasiObservation");
+        File.SetUnixFileMode(executable, File.GetUnixFileMode(executable) | UnixFileMode.UserExecute);
+        File.WriteAllText(Path.Combine(AppFolder, "files", "hosts-dll"), typeof(ObservationServerHost).Assembly.Location);
+        return true;
+    }
+}
