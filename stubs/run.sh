@@ -106,7 +106,7 @@ started+=($!)
 for _ in $(seq 100); do curl -s -o /dev/null --noproxy '*' "$UDI_URL/v1/device/product/model" && break; sleep 0.1; done
 
 # The MQTT broker setting: Configs.coin's DebugConfiguration key MqttBrokerEndPoint, else the board's fixed address.
-coin=${XDG_CONFIG_HOME:-$HOME/.config}/Fabrikam/JalviRa/Data/Configs.coin
+coin=${XDG_DATA_HOME:-$HOME/.local/share}/Fabrikam/JalviRa/Data/Configs.coin
 mkdir -p "$(dirname "$coin")"
 [[ -f $coin ]] || printf '> 配置文件\n> 版本 1.0\n>\n' >"$coin"
 awk -v key=Debug.MqttBrokerEndPoint -v value=127.0.0.1:1883 '
