@@ -58,8 +58,8 @@ dotnet build "$root/001_JalviRa/src/JalviRa/JalviRa.csproj" -v q -nologo -p:Clie
 started=()
 cleanup() {
     rm -f "$state/program.pid"
-    # The program's own children (the observation server it starts) go with it.
-    [[ -n ${program:-} ]] && pkill -TERM -P "$program" 2>/dev/null || true
+    # The program runs in a process group of its own: its children (the observation server it starts) go with it.
+    [[ -n ${program:-} ]] && kill -TERM -- "-$program" 2>/dev/null || true
     for ((i = ${#started[@]} - 1; i >= 0; i--)); do kill "${started[i]}" 2>/dev/null || true; done
 }
 trap cleanup EXIT
@@ -114,8 +114,10 @@ awk -v key=Debug.MqttBrokerEndPoint -v value=127.0.0.1:1883 '
     END { if (!found) printf "%s\n%s\n>\n", key, value }' "$coin" >"$coin.tmp" && mv "$coin.tmp" "$coin"
 
 log "starting JalviRa $* (logs: $state)"
+set -m
 dotnet "$program_dir/JalviRa.dll" "$@" &
 program=$!
+set +m
 started+=("$program")
 echo "$program" >"$state/program.pid"
 wait "$program"
