@@ -1,12 +1,19 @@
 using System.Diagnostics;
 using System.Text.RegularExpressions;
+using JalviRa.Hosts;
+using JalviRa.Hosts.Ai;
+using JalviRa.Hosts.Mqtt;
+using JalviRa.Hosts.Udi;
+using JalviRa.Hosts.Web;
 
 namespace JalviRa.Tests.Sidebar;
 
 /// <summary>
-/// The built program (001's JalviRa.dll) started as a person starts it, on an Xvfb display of its own, with the test
-/// process's environment (the fixture's home and stand-in hosts). It runs in a session of its own, in which later
-/// launches (<see cref="LaunchAgainAsync"/>) find it as the running instance, whatever instance this test process holds.
+/// The built program (001's JalviRa.dll) started as a person starts it, on an Xvfb display of its own, with a home and
+/// stand-in hosts of its own on free loopback ports (what it changes there does not reach the other tests; the service
+/// assistant it reads is the fixture's, announced in its port file). Its TMPDIR is its own too, which holds its
+/// single-instance mutex and pipe: later launches (<see cref="LaunchAgainAsync"/>) find it as the running instance,
+/// whatever instance this test process or another program holds.
 /// Needs the Debian packages xvfb, x11-utils and xdotool.
 /// </summary>
 internal sealed partial class ProgramOnDisplay : IAsyncDisposable
@@ -19,21 +26,33 @@ internal sealed partial class ProgramOnDisplay : IAsyncDisposable
         "../../../../../001_JalviRa/src/JalviRa/bin", new DirectoryInfo(AppContext.BaseDirectory).Parent!.Name, "net10.0/JalviRa.dll"));
 
     private readonly Process _xvfb;
-    private readonly Process _session;
+    private readonly StandInHosts _hosts;
+    private Process _session = null!;
     private int _launches;
 
-    private ProgramOnDisplay(string display, Process xvfb, Process session)
+    private ProgramOnDisplay(string display, string home, Process xvfb, StandInHosts hosts)
     {
         Display = display;
+        Home = home;
         _xvfb = xvfb;
-        _session = session;
+        _hosts = hosts;
     }
 
     public string Display { get; }
 
+    /// <summary>
+    /// The program's HOME; its desktop folder is Home/Desktop.
+    /// </summary>
+    public string Home { get; }
+
+    public Uri Web => _hosts.Get<WebServicesHost>().ProxyAddress;
+
     public const int ScreenWidth = 1920;
 
-    public static async Task<ProgramOnDisplay> StartAsync()
+    /// <summary>
+    /// Starts the program; <paramref name="prepare"/> runs first, with the program's home.
+    /// </summary>
+    public static async Task<ProgramOnDisplay> StartAsync(Action<string>? prepare = null)
     {
         var number = Enumerable.Range(100, 100).First(n => !File.Exists($"/tmp/.X11-unix/X{n}") && !File.Exists($"/tmp/.X{n}-lock"));
         var xvfb = Process.Start(new ProcessStartInfo("Xvfb", [$":{number}", "-screen", "0", $"{ScreenWidth}x1080x24", "-nolisten", "tcp"])
@@ -44,13 +63,38 @@ internal sealed partial class ProgramOnDisplay : IAsyncDisposable
         xvfb.BeginErrorReadLine();
         await WaitUntilAsync(() => File.Exists($"/tmp/.X11-unix/X{number}"), "Xvfb did not start");
 
-        var session = new ProcessStartInfo("setsid", ["bash", "-s"])
+        var home = Directory.CreateTempSubdirectory("jalvira-program-").FullName;
+        var hosts = await StandInHosts.StartAsync([new UdiHost(0), new WebServicesHost(0, Path.Combine(home, "ca-bundle.pem")),
+            new AiDeviceHost(0), new MqttBroker(0, 0)]);
+        var program = new ProgramOnDisplay($":{number}", home, xvfb, hosts);
+        var web = hosts.Get<WebServicesHost>();
+        var session = new ProcessStartInfo("bash", ["-s"])
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
-            Environment = { ["DISPLAY"] = $":{number}" },
+            Environment =
+            {
+                ["DISPLAY"] = program.Display,
+                ["HOME"] = program.Home,
+                ["TMPDIR"] = Directory.CreateDirectory(Path.Combine(program.Home, "tmp")).FullName,
+                ["XDG_DATA_HOME"] = Path.Combine(program.Home, ".local/share"),
+                ["XDG_CONFIG_HOME"] = Path.Combine(program.Home, ".config"),
+                ["UDI_URL"] = hosts.Get<UdiHost>().Address.ToString(),
+                ["AI_SERVICE_URL"] = hosts.Get<AiDeviceHost>().Address!.ToString(),
+                ["HTTP_PROXY"] = web.ProxyAddress.ToString(),
+                ["HTTPS_PROXY"] = web.ProxyAddress.ToString(),
+                ["NO_PROXY"] = "127.0.0.1,localhost",
+                ["SSL_CERT_FILE"] = web.CaBundleFile,
+            },
         };
-        var program = new ProgramOnDisplay($":{number}", xvfb, Process.Start(session)!);
+        // As stubs/run.sh: the MQTT registration goes to the stand-in broker.
+        var configs = Path.Combine(program.Home, ".local/share/Fabrikam/JalviRa/Data/Configs.coin");
+        Directory.CreateDirectory(Path.GetDirectoryName(configs)!);
+        await File.WriteAllTextAsync(configs, $"Debug.MqttBrokerEndPoint\n127.0.0.1:{hosts.Get<MqttBroker>().Port}\n>\n");
+        Directory.CreateDirectory(Path.Combine(program.Home, "Desktop"));
+        prepare?.Invoke(program.Home);
+
+        program._session = Process.Start(session)!;
         await program._session.StandardInput.WriteLineAsync($"dotnet '{ProgramFile}' >/dev/null 2>&1 &");
         await program._session.StandardInput.FlushAsync();
         return program;
@@ -126,6 +170,8 @@ internal sealed partial class ProgramOnDisplay : IAsyncDisposable
         await _xvfb.WaitForExitAsync();
         _session.Dispose();
         _xvfb.Dispose();
+        await _hosts.DisposeAsync();
+        Directory.Delete(Home, true);
     }
 
     // e.g.  0x400015 "SideToggle": ("dotnet" "JalviRa")  24x156+1896+462  +1896+462

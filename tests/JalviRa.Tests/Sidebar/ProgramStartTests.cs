@@ -9,14 +9,13 @@ namespace JalviRa.Tests.Sidebar;
 /// panel, whose show fills MainViewModel's children, and a second launch's command line reaches CommandLinesHandler.
 /// </summary>
 [Collection(JalviRaCollection.Name)]
-public class ProgramStartTests(JalviRaFixture fixture)
+public class ProgramStartTests
 {
     [Fact]
     public async Task PutsAHandleOnEachEdgeAndATapOpensThePanelWithItsModulesFilled()
     {
         // The desktop files module lists this file once the panel's children are filled.
-        await File.WriteAllTextAsync(Path.Combine(fixture.Home, "Desktop", "lesson.pptx"), "");
-        await using var program = await ProgramOnDisplay.StartAsync();
+        await using var program = await ProgramOnDisplay.StartAsync(home => File.WriteAllText(Path.Combine(home, "Desktop", "lesson.pptx"), ""));
 
         var handles = await WaitForViewableHandlesAsync(program);
         Assert.Contains(handles, h => h.X == 0);
@@ -37,7 +36,7 @@ public class ProgramStartTests(JalviRaFixture fixture)
         JsonObject? opened = null;
         await ProgramOnDisplay.WaitUntilAsync(async () =>
         {
-            opened = (await StandInControl.ReceivedAsync(fixture.Web.ProxyAddress, "telemetry.example"))
+            opened = (await StandInControl.ReceivedAsync(program.Web, "telemetry.example"))
                 .SelectMany(r => r!["body"]!["events"]!.AsArray())
                 .Select(e => e!.AsObject())
                 .LastOrDefault(e => e["id"]!.GetValue<string>() == "sidebar_start_click");

@@ -21,7 +21,7 @@ internal class FileTypeToImageConverter : IValueConverter
     static IImage GetImageSource(string fileIconName)
     {
         var assembly = Assembly.GetAssembly(typeof(FileTypeToImageConverter));
-        using var assets = AssetLoader.Open(new Uri($"avares://{assembly?.GetName()}/" +
+        using var assets = AssetLoader.Open(new Uri($"avares://{assembly?.GetName().Name}/" +
             $"Assets/Icons/FileIcons/" +
             $"{fileIconName}.png"));
         return new Bitmap(assets);
