@@ -11,10 +11,10 @@ namespace JalviRa.Tests.Sidebar;
 /// <summary>
 /// The built program (001's JalviRa.dll) started as a person starts it, on an Xvfb display of its own, with a home and
 /// stand-in hosts of its own on free loopback ports (what it changes there does not reach the other tests; the service
-/// assistant it reads is the fixture's, announced in its port file). Its TMPDIR is its own too, which holds its
-/// single-instance mutex and pipe: later launches (<see cref="LaunchAgainAsync"/>) find it as the running instance,
-/// whatever instance this test process or another program holds.
-/// Needs the Debian packages xvfb, x11-utils and xdotool.
+/// assistant it reads is the fixture's, announced in its port file). It runs in a session of its own (where its
+/// single-instance mutex lives) with a TMPDIR of its own (where its pipe lives): later launches
+/// (<see cref="LaunchAgainAsync"/>) find it as the running instance, whatever instance this test process or another
+/// program holds. Needs the Debian packages xvfb, x11-utils and xdotool, and setsid.
 /// </summary>
 internal sealed partial class ProgramOnDisplay : IAsyncDisposable
 {
@@ -68,7 +68,7 @@ internal sealed partial class ProgramOnDisplay : IAsyncDisposable
             new AiDeviceHost(0), new MqttBroker(0, 0)]);
         var program = new ProgramOnDisplay($":{number}", home, xvfb, hosts);
         var web = hosts.Get<WebServicesHost>();
-        var session = new ProcessStartInfo("bash", ["-s"])
+        var session = new ProcessStartInfo("setsid", ["bash", "-s"])
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
