@@ -163,7 +163,12 @@ internal sealed partial class ProgramOnDisplay : IAsyncDisposable
 
     public async ValueTask DisposeAsync()
     {
-        // The session, the program in it and what the program started.
+        // The session: the program in it and what the program started, also outside its process tree (the
+        // observation server).
+        using (var kill = Process.Start("pkill", ["-KILL", "-s", $"{_session.Id}"])!)
+        {
+            await kill.WaitForExitAsync();
+        }
         _session.Kill(true);
         await _session.WaitForExitAsync();
         _xvfb.Kill(true);
