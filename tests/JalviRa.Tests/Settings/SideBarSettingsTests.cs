@@ -34,7 +34,7 @@ public class SideBarSettingsTests
         var lifetime = (IClassicDesktopStyleApplicationLifetime)Application.Current!.ApplicationLifetime!;
         var mainWindow = new MainWindow();
         var mainViewModel = Container.Current.EnsureGet<ContainerManager>()
-            .CreateChildContainer(s => s.AddWindowServices(mainWindow)).Get<MainViewModel>();
+            .CreateChildContainer(s => s.AddWindowServices(mainWindow)).EnsureGet<MainViewModel>();
         mainWindow.DataContext = mainViewModel;
         lifetime.MainWindow = mainWindow;
         var configProvider = Container.Current.EnsureGet<IMiniAppConfigProvider>();
