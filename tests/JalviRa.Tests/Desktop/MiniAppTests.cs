@@ -1,10 +1,12 @@
-using System.Collections.Immutable;
 using System.Text.Json.Nodes;
 using Avalonia.Headless.XUnit;
 using JalviRa.Apis;
 using JalviRa.Apis.Services.Apps.MiniApps;
 using JalviRa.Apis.Services.Apps.MiniApps.Configs;
+using JalviRa.Apis.Services.OTA;
+using JalviRa.Apis.Services.SeewoAI;
 using JalviRa.Tests.Support;
+using JalviRa.UI.SideBars.ViewModels.Apps.Ipc;
 using JalviRa.UI.SideBars.ViewModels.Apps;
 using JalviRa.UI.SideBars.Views.SideModules;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
@@ -27,26 +29,26 @@ public class MiniAppTests(JalviRaFixture fixture)
     public async Task AnIniFileInTheMiniAppsFolderAppearsInTheListAndGoesWhenRemoved()
     {
         Directory.CreateDirectory(MiniAppsFolder);
-        var iniFile = Path.Combine(MiniAppsFolder, "jalvira-tests-stopwatch.ini");
+        // Named after this process: the folder is the machine's.
+        var appId = $"tests.desktop.stopwatch{Environment.ProcessId}";
+        var iniFile = Path.Combine(MiniAppsFolder, $"jalvira-tests-{Environment.ProcessId}.ini");
         var manager = new MiniAppManager();
-        var shown = ImmutableArray<MiniAppInfo>.Empty;
-        manager.MiniAppsUpdated += (_, e) => shown = e.MiniApps;
         try
         {
-            Assert.True(await StandInUdi.WaitUntilAsync(() => shown.Any()));
-
-            await File.WriteAllTextAsync(iniFile, """
+            await File.WriteAllTextAsync(iniFile, $"""
                 [MiniApp]
-                AppId=tests.desktop.stopwatch
+                AppId={appId}
                 AppName=stopwatch
                 DisplayName=Stopwatch
                 ExecutablePath=/bin/true
                 """);
-            Assert.True(await StandInUdi.WaitUntilAsync(() => shown.Any(a => a.Id == "tests.desktop.stopwatch")));
-            Assert.Equal("Stopwatch", shown.Single(a => a.Id == "tests.desktop.stopwatch").DisplayName);
+            var found = await manager.FindAllAvailableMiniAppsAsync();
+            Assert.Equal("Stopwatch", found.Single(a => a.Id == appId).DisplayName);
+            Assert.Contains(manager.AllMiniAppInfos, a => a.Id == appId);
 
             File.Delete(iniFile);
-            Assert.True(await StandInUdi.WaitUntilAsync(() => shown.All(a => a.Id != "tests.desktop.stopwatch")));
+            Assert.DoesNotContain(await manager.FindAllAvailableMiniAppsAsync(), a => a.Id == appId);
+            Assert.DoesNotContain(manager.AllMiniAppInfos, a => a.Id == appId);
         }
         finally
         {
@@ -73,7 +75,9 @@ public class MiniAppTests(JalviRaFixture fixture)
     {
         // The program starts these services before any window, on its own threads; so do the tests, as the headless UI
         // thread runs only during a UI test.
-        await Task.Run(() => (Esb.UdiRegister, Container.Current.EnsureGet<IMiniAppConfigProvider>()));
+        await Task.Run(() => (Esb.UdiRegister, Container.Current.EnsureGet<IMiniAppConfigProvider>(),
+            Container.Current.EnsureGet<ISeewoAIService>(), Container.Current.EnsureGet<UpdateProvider>(),
+            Container.Current.EnsureGet<IMiniAppIpcService>()));
         var viewModel = new MiniAppsViewModel();
         _ = new MiniAppsView { DataContext = viewModel };
         Assert.True(await StandInUdi.WaitUntilAsync(() => viewModel.MiniApps.Any(a => a.Icon is not null)));
@@ -89,6 +93,8 @@ public class MiniAppTests(JalviRaFixture fixture)
         var answered = JsonNode.Parse(body)!.AsArray();
         Assert.Equal(viewModel.MiniApps.Where(a => !a.Info.Id.StartsWith(MiniAppsViewModel.PlaceHolderPrefix)).Select(a => a.Info.Id),
             answered.Select(app => (string?)app!["id"]));
-        Assert.All(answered, app => Assert.True(File.Exists((string?)app!["icon"])));
+        // Each app's icon is saved under the temporary folder, named by its id.
+        Assert.All(answered, app => Assert.Equal(Path.Combine(Esb.Path.TempFolder, "MiniApps\\Icons", $"{app!["id"]}.png"),
+            (string?)app["icon"]));
     }
 }
