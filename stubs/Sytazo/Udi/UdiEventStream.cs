@@ -16,7 +16,9 @@ internal sealed class UdiEventStream
 
     public UdiEventStream(HttpClient http, string path, Action<SseItem<string>> onEvent)
     {
-        _ = RunAsync(http, path, onEvent);
+        // On the thread pool: a stream opened from a UI thread would otherwise go on only while that thread's
+        // dispatcher runs.
+        _ = Task.Run(() => RunAsync(http, path, onEvent));
     }
 
     public void Stop() => _stop.Cancel();
