@@ -22,7 +22,8 @@ public class SingletonApplicationTests
     [AvaloniaFact]
     public async Task ASecondLaunchOpensSettingsInTheRunningInstance()
     {
-        Assert.False(Mutex.TryOpenExisting($"{SingletonId}.{Environment.UserName}", out _), "a JalviRa of this user runs");
+        Assert.False(Mutex.TryOpenExisting(
+            $@"Global\{SingletonId}.{Environment.UserName}.{Environment.GetEnvironmentVariable("DISPLAY")}", out _), "a JalviRa of this user runs");
         var app = new App();
         // This process is the running instance, as Program makes it.
         AppBuilder.Configure<TestApp>()

@@ -11,8 +11,8 @@ namespace JalviRa.Tests.Sidebar;
 /// <summary>
 /// The built program (001's JalviRa.dll) started as a person starts it, on an Xvfb display of its own, with a home and
 /// stand-in hosts of its own on free loopback ports (what it changes there does not reach the other tests; the service
-/// assistant it reads is the fixture's, announced in its port file). It runs in a session of its own (where its
-/// single-instance mutex lives) with a TMPDIR of its own (where its pipe lives): later launches
+/// assistant it reads is the fixture's, announced in its port file). It runs in a session of its own with a TMPDIR of
+/// its own (where its single-instance mutex and pipe live): later launches
 /// (<see cref="LaunchAgainAsync"/>) find it as the running instance, whatever instance this test process or another
 /// program holds. Needs the Debian packages xvfb, x11-utils and xdotool, and setsid.
 /// </summary>

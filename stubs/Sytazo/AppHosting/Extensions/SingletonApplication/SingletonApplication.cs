@@ -60,8 +60,11 @@ public static class SingletonApplicationExtensions
     public static AppBuilder UseSingletonApplication<T>(this AppBuilder builder, SingletonApplicationOptions options,
         Func<T?> getApp) where T : class, ISingletonApplication
     {
-        var name = $"{options.Id}.{Environment.UserName}";
-        var mutex = new Mutex(false, name);
+        // One instance per user and desktop, as per Windows session: off Windows, one per X display across terminal
+        // sessions (Global).
+        var name = OperatingSystem.IsWindows() ? $"{options.Id}.{Environment.UserName}"
+            : $"{options.Id}.{Environment.UserName}.{Environment.GetEnvironmentVariable("DISPLAY")}";
+        var mutex = new Mutex(false, OperatingSystem.IsWindows() ? name : @"Global\" + name);
         bool isFirst;
         try
         {
