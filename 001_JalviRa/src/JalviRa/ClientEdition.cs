@@ -24,8 +24,9 @@ public sealed class ClientEdition
             UseCustomSimpleTools = abroad,
             UseLocalMiniAppConfig = abroad,
             UseLocalPinnedAppConfig = abroad,
-            // The domestic services: AI teaching, classroom observation, the all-apps tile.
-            UseSeewoAI = !abroad,
+            // The AI service in every edition: the mini-app manager of each listens to it.
+            UseSeewoAI = true,
+            // The domestic services: classroom observation, the all-apps tile.
             ShowEasiObservation = !abroad,
             ShowAllAppsInMiniApps = !abroad,
             // Higher education pins its default apps on the first run.
