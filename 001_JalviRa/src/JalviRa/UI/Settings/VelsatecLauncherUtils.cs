@@ -5,7 +5,7 @@ using JalviRa.Apis;
 namespace JalviRa.Utils;
 
 /// <summary>
-/// 希沃桌面（启动器）与桌面助手的开关，经 UDI 读写
+/// 桌面（启动器）与桌面助手的开关，经 UDI 读写
 /// </summary>
 public static class VelsatecLauncherUtils
 {
