@@ -41,7 +41,7 @@ namespace Sytazo.AutoUpdater
                 _checkUpdateTaskSources.AddOrUpdate(url, source, (key, existingVal) => source);
                 if (!await SubscribeAndPostAsync(url, appName, appKey, OnCheckUpdate))
                 {
-                    _checkUpdateTaskSources.TryRemove(url, out _);
+                    _checkUpdateTaskSources.TryRemove(KeyValuePair.Create(url, source));
                     return new CheckUpdateResult { State = GeneralState.Failed, Message = "SubscribeAndPostAsync Error" };
                 }
             }
@@ -69,7 +69,7 @@ namespace Sytazo.AutoUpdater
             finally
             {
                 // Removed however the wait ends, so the next call for the same app posts again.
-                _checkUpdateTaskSources.TryRemove(url, out _);
+                _checkUpdateTaskSources.TryRemove(KeyValuePair.Create(url, source));
             }
 
             void OnCheckUpdate(string content)
@@ -101,7 +101,7 @@ namespace Sytazo.AutoUpdater
                 _downloadTaskSources.AddOrUpdate(url, source, (key, existingVal) => source);
                 if (!await SubscribeAndPostAsync(url, appName, appKey, OnDownload))
                 {
-                    _downloadTaskSources.TryRemove(url, out _);
+                    _downloadTaskSources.TryRemove(KeyValuePair.Create(url, source));
                     return new DownloadResult { State = GeneralState.Failed, Message = "SubscribeAndPostAsync Error" };
                 }
             }
@@ -131,7 +131,7 @@ namespace Sytazo.AutoUpdater
             }
             finally
             {
-                _downloadTaskSources.TryRemove(url, out _);
+                _downloadTaskSources.TryRemove(KeyValuePair.Create(url, source));
             }
 
             void OnDownload(string content)
@@ -162,7 +162,7 @@ namespace Sytazo.AutoUpdater
                 _installTaskSources.AddOrUpdate(url, source, (key, existingVal) => source);
                 if (!await SubscribeAndPostAsync(url, appName, appKey, OnInstall))
                 {
-                    _installTaskSources.TryRemove(url, out _);
+                    _installTaskSources.TryRemove(KeyValuePair.Create(url, source));
                     return new InstallResult { State = GeneralState.Failed, Message = "SubscribeAndPostAsync Error" };
                 }
             }
@@ -192,7 +192,7 @@ namespace Sytazo.AutoUpdater
             }
             finally
             {
-                _installTaskSources.TryRemove(url, out _);
+                _installTaskSources.TryRemove(KeyValuePair.Create(url, source));
             }
 
             void OnInstall(string content)

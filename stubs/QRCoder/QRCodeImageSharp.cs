@@ -1,9 +1,8 @@
 // Replacement of QRCoder's ImageSharp flavour (QRCode and QRCodeHelper drawing into a SixLabors.ImageSharp image), which
 // no registry serves: written from the callers in 001 (FeedbackDialog, StatisticsQrCodeConverter). The module matrix
-// comes from the served QRCoder package; this file is compiled into 001 (JalviRa.csproj), so its types are used instead
+// and its PNG come from the served QRCoder package; this file is compiled into 001 (JalviRa.csproj), so its types are used instead
 // of the package's System.Drawing ones of the same name (warning CS0436).
 using SixLabors.ImageSharp;
-using SixLabors.ImageSharp.PixelFormats;
 
 namespace QRCoder;
 
@@ -21,27 +20,7 @@ public class QRCode : AbstractQRCode
     /// </summary>
     public Image GetGraphic(int pixelsPerModule)
     {
-        var matrix = QrCodeData.ModuleMatrix;
-        var size = matrix.Count * pixelsPerModule;
-        var image = new Image<Rgba32>(size, size, Color.White);
-        for (var row = 0; row < matrix.Count; row++)
-        {
-            for (var column = 0; column < matrix.Count; column++)
-            {
-                if (!matrix[row][column])
-                {
-                    continue;
-                }
-                for (var y = row * pixelsPerModule; y < (row + 1) * pixelsPerModule; y++)
-                {
-                    for (var x = column * pixelsPerModule; x < (column + 1) * pixelsPerModule; x++)
-                    {
-                        image[x, y] = Color.Black;
-                    }
-                }
-            }
-        }
-        return image;
+        return Image.Load(new PngByteQRCode(QrCodeData).GetGraphic(pixelsPerModule));
     }
 }
 

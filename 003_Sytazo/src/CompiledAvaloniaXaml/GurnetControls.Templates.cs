@@ -43,15 +43,9 @@ namespace CompiledAvaloniaXaml
             public static object Build_2(IServiceProvider provider) => ContentTemplate(provider, ButtonText, null);
 
             /// <summary>
-            /// ImageButton template: an Image and the content, placed by Layout.
+            /// ImageButton template: the ImageToggleButton one (Build_12), whose properties ImageButton's are.
             /// </summary>
-            public static object Build_6(IServiceProvider provider)
-            {
-                var image = new Image();
-                BindTemplate(image, Image.SourceProperty, ImageButtonBase.ImageSourceProperty);
-                BindTemplate(image, Image.StretchProperty, ImageButtonBase.ImageStretchProperty);
-                return ImageLayoutTemplate(provider, image, ButtonText);
-            }
+            public static object Build_6(IServiceProvider provider) => Build_12(provider);
 
             /// <summary>
             /// ToggleButton template: the content inside the root border.

@@ -53,7 +53,7 @@ public static class LocalizedStringProviderExtensions
     /// <summary>
     /// A text with no format argument.
     /// </summary>
-    public static LocalizedString Get0(this ILocalizedStringProvider provider, string key) => new(provider[key]);
+    public static LocalizedString Get0(this ILocalizedStringProvider provider, string key) => provider.Get(key);
 
     /// <summary>
     /// A text with one format argument.

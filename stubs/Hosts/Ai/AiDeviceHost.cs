@@ -6,15 +6,13 @@ using System.Net.WebSockets;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
-using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Hosting;
-using Microsoft.Extensions.Logging;
+using JalviRa.Hosts.Web;
 
 namespace JalviRa.Hosts.Ai;
 
@@ -25,7 +23,7 @@ namespace JalviRa.Hosts.Ai;
 /// versions. POST <c>/control/agent</c> with an agent (as in device.json) or <c>null</c> changes the agent and pushes
 /// the change, as <see cref="SetAgent"/> does.
 /// </summary>
-public sealed partial class AiDeviceHost(int port = 17004) : IStandInHost
+public sealed class AiDeviceHost(int port = 17004) : IStandInHost
 {
     private const string AgentApi = "/api/ccs/service/invoke/iot-client/v1";
     private const string AgentChangedPath = "CCS/AgentChanged";
@@ -45,11 +43,8 @@ public sealed partial class AiDeviceHost(int port = 17004) : IStandInHost
         _device = context.Device["ai"]?.DeepClone().AsObject() ?? new JsonObject();
         _agent = _device["agent"]?.DeepClone().AsObject();
 
-        var builder = WebApplication.CreateSlimBuilder();
-        builder.WebHost.UseKestrel(options => options.Listen(IPAddress.Loopback, port));
-        builder.Logging.SetMinimumLevel(LogLevel.Warning);
-        // The program, not this host, decides when to stop (no console lifetime taking over Ctrl+C and SIGTERM).
-        builder.Services.AddSingleton<IHostLifetime, ProgramLifetime>();
+        var builder = WebServicesHost.CreateBuilder();
+        builder.WebHost.ConfigureKestrel(options => options.Listen(IPAddress.Loopback, port));
         _app = builder.Build();
         _app.UseWebSockets();
         _app.Map("/service", ServeAsync);
@@ -194,10 +189,7 @@ public sealed partial class AiDeviceHost(int port = 17004) : IStandInHost
                 // A licence check: no service is ever activated.
                 return Reply(new JsonObject { ["activated"] = false, ["activationInfo"] = null });
             case "Activation/ActivateService":
-                var code = args?["activationCode"]?.GetValue<string>() ?? "";
-                return ActivationCodeShape().IsMatch(code)
-                    ? Error(40002, $"激活码 {code} 无效，无法激活 {args?["serviceId"]}")
-                    : Error(40001, "激活码格式不正确");
+                return Error(40002, $"激活码 {args?["activationCode"]} 无效，无法激活 {args?["serviceId"]}");
             default:
                 return Error(404, $"No method {method}.");
         }
@@ -226,18 +218,6 @@ public sealed partial class AiDeviceHost(int port = 17004) : IStandInHost
         }
     }
 
-    /// <summary>
-    /// An activation code: four groups of five letters or digits, entered without separators.
-    /// </summary>
-    [GeneratedRegex("^[0-9A-Za-z]{20}$")]
-    private static partial Regex ActivationCodeShape();
-
-    private sealed class ProgramLifetime : IHostLifetime
-    {
-        public Task WaitForStartAsync(CancellationToken cancellationToken) => Task.CompletedTask;
-
-        public Task StopAsync(CancellationToken cancellationToken) => Task.CompletedTask;
-    }
 
     private sealed class Connection(WebSocket socket)
     {

@@ -6,18 +6,14 @@ using System.Collections.Concurrent;
 using System.Net;
 using System.Net.Sockets;
 using System.Security.Authentication;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
-using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Hosting;
-using Microsoft.Extensions.Logging;
 using MQTTnet;
 using MQTTnet.Protocol;
 using MQTTnet.Server;
+using JalviRa.Hosts.Web;
 
 namespace JalviRa.Hosts.Mqtt;
 
@@ -54,7 +50,7 @@ public sealed class MqttBroker(int port = 1883, int controlPort = 18830) : IStan
             .WithEncryptedEndpointBoundIPAddress(IPAddress.Loopback)
             .WithEncryptedEndpointBoundIPV6Address(IPAddress.IPv6Loopback)
             .WithEncryptedEndpointPort(Port)
-            .WithEncryptionCertificate(CreateServerCertificate())
+            .WithEncryptionCertificate(CertificateAuthority.Shared.Issue("127.0.0.1"))
             .WithEncryptionSslProtocol(SslProtocols.Tls12)
             .WithClientCertificate((_, certificate, _, _) => certificate is not null, false)
             .Build();
@@ -79,10 +75,7 @@ public sealed class MqttBroker(int port = 1883, int controlPort = 18830) : IStan
         };
         await _server.StartAsync();
 
-        var builder = WebApplication.CreateSlimBuilder();
-        builder.Logging.SetMinimumLevel(LogLevel.Warning);
-        // The program, not this web host, answers Ctrl+C and SIGTERM.
-        builder.Services.AddSingleton<IHostLifetime, ProgramLifetime>();
+        var builder = WebServicesHost.CreateBuilder();
         builder.WebHost.ConfigureKestrel(kestrel => kestrel.Listen(IPAddress.Loopback, ControlPort));
         _control = builder.Build();
         _control.MapPost("/mqtt/request", async (MqttRequest request) =>
@@ -156,27 +149,6 @@ public sealed class MqttBroker(int port = 1883, int controlPort = 18830) : IStan
         using var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         return ((IPEndPoint)listener.LocalEndpoint).Port;
-    }
-
-    /// <summary>
-    /// A self-signed server certificate for 127.0.0.1, made at each start; the client accepts any.
-    /// </summary>
-    private static X509Certificate2 CreateServerCertificate()
-    {
-        using var key = RSA.Create(2048);
-        var request = new CertificateRequest("CN=127.0.0.1", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-        var names = new SubjectAlternativeNameBuilder();
-        names.AddIpAddress(IPAddress.Loopback);
-        request.CertificateExtensions.Add(names.Build());
-        using var certificate = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1));
-        return X509CertificateLoader.LoadPkcs12(certificate.Export(X509ContentType.Pkcs12), null);
-    }
-
-    private sealed class ProgramLifetime : IHostLifetime
-    {
-        public Task WaitForStartAsync(CancellationToken cancellationToken) => Task.CompletedTask;
-
-        public Task StopAsync(CancellationToken cancellationToken) => Task.CompletedTask;
     }
 
     /// <summary>

@@ -7,7 +7,7 @@ namespace JalviRa.Hosts.Observation;
 
 /// <summary>
 /// The observation server. Answers are <c>{success, errorCode, message, data}</c>. StartRecord with a token starts a
-/// recording of at most <see cref="MaxDurationMinutes"/>; when that time is up the recording ends and the side bar is
+/// recording of at most device.json's maxDurationMinutes; when that time is up the recording ends and the side bar is
 /// told RecordingTimeoutToExit. StopRecord ends it with the statistics of the recorded time. While a recording runs,
 /// GetDisasterRecoverySaveInfo gives it back to a side bar that restarted. <see cref="NotifyAsync"/> (or
 /// <c>JalviRa.Hosts observation-server notify &lt;path&gt; [json]</c>) sends a notification to the side bar.
@@ -22,51 +22,35 @@ public sealed class ObservationServerHost : IStandInHost
     /// </summary>
     internal const string NotifyControlPath = "StandIn/Notify";
 
-    /// <summary>
-    /// The shortest recording that gets a report, in seconds.
-    /// </summary>
-    private const int MinimumReportedSeconds = 60;
-
     private readonly object _locker = new();
     private readonly HashSet<string> _reportedUsers = [];
     private JsonIpcDirectRoutedProvider? _provider;
     private Recording? _recording;
 
-    /// <summary>
-    /// Whether the side bar shows the entry (CheckEntryStatus), and its tag ("lite" for the lite entry).
-    /// </summary>
-    public bool EntryEnabled { get; set; } = true;
-
-    public string? EntryTag { get; set; }
-
-    /// <summary>
-    /// The devices' state: 0 all usable, 1 partly (a recording starts, with <see cref="EnvironmentErrorCode"/>),
-    /// 2 not usable (a recording is refused with it).
-    /// </summary>
-    public int EnvironmentState { get; set; }
-
-    public int EnvironmentErrorCode { get; set; }
-
-    public int MaxDurationMinutes { get; set; } = 45;
-
-    public bool IsRecording
-    {
-        get
-        {
-            lock (_locker)
-            {
-                return _recording is not null;
-            }
-        }
-    }
+    // The device's facts, from device.json "observation": whether the side bar shows the entry and its tag ("lite" for
+    // the lite entry); the devices' state (0 all usable, 1 partly: a recording starts with the error code, 2 not
+    // usable: a recording is refused with it); the longest recording, and the shortest that gets a report (seconds).
+    private bool _entryEnabled;
+    private string? _entryTag;
+    private int _environmentState;
+    private int _environmentErrorCode;
+    private int _maxDurationMinutes;
+    private int _minimumReportedSeconds;
 
     public Task StartAsync(HostContext context, CancellationToken cancellationToken)
     {
+        var device = context.Device["observation"]!;
+        _entryEnabled = device["entryEnabled"]!.GetValue<bool>();
+        _entryTag = (string?)device["entryTag"];
+        _environmentState = device["environmentState"]!.GetValue<int>();
+        _environmentErrorCode = device["environmentErrorCode"]!.GetValue<int>();
+        _maxDurationMinutes = device["maxDurationMinutes"]!.GetValue<int>();
+        _minimumReportedSeconds = device["minimumReportedSeconds"]!.GetValue<int>();
         _provider = new JsonIpcDirectRoutedProvider(ServerPeerName);
         _provider.AddRequestHandler<object?, object>("CheckEntryStatus",
-            _ => Task.FromResult(Answer(true, 0, null, new { enable = EntryEnabled, tag = EntryTag })));
+            _ => Task.FromResult(Answer(true, 0, null, new { enable = _entryEnabled, tag = _entryTag })));
         _provider.AddRequestHandler<object?, object>("CheckEnvironmentAvailability",
-            _ => Task.FromResult(Answer(true, EnvironmentState, null, EnvironmentErrorCode)));
+            _ => Task.FromResult(Answer(true, _environmentState, null, _environmentErrorCode)));
         _provider.AddRequestHandler<StartRecordRequest?, object>("StartRecord", r => Task.FromResult(StartRecord(r)));
         _provider.AddRequestHandler<object?, object>("StopRecord", _ => Task.FromResult(StopRecord()));
         _provider.AddRequestHandler<object?, object>("GetDisasterRecoverySaveInfo",
@@ -116,24 +100,24 @@ public sealed class ObservationServerHost : IStandInHost
             // 0x40: the session has expired, log in again.
             return Answer(false, 0x40, "No token: log in first.", null);
         }
-        if (EnvironmentState == 2)
+        if (_environmentState == 2)
         {
-            return Answer(false, EnvironmentErrorCode, "The devices are not usable.", new { environmentalState = 2 });
+            return Answer(false, _environmentErrorCode, "The devices are not usable.", new { environmentalState = 2 });
         }
         lock (_locker)
         {
             if (_recording is null)
             {
                 var timeout = new Timer(_ => _ = NotifyAsync("RecordingTimeoutToExit", null), null,
-                    TimeSpan.FromMinutes(MaxDurationMinutes), Timeout.InfiniteTimeSpan);
+                    TimeSpan.FromMinutes(_maxDurationMinutes), Timeout.InfiniteTimeSpan);
                 _recording = new Recording(Guid.NewGuid().ToString("N"), request.Token, request.UserId,
-                    DateTimeOffset.UtcNow, MaxDurationMinutes, timeout);
+                    DateTimeOffset.UtcNow, _maxDurationMinutes, timeout);
             }
-            return Answer(true, EnvironmentState == 1 ? EnvironmentErrorCode : 0, null, new
+            return Answer(true, _environmentState == 1 ? _environmentErrorCode : 0, null, new
             {
                 classId = _recording.ClassId,
                 strategyEventId = (string?)null,
-                environmentalState = EnvironmentState,
+                environmentalState = _environmentState,
                 maxDuration = _recording.MaxDuration,
                 startUtcTime = _recording.Start.ToUnixTimeMilliseconds(),
             });
@@ -161,7 +145,7 @@ public sealed class ObservationServerHost : IStandInHost
         return Answer(true, 0, null, new
         {
             isNewUser,
-            theMinimumRequiredTimeOfReportGenerated = MinimumReportedSeconds,
+            theMinimumRequiredTimeOfReportGenerated = _minimumReportedSeconds,
             algorithmData = new
             {
                 speechWordCount = 0,

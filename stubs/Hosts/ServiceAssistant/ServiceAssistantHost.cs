@@ -79,7 +79,7 @@ public sealed class ServiceAssistantHost(int port = 17003) : IStandInHost
                 }
                 break;
             case ("PUT", "/_control/binding"):
-                var binding = await ReadJsonAsync(http.Request);
+                var binding = await WebServices.ReadJsonAsync(http.Request);
                 lock (_lock)
                 {
                     _binding = binding;
@@ -87,7 +87,7 @@ public sealed class ServiceAssistantHost(int port = 17003) : IStandInHost
                 answer = binding?.DeepClone();
                 break;
             case ("PUT", "/_control/iot"):
-                if (await ReadJsonAsync(http.Request) is not JsonArray devices)
+                if (await WebServices.ReadJsonAsync(http.Request) is not JsonArray devices)
                 {
                     http.Response.StatusCode = 400;
                     return;
@@ -111,12 +111,6 @@ public sealed class ServiceAssistantHost(int port = 17003) : IStandInHost
     }
 
     private static JsonObject Answer(JsonNode? data) => new() { ["code"] = "0", ["message"] = "success", ["data"] = data };
-
-    private static async Task<JsonNode?> ReadJsonAsync(HttpRequest request)
-    {
-        var text = await new StreamReader(request.Body).ReadToEndAsync();
-        return text.Length == 0 ? null : JsonNode.Parse(text);
-    }
 
     /// <summary>
     /// Keeps the socket for pushes until the client closes it.

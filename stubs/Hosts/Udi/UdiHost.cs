@@ -14,9 +14,7 @@ using System.Threading.Channels;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
-using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Hosting;
-using Microsoft.Extensions.Logging;
+using JalviRa.Hosts.Web;
 
 namespace JalviRa.Hosts.Udi;
 
@@ -49,9 +47,7 @@ public sealed class UdiHost(int port = 17001) : IStandInHost
     {
         _facts = context.Device["udi"]?.AsObject() ?? new JsonObject();
         _ota = new UdiOtaAgent(context.Device["ota"]?.AsObject() ?? new JsonObject(), Push);
-        var builder = WebApplication.CreateSlimBuilder();
-        builder.Logging.SetMinimumLevel(LogLevel.Warning);
-        builder.Services.Configure<ConsoleLifetimeOptions>(options => options.SuppressStatusMessages = true);
+        var builder = WebServicesHost.CreateBuilder();
         builder.WebHost.ConfigureKestrel(options => options.Listen(IPAddress.Loopback, port));
         _app = builder.Build();
         _app.Run(HandleAsync);

@@ -47,7 +47,7 @@ internal sealed class UdiOtaAgent(JsonObject catalogue, Action<string, string> p
             {
                 ["newVersion"] = newVersion.DeepClone(),
                 ["downloadUrl"] = entry["downloadUrl"]?.DeepClone(),
-                ["fileSize"] = (entry["fileSize"]?.GetValue<long>() ?? 1024).ToString(),
+                ["fileSize"] = entry["fileSize"]?.GetValue<long>().ToString(),
             };
             if (operation != "canupdate")
             {

@@ -332,7 +332,7 @@ internal sealed partial class WebServices(HostContext context)
         }
     }
 
-    private static async Task<JsonNode?> ReadJsonAsync(HttpRequest request)
+    internal static async Task<JsonNode?> ReadJsonAsync(HttpRequest request)
     {
         var text = await new StreamReader(request.Body).ReadToEndAsync();
         try

@@ -3,8 +3,8 @@
 namespace LibUsbDotNet.LibUsb;
 
 /// <summary>
-/// A libusb session. Where libusb can't start (no libusb-1.0, no usbfs), <see cref="List"/>
-/// finds nothing and returns null.
+/// A libusb session. Where libusb can't start (no usbfs), <see cref="List"/> finds nothing and
+/// returns null.
 /// </summary>
 public sealed class UsbContext : IDisposable
 {
@@ -12,16 +12,9 @@ public sealed class UsbContext : IDisposable
 
     public UsbContext()
     {
-        try
+        if (LibUsbNative.libusb_init(out var context) == 0)
         {
-            if (LibUsbNative.libusb_init(out var context) == 0)
-            {
-                _context = context;
-            }
-        }
-        catch (DllNotFoundException)
-        {
-            // No libusb-1.0 on this machine: no devices either.
+            _context = context;
         }
     }
 

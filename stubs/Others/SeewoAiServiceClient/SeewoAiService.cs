@@ -13,7 +13,7 @@ public class SeewoAiService
     /// <summary>
     /// The environment variable with the service's address.
     /// </summary>
-    public const string ServiceUrlVariable = "AI_SERVICE_URL";
+    private const string ServiceUrlVariable = "AI_SERVICE_URL";
 
     private const string CCSModule = "CCS";
     private const string CCSAgentChangedEvent = "AgentChanged";

@@ -1,4 +1,5 @@
 using JalviRa.Apis.Services.SeewoAI;
+using JalviRa.Tests.Sidebar;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 
 namespace JalviRa.Tests.Ai;
@@ -12,17 +13,7 @@ internal static class AiDevice
     public static async Task<ISeewoAIService> ConnectedServiceAsync()
     {
         var service = Container.Current.EnsureGet<ISeewoAIService>();
-        await UntilAsync(() => service.CCSAgentInfo is not null);
+        await ProgramOnDisplay.WaitUntilAsync(() => service.CCSAgentInfo is not null, "the AI service found no agent", 20);
         return service;
-    }
-
-    public static async Task UntilAsync(Func<bool> condition, int seconds = 20)
-    {
-        var deadline = DateTime.UtcNow.AddSeconds(seconds);
-        while (!condition())
-        {
-            Assert.True(DateTime.UtcNow < deadline, "The condition did not come true in time.");
-            await Task.Delay(100);
-        }
     }
 }

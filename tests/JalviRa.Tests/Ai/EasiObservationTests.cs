@@ -4,6 +4,7 @@ using Avalonia.Headless.XUnit;
 using JalviRa.Apis.Services.Account;
 using JalviRa.Apis.Services.EasiObservation;
 using JalviRa.Hosts.Observation;
+using JalviRa.Tests.Sidebar;
 using JalviRa.Tests.Support;
 using JalviRa.Tests.Web;
 using JalviRa.UI.SideBars.ViewModels.EasiObservation;
@@ -32,11 +33,11 @@ public class EasiObservationTests(JalviRaFixture fixture)
 
             var viewModel = new EasiObservationViewModel();
             // The server shows the entry once it runs.
-            await AiDevice.UntilAsync(() => EasiObservationHelper.NeedShowEasiObservation, 60);
+            await ProgramOnDisplay.WaitUntilAsync(() => EasiObservationHelper.NeedShowEasiObservation, "the entry did not show", 60);
 
             viewModel.Start();
-            await AiDevice.UntilAsync(() => viewModel.ObservationStatus == EasiObservationStatus.Observating
-                                            || viewModel.IsStartFailed, 40);
+            await ProgramOnDisplay.WaitUntilAsync(() => viewModel.ObservationStatus == EasiObservationStatus.Observating
+                                                      || viewModel.IsStartFailed, "the recording neither started nor failed", 40);
             Assert.Equal(EasiObservationStatus.Observating, viewModel.ObservationStatus);
 
             await viewModel.End();

@@ -1,4 +1,5 @@
 using dotnetCampus.Ipc.IpcRouteds.DirectRouteds;
+using JalviRa.Tests.Sidebar;
 using JalviRa.Tests.Support;
 
 namespace JalviRa.Tests.Ai;
@@ -8,31 +9,31 @@ namespace JalviRa.Tests.Ai;
 /// seconds is stale. The handles are X11 windows (headless windows can't be them), so this runs the program itself.
 /// </summary>
 [Collection(JalviRaCollection.Name)]
-public class ScreenPerceptionTests(JalviRaFixture fixture)
+public class ScreenPerceptionTests
 {
     [Fact]
     public async Task AStaleHiddenSidebarMessageIsIgnoredAndAFreshOneHidesTheHandles()
     {
-        using var program = ProgramOnXvfb.Start(fixture);
-        await AiDevice.UntilAsync(() => program.Windows("SideToggle") is { Count: > 0 } handles && handles.All(h => h.Shown),
-            90);
+        await using var program = await ProgramOnDisplay.StartAsync();
+        await ProgramOnDisplay.WaitUntilAsync(async () => (await program.WindowsAsync("SideToggle")) is { Count: > 0 } handles
+            && handles.All(h => h.IsViewable), "the handles did not show");
 
         var tool = new JsonIpcDirectRoutedProvider();
         try
         {
             // The pipe by its path: the program's pipes are in its own temporary folder.
             var sidebar = await tool
-                .GetAndConnectClientAsync(Path.Combine(program.TempFolder, "CoreFxPipe_Sidebar_ScreenPerception_IPC_Pipe"))
+                .GetAndConnectClientAsync(Path.Combine(program.Home, "tmp", "CoreFxPipe_Sidebar_ScreenPerception_IPC_Pipe"))
                 .WaitAsync(TimeSpan.FromSeconds(30));
             var now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
             await sidebar.NotifyAsync("EasiScreenPerceptionMessage", new { messageId = "HiddenSidebar", timestamp = now - 6000 });
             await Task.Delay(1500);
-            Assert.All(program.Windows("SideToggle"), h => Assert.True(h.Shown));
+            Assert.All(await program.WindowsAsync("SideToggle"), h => Assert.True(h.IsViewable));
 
             await sidebar.NotifyAsync("EasiScreenPerceptionStringMessage",
                 $$"""{"messageId":"HiddenSidebar","timestamp":{{DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()}}}""");
-            await AiDevice.UntilAsync(() => program.Windows("SideToggle") is { Count: > 0 } handles && handles.All(h => !h.Shown),
-                10);
+            await ProgramOnDisplay.WaitUntilAsync(async () => (await program.WindowsAsync("SideToggle")) is { Count: > 0 } handles
+                && handles.All(h => !h.IsViewable), "a fresh HiddenSidebar message left a handle shown", 10);
         }
         finally
         {

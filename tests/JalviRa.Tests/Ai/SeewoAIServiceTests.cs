@@ -1,6 +1,7 @@
 using System.Text.Json.Nodes;
 using JalviRa.Apis.Services.SeewoAI;
 using JalviRa.Hosts;
+using JalviRa.Tests.Sidebar;
 using JalviRa.Tests.Support;
 using JalviRa.UI.Settings.ViewModels;
 
@@ -44,7 +45,7 @@ public class SeewoAIServiceTests(JalviRaFixture fixture)
         fixture.Ai.SetAgent(null);
         try
         {
-            await AiDevice.UntilAsync(() => service.CCSAgentInfo is null);
+            await ProgramOnDisplay.WaitUntilAsync(() => service.CCSAgentInfo is null, "the agent did not go", 20);
             Assert.Equal(AIDeviceType.DF16, service.AIDeviceType);
             Assert.Null(await service.GetComputingDeviceInfo());
             Assert.False(await service.CheckHasComputingDeviceAsync());
@@ -52,7 +53,7 @@ public class SeewoAIServiceTests(JalviRaFixture fixture)
         finally
         {
             fixture.Ai.SetAgent((JsonObject)agent.DeepClone());
-            await AiDevice.UntilAsync(() => service.CCSAgentInfo is not null);
+            await ProgramOnDisplay.WaitUntilAsync(() => service.CCSAgentInfo is not null, "the agent did not come back", 20);
         }
     }
 }

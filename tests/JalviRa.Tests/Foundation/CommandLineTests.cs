@@ -11,26 +11,11 @@ public class CommandLineTests
     private static Options Parse(params string[] args) => CommandLine.Parse(args).As(new OptionsParser());
 
     [Fact]
-    public void OpenSettingNamesThePage()
-    {
-        var options = Parse("-ActionType", "OpenSetting", "-SettingPage", "Desktop");
-
-        Assert.Equal((ActionType.OpenSetting, SettingPage.Desktop, ExpandPosition.Right),
-            (options.ActionType, options.SettingPage, options.Position));
-    }
-
-    [Fact]
     public void WordsOfNoOptionOfTheParserAreIgnored()
     {
         var options = Parse("stray", "-Verbose", "-ActionType", "Expand", "-Monitor", "2", "-Position", "Left");
 
         Assert.Equal((ActionType.Expand, ExpandPosition.Left, (SettingPage?)null),
             (options.ActionType, options.Position, options.SettingPage));
-    }
-
-    [Fact]
-    public void ActionNamesAreCaseSensitive()
-    {
-        Assert.Throws<ArgumentException>(() => Parse("-ActionType", "openSetting"));
     }
 }

@@ -1,10 +1,10 @@
-using System.Net.Http.Json;
 using System.Text.Json.Nodes;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using Avalonia.Interactivity;
 using Avalonia.Threading;
 using JalviRa.Tests.Support;
+using JalviRa.Tests.Web;
 using JalviRa.UI.Settings.Views.Dialogs;
 using static JalviRa.Tests.Settings.SettingsTestHelpers;
 
@@ -16,8 +16,6 @@ namespace JalviRa.Tests.Settings;
 [Collection(JalviRaCollection.Name)]
 public class FeedbackDialogTests(JalviRaFixture fixture)
 {
-    private static readonly HttpClient Direct = new(new SocketsHttpHandler { UseProxy = false });
-
     [AvaloniaFact]
     public async Task RefusesAnEmptyTextAndSubmitsAFilledOneThroughTheFeedbackService()
     {
@@ -36,12 +34,9 @@ public class FeedbackDialogTests(JalviRaFixture fixture)
         submit.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         await WaitUntil(() => closed);
 
-        var feedback = (await ReceivedFeedbackAsync()).Last()!["body"]!;
+        var feedback = (await StandInControl.ReceivedAsync(fixture.Web.ProxyAddress, "feedback.contoso.example")).Last()!["body"]!;
         Assert.Equal("The settings window opens on the wrong screen", feedback["content"]!.GetValue<string>());
         Assert.Equal("13900000000", feedback["feedbackPersonPhone"]!.GetValue<string>());
         window.Close();
     }
-
-    private async Task<JsonArray> ReceivedFeedbackAsync()
-        => (await Direct.GetFromJsonAsync<JsonArray>(new Uri(fixture.Web.ProxyAddress, "/_control/received?host=feedback.contoso.example")))!;
 }

@@ -1,20 +1,14 @@
-using System.Net.Http.Json;
-using System.Text.Json.Nodes;
 using Avalonia.Controls;
 using Avalonia.Platform;
 using Avalonia.Threading;
-using JalviRa.Tests.Support;
 
 namespace JalviRa.Tests.Settings;
 
 /// <summary>
-/// What the settings tests share: a screen to open windows on, waiting on the UI thread, and the UDI stand-in's
-/// control calls.
+/// What the settings tests share: a screen to open windows on, and waiting on the UI thread.
 /// </summary>
 internal static class SettingsTestHelpers
 {
-    private static readonly HttpClient Direct = new(new SocketsHttpHandler { UseProxy = false });
-
     /// <summary>
     /// The headless platform's screen.
     /// </summary>
@@ -40,23 +34,5 @@ internal static class SettingsTestHelpers
             Dispatcher.UIThread.RunJobs();
             await Task.Delay(50);
         }
-    }
-
-    /// <summary>
-    /// Sets what the UDI stand-in answers on <paramref name="path"/> (and pushes it).
-    /// </summary>
-    public static async Task UdiSetAsync(JalviRaFixture fixture, string path, string body)
-    {
-        using var response = await Direct.PostAsync(new Uri(fixture.Udi.Address, "standin/push" + path), new StringContent(body));
-        response.EnsureSuccessStatusCode();
-    }
-
-    /// <summary>
-    /// What the UDI stand-in answers on <paramref name="path"/>, or null.
-    /// </summary>
-    public static async Task<JsonNode?> UdiGetAsync(JalviRaFixture fixture, string path)
-    {
-        using var response = await Direct.GetAsync(new Uri(fixture.Udi.Address, path.TrimStart('/')));
-        return response.IsSuccessStatusCode ? JsonNode.Parse(await response.Content.ReadAsStringAsync()) : null;
     }
 }

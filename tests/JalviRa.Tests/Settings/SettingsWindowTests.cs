@@ -1,9 +1,11 @@
+using System.Text.Json.Nodes;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using Avalonia.VisualTree;
 using JalviRa.Apis.Services.SeewoAI;
 using JalviRa.CommandLines;
 using JalviRa.Tests.Support;
+using JalviRa.Tests.Web;
 using JalviRa.UI.Settings.Views;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 using static JalviRa.Tests.Settings.SettingsTestHelpers;
@@ -48,7 +50,7 @@ public class SettingsWindowTests(JalviRaFixture fixture)
     [AvaloniaFact]
     public async Task ShowsAdvancedSettingsWhenEassIsInstalledAndItsSwitchSetsEass()
     {
-        await UdiSetAsync(fixture, "/v1/eass/enable", """{"enable":true}""");
+        await StandInControl.SendAsync(HttpMethod.Post, fixture.Udi.Address, "/standin/push/v1/eass/enable", new JsonObject { ["enable"] = true });
 
         var window = SettingsWindow.ShowSettings(Screen(), null);
         try
@@ -61,7 +63,7 @@ public class SettingsWindowTests(JalviRaFixture fixture)
 
             toggle!.IsChecked = false;
 
-            await WaitUntil(async () => (await UdiGetAsync(fixture, "/v1/eass/enable"))?["enable"]?.GetValue<bool>() == false);
+            await WaitUntil(async () => (await StandInControl.SendAsync(HttpMethod.Get, fixture.Udi.Address, "/v1/eass/enable"))?["enable"]?.GetValue<bool>() == false);
         }
         finally
         {

@@ -1,10 +1,6 @@
 using System.Text.Json.Nodes;
-using Avalonia.Controls;
-using Avalonia.Headless.XUnit;
-using Avalonia.Threading;
 using JalviRa.Apis.Services.Feedback;
 using JalviRa.Tests.Support;
-using JalviRa.UI.Settings.Views.Dialogs;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 
 namespace JalviRa.Tests.Web;
@@ -56,21 +52,5 @@ public class FeedbackTests(JalviRaFixture fixture)
 
         Assert.False(submitted);
         Assert.Equal(sent, (await StandInControl.ReceivedAsync(Web, "feedback.contoso.example")).Count);
-    }
-
-    [AvaloniaFact]
-    public void RefusesAnEmptyText()
-    {
-        var dialog = new FeedbackDialog(false);
-        new Window { Content = dialog }.Show();
-        var text = dialog.FindControl<TextBox>("FeedbackTextBox")!;
-        var submit = dialog.FindControl<Button>("SubmitButton")!;
-
-        text.Text = "The pen lags";
-        Dispatcher.UIThread.RunJobs();
-        Assert.True(submit.IsEnabled);
-        text.Text = "";
-        Dispatcher.UIThread.RunJobs();
-        Assert.False(submit.IsEnabled);
     }
 }

@@ -6,8 +6,8 @@ namespace JalviRa.Utils;
 
 /// <summary>
 /// The computer's product name, serial number and installed memory. On Windows they come from the SMBIOS system
-/// information table (GetSystemFirmwareTable) and GetPhysicallyInstalledSystemMemory; on Linux from
-/// /sys/class/dmi/id and /proc/meminfo. Read once, by <see cref="EnsureInited"/>.
+/// information table (GetSystemFirmwareTable) and GetPhysicallyInstalledSystemMemory (the code reads them on Windows
+/// only). Read once, by <see cref="EnsureInited"/>.
 /// </summary>
 public static partial class SMBIOSInfoHelper
 {
@@ -41,32 +41,10 @@ public static partial class SMBIOSInfoHelper
                 _ = GetPhysicallyInstalledSystemMemory(out var memory);
                 PhysicallyInstalledSystemMemory = memory;
             }
-            else if (OperatingSystem.IsLinux())
-            {
-                ProductName = ReadDmiFile("product_name");
-                // Readable by root only.
-                SerialNumber = ReadDmiFile("product_serial");
-                PhysicallyInstalledSystemMemory = File.ReadLines("/proc/meminfo")
-                    .Where(line => line.StartsWith("MemTotal:", StringComparison.Ordinal))
-                    .Select(line => ulong.Parse(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)[1]))
-                    .FirstOrDefault();
-            }
         }
         catch (Exception ex)
         {
             Log.Error("[SMBIOSInfoHelper] Reading the system information failed.", ex);
-        }
-    }
-
-    private static string? ReadDmiFile(string name)
-    {
-        try
-        {
-            return File.ReadAllText(Path.Combine("/sys/class/dmi/id", name)).Trim();
-        }
-        catch (Exception ex) when (ex is IOException or UnauthorizedAccessException)
-        {
-            return null;
         }
     }
 

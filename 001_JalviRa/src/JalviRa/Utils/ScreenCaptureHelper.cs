@@ -21,8 +21,8 @@ public static partial class ScreenCaptureHelper
     /// </summary>
     public static void CaptureWindow(nint hwnd, string pngPath)
     {
-        _ = GetWindowRect(hwnd, out var rect);
-        using var bitmap = new Bitmap(Math.Max(1, rect.Right - rect.Left), Math.Max(1, rect.Bottom - rect.Top));
+        _ = Lsj.Util.Win32.User32.GetWindowRect((Lsj.Util.Win32.BaseTypes.HWND)hwnd, out var rect);
+        using var bitmap = new Bitmap(Math.Max(1, rect.right - rect.left), Math.Max(1, rect.bottom - rect.top));
         using (var graphics = Graphics.FromImage(bitmap))
         {
             var hdc = graphics.GetHdc();
@@ -38,16 +38,6 @@ public static partial class ScreenCaptureHelper
 
         bitmap.Save(pngPath, ImageFormat.Png);
     }
-
-    [StructLayout(LayoutKind.Sequential)]
-    private struct Rect
-    {
-        public int Left, Top, Right, Bottom;
-    }
-
-    [LibraryImport("user32.dll")]
-    [return: MarshalAs(UnmanagedType.Bool)]
-    private static partial bool GetWindowRect(nint hWnd, out Rect lpRect);
 
     [LibraryImport("user32.dll")]
     [return: MarshalAs(UnmanagedType.Bool)]

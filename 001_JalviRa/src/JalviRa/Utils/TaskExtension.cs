@@ -76,16 +76,6 @@ public static class TaskExtension
     }
 
     /// <summary>
-    /// Runs the next asynchronous step only after the first one finishes, for example a delay
-    /// followed by a request.
-    /// </summary>
-    public static async Task<TTarget> Then<TTarget>(this Task task, Func<Task<TTarget>> action)
-    {
-        await task;
-        return await action();
-    }
-
-    /// <summary>
     /// Any exception from the task, cancellation included, is passed to onError and replaced with
     /// defaultValue. If onError throws, that exception propagates.
     /// </summary>

@@ -21,14 +21,11 @@ public class IpcProvider : IDisposable
     public IpcProvider(string? pipeName = null, IpcConfiguration? ipcConfiguration = null)
     {
         PipeName = pipeName ?? Guid.NewGuid().ToString("N");
-        IpcConfiguration = ipcConfiguration ?? new IpcConfiguration();
         var loggerName = $"IpcProvider {PipeName}";
-        Logger = IpcConfiguration.IpcLoggerProvider?.Invoke(loggerName) ?? new IpcLogger(loggerName);
+        Logger = ipcConfiguration?.IpcLoggerProvider?.Invoke(loggerName) ?? new IpcLogger(loggerName);
     }
 
     public string PipeName { get; }
-
-    public IpcConfiguration IpcConfiguration { get; }
 
     public bool IsStarted { get; private set; }
 
@@ -71,17 +68,7 @@ public class IpcProvider : IDisposable
         }
     }
 
-    internal void OnMessageReceived(IpcPeer peer, JObject message)
-    {
-        if (MessageReceived is { } handler)
-        {
-            handler(peer, message);
-        }
-        else if (message.Value<string>("kind") == "request")
-        {
-            _ = peer.RespondAsync(message.Value<long>("id"), null, $"{PipeName} handles no requests.");
-        }
-    }
+    internal void OnMessageReceived(IpcPeer peer, JObject message) => MessageReceived?.Invoke(peer, message);
 
     internal void OnPeerClosed(IpcPeer peer)
     {

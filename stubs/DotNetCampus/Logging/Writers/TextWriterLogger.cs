@@ -1,5 +1,5 @@
-// Replacement of DotNetCampus.Logging.Writers: a writer of log lines to a text writer (the console or a file), either
-// under a lock on the calling thread or from a queue on its own thread.
+// Replacement of DotNetCampus.Logging.Writers: a writer of log lines to a text writer (the console or a file), from a
+// queue on its own thread.
 using System.Collections.Concurrent;
 
 namespace DotNetCampus.Logging.Writers;
@@ -9,11 +9,6 @@ namespace DotNetCampus.Logging.Writers;
 /// </summary>
 public enum LogWritingThreadMode
 {
-    /// <summary>
-    /// On the calling thread, one line at a time.
-    /// </summary>
-    Lock,
-
     /// <summary>
     /// Callers queue lines; one thread of the writer writes them, and the queue is written out when the process exits.
     /// </summary>
@@ -26,22 +21,18 @@ public enum LogWritingThreadMode
 public sealed class TextWriterLogger : ILogger
 {
     private readonly TextWriter _writer;
-    private readonly BlockingCollection<string>? _queue;
+    private readonly BlockingCollection<string> _queue = [];
 
     public TextWriterLogger(TextWriter writer, LogWritingThreadMode threadMode)
     {
         _writer = writer;
-        if (threadMode is LogWritingThreadMode.ProducerConsumer)
+        var thread = new Thread(WriteQueuedLines) { IsBackground = true, Name = "LogWriter" };
+        thread.Start();
+        AppDomain.CurrentDomain.ProcessExit += (_, _) =>
         {
-            _queue = [];
-            var thread = new Thread(WriteQueuedLines) { IsBackground = true, Name = "LogWriter" };
-            thread.Start();
-            AppDomain.CurrentDomain.ProcessExit += (_, _) =>
-            {
-                _queue.CompleteAdding();
-                thread.Join(TimeSpan.FromSeconds(2));
-            };
-        }
+            _queue.CompleteAdding();
+            thread.Join(TimeSpan.FromSeconds(2));
+        };
     }
 
     public void Log<TState>(LogLevel logLevel, EventId eventId, TState state, Exception? exception,
@@ -53,14 +44,7 @@ public sealed class TextWriterLogger : ILogger
             line += Environment.NewLine + exception;
         }
 
-        if (_queue is null)
-        {
-            lock (_writer)
-            {
-                WriteLine(line, true);
-            }
-        }
-        else if (!_queue.IsAddingCompleted)
+        if (!_queue.IsAddingCompleted)
         {
             try
             {
@@ -75,7 +59,7 @@ public sealed class TextWriterLogger : ILogger
 
     private void WriteQueuedLines()
     {
-        foreach (var line in _queue!.GetConsumingEnumerable())
+        foreach (var line in _queue.GetConsumingEnumerable())
         {
             WriteLine(line, _queue.Count is 0);
         }

@@ -13,7 +13,7 @@ namespace Sytazo.QOS.Live;
 /// </summary>
 public class EventCollection(string appKey) : IEventCollection
 {
-    public const string ReportUrl = "https://telemetry.example/qos/live/v1/report";
+    private const string ReportUrl = "https://telemetry.example/qos/live/v1/report";
 
     private readonly Dictionary<string, string> _properties = [];
 

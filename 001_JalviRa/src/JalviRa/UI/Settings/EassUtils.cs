@@ -1,5 +1,6 @@
 using DotNetCampus.Logging;
 using JalviRa.Apis;
+using JalviRa.Apis.Services.Udi;
 
 namespace JalviRa.UI.Settings;
 
@@ -33,7 +34,7 @@ public static class EassUtils
     {
         try
         {
-            return await Esb.UdiClient.GetStringAsync(EassEnablePath) is { Length: > 0 } json && UdiEnableObject.FromJson(json).Enable == true;
+            return await Esb.UdiClient.GetEnableAsync(EassEnablePath) == true;
         }
         catch (Exception e)
         {
@@ -47,6 +48,6 @@ public static class EassUtils
     /// </summary>
     public static void SetEassEnableStatus(bool enable)
     {
-        _ = Esb.UdiClient.PostAsync(EassEnablePath, UdiEnableObject.ToJson(enable));
+        _ = Esb.UdiClient.SetEnableAsync(EassEnablePath, enable);
     }
 }

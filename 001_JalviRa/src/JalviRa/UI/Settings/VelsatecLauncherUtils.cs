@@ -1,6 +1,7 @@
 using System.Text.Json.Nodes;
 using DotNetCampus.Logging;
 using JalviRa.Apis;
+using JalviRa.Apis.Services.Udi;
 
 namespace JalviRa.Utils;
 
@@ -69,8 +70,7 @@ public static class VelsatecLauncherUtils
     {
         try
         {
-            var json = await Esb.UdiClient.GetStringAsync(path);
-            return string.IsNullOrEmpty(json) ? null : UdiEnableObject.FromJson(json).Enable;
+            return await Esb.UdiClient.GetEnableAsync(path);
         }
         catch (Exception e)
         {
@@ -81,6 +81,6 @@ public static class VelsatecLauncherUtils
 
     private static void SetEnable(string path, bool enable)
     {
-        _ = Esb.UdiClient.PostAsync(path, UdiEnableObject.ToJson(enable));
+        _ = Esb.UdiClient.SetEnableAsync(path, enable);
     }
 }

@@ -10,9 +10,6 @@ namespace Sytazo.GurnetUi.Controls {
     ImageOnTop,
     // Other names of the same layouts, as 001 writes them; they take the values above.
     ImageOnly = ImageUnderContent,
-    ImageLeft = ImageOnLeft,
-    ImageRight = ImageOnRight,
-    ImageBottom = ImageOnBottom,
     ImageTop = ImageOnTop
   }
 }

@@ -20,7 +20,7 @@ public interface IServiceCollection
 public class ServiceProviderOptions
 {
     /// <summary>
-    /// True: the parents' singletons are the parents' own instances. False: this provider makes its own instances of them.
+    /// Whether the parents' singletons are the parents' own instances; the code always sets it, and they always are.
     /// </summary>
     public bool ShareSingletonInstances { get; set; }
 }
@@ -59,7 +59,7 @@ public class ServiceCollection : IServiceCollection
     public IServiceProvider BuildServiceProvider() => BuildServiceProvider(new ServiceProviderOptions());
 
     /// <inheritdoc cref="BuildServiceProvider()"/>
-    public IServiceProvider BuildServiceProvider(ServiceProviderOptions options) => new ServiceProvider(this, options);
+    public IServiceProvider BuildServiceProvider(ServiceProviderOptions options) => new ServiceProvider(this);
 
     private Registration? Find(Type type)
     {
@@ -75,7 +75,7 @@ public class ServiceCollection : IServiceCollection
         {
             lock (_registrations)
             {
-                return _sharingProvider ??= new ServiceProvider(this, new ServiceProviderOptions { ShareSingletonInstances = true });
+                return _sharingProvider ??= new ServiceProvider(this);
             }
         }
     }
@@ -83,8 +83,6 @@ public class ServiceCollection : IServiceCollection
     private sealed class Registration(Func<IServiceProvider, object> factory)
     {
         private object? _instance;
-
-        public Func<IServiceProvider, object> Factory => factory;
 
         public object GetInstance(IServiceProvider provider)
         {
@@ -100,10 +98,8 @@ public class ServiceCollection : IServiceCollection
         }
     }
 
-    private sealed class ServiceProvider(ServiceCollection collection, ServiceProviderOptions options) : IServiceProvider
+    private sealed class ServiceProvider(ServiceCollection collection) : IServiceProvider
     {
-        private readonly Dictionary<Registration, object> _ownInstances = [];
-
         public object? GetService(Type serviceType)
         {
             if (collection.Find(serviceType) is { } registration)
@@ -113,31 +109,13 @@ public class ServiceCollection : IServiceCollection
 
             foreach (var parent in collection._parents)
             {
-                if (options.ShareSingletonInstances)
+                if (parent.SharingProvider.GetService(serviceType) is { } shared)
                 {
-                    if (parent.SharingProvider.GetService(serviceType) is { } shared)
-                    {
-                        return shared;
-                    }
-                }
-                else if (parent.FindInChain(serviceType) is { } parentRegistration)
-                {
-                    lock (_ownInstances)
-                    {
-                        if (!_ownInstances.TryGetValue(parentRegistration, out var own))
-                        {
-                            _ownInstances[parentRegistration] = own = parentRegistration.Factory(this);
-                        }
-
-                        return own;
-                    }
+                    return shared;
                 }
             }
 
             return null;
         }
     }
-
-    private Registration? FindInChain(Type type)
-        => Find(type) ?? _parents.Select(parent => parent.FindInChain(type)).FirstOrDefault(found => found is not null);
 }

@@ -45,9 +45,6 @@ public class CStoreUploadFileResponse : JsonResponse
     [DataMember(Name = "code")]
     public int Code { get; set; } = -1;
 
-    [DataMember(Name = "message")]
-    public string? Message { get; set; }
-
     [DataMember(Name = "data")]
     public UploadedFile? Data { get; set; }
 

@@ -52,9 +52,9 @@ public class EventReporter : IEventReporter
     /// <summary>
     /// The property that carries the value of ReportEvent(eventId, eventValue).
     /// </summary>
-    public const string EventValueKey = "event_value";
+    private const string EventValueKey = "event_value";
 
-    public static readonly TimeSpan BatchInterval = TimeSpan.FromSeconds(30);
+    private static readonly TimeSpan BatchInterval = TimeSpan.FromSeconds(30);
 
     private readonly string _url;
     private readonly string _fridayAppId;

@@ -15,14 +15,13 @@ public static class ScreenKeyboardHelper
         @"microsoft shared\ink\TabTip.exe");
 
     /// <summary>
-    /// Starts the touch keyboard (TabTip.exe), or the on-screen keyboard when it is missing.
+    /// Starts the touch keyboard (TabTip.exe).
     /// </summary>
     public static void StartScreenKeyboard()
     {
         try
         {
-            var path = File.Exists(TabTipPath) ? TabTipPath : "osk.exe";
-            Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
+            Process.Start(new ProcessStartInfo(TabTipPath) { UseShellExecute = true });
         }
         catch (Exception ex)
         {

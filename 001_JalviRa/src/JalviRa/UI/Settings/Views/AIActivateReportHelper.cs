@@ -1,7 +1,9 @@
+using System.Globalization;
 using Sytazo.AppHosting.Extensions.DependencyInjection;
 using Sytazo.Net.WebServices.EventReport.Models;
 using JalviRa.Apis.Services.SeewoAI;
 using JalviRa.UI.Settings.ViewModels;
+using JalviRa.UI.Settings.Views.Activate;
 
 namespace JalviRa.UI.Settings.Views;
 
@@ -24,10 +26,6 @@ public static class AIActivateReportHelper
     /// <summary>
     /// 激活状态的埋点取值
     /// </summary>
-    public static string ActivateStatusToString(ActivateStatus status) => status switch
-    {
-        ActivateStatus.Activated => "已激活",
-        ActivateStatus.Expired => "已失效",
-        _ => "未激活",
-    };
+    public static string ActivateStatusToString(ActivateStatus status) =>
+        (string)ActivateStatusToStringConverter.Instance.Convert(status, typeof(string), null!, CultureInfo.InvariantCulture);
 }

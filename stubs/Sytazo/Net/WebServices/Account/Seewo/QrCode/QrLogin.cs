@@ -91,7 +91,7 @@ public class QrLoginResult
 /// </summary>
 public class QrLogin : WebService
 {
-    public static readonly TimeSpan PollInterval = TimeSpan.FromSeconds(1);
+    private static readonly TimeSpan PollInterval = TimeSpan.FromSeconds(1);
 
     private readonly string _appName;
     private readonly string _cachePath;

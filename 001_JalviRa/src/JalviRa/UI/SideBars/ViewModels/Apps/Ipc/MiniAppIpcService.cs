@@ -160,7 +160,7 @@ internal class MiniAppIpcService : IMiniAppIpcService, IDisposable
                 .FirstOrDefault(x => x.Id == arg.MiniAppId);
             // This one ID may be absent until its activation status is refreshed, so the list is
             // reloaded once and searched again before answering.
-            if (miniAppInfo is null && arg.MiniAppId == "com.sytazo.seewo.easiscreenperceptionminiapp")
+            if (miniAppInfo is null && arg.MiniAppId == "com.sytazo.velsatec.easiscreenperceptionminiapp")
             {
                 Log.Info($"[MiniAppIpcServer] Trying to update status for MiniAppId '{arg.MiniAppId}'.");
                 await mainViewModel.MiniApps.UpdateScreenPerceptionActivationStatusAsync();

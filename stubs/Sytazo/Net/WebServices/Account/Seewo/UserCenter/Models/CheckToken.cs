@@ -25,9 +25,6 @@ public class CheckTokenResponse : JsonResponse
     [DataMember(Name = "statusCode")]
     public int Code { get; set; }
 
-    [DataMember(Name = "message")]
-    public string? Message { get; set; }
-
     public override bool IsSuccessBusiness => base.IsSuccessBusiness && Code == 200;
 }
 
