@@ -49,7 +49,8 @@ public class SideBarSettingsTests
             page = new SideBarPage();
             await WaitUntil(() => page.DataContext is SideBarSettingsViewModel);
             var viewModel = (SideBarSettingsViewModel)page.DataContext!;
-            Assert.Equal([first, second], viewModel.MiniAppItems.Select(x => x.AppKey));
+            // The page follows the tool list as the mini-app manager passes the change on.
+            await WaitUntil(() => viewModel.MiniAppItems.Select(x => x.AppKey).SequenceEqual([first, second]));
 
             // A drag that ends with the first tool behind the second.
             viewModel.MiniAppItems.Move(0, 1);
