@@ -24,66 +24,43 @@ public class EasiObservationTests(JalviRaFixture fixture)
     [AvaloniaFact]
     public async Task RecordsWithTheUsersTokenAndGetsTheStatisticsOfTheRecording()
     {
-        var laidOut = LayOutServer();
-        try
-        {
-            var token = (await StandInControl.SendAsync(HttpMethod.Post, fixture.Web.ProxyAddress, "/_control/tokens",
-                new JsonObject { ["uid"] = "10003", ["nickname"] = "Teacher Qin" }))!["token"]!.GetValue<string>();
-            Assert.True(await Container.Current.EnsureGet<IAccountService>().UpdateUserInfo(token));
+        using var server = LayOutServer();
+        var token = (await StandInControl.SendAsync(HttpMethod.Post, fixture.Web.ProxyAddress, "/_control/tokens",
+            new JsonObject { ["uid"] = "10003", ["nickname"] = "Teacher Qin" }))!["token"]!.GetValue<string>();
+        Assert.True(await Container.Current.EnsureGet<IAccountService>().UpdateUserInfo(token));
 
-            var viewModel = new EasiObservationViewModel();
-            // The server shows the entry once it runs.
-            await ProgramOnDisplay.WaitUntilAsync(() => EasiObservationHelper.NeedShowEasiObservation, "the entry did not show", 60);
+        var viewModel = new EasiObservationViewModel();
+        // The server shows the entry once it runs.
+        await ProgramOnDisplay.WaitUntilAsync(() => EasiObservationHelper.NeedShowEasiObservation, "the entry did not show", 60);
 
-            viewModel.Start();
-            await ProgramOnDisplay.WaitUntilAsync(() => viewModel.ObservationStatus == EasiObservationStatus.Observating
-                                                      || viewModel.IsStartFailed, "the recording neither started nor failed", 40);
-            Assert.Equal(EasiObservationStatus.Observating, viewModel.ObservationStatus);
+        viewModel.Start();
+        await ProgramOnDisplay.WaitUntilAsync(() => viewModel.ObservationStatus == EasiObservationStatus.Observating
+                                                  || viewModel.IsStartFailed, "the recording neither started nor failed", 40);
+        Assert.Equal(EasiObservationStatus.Observating, viewModel.ObservationStatus);
 
-            await viewModel.End();
-            // The statistics answer a recording of a few seconds, shorter than the server's minimum for a report.
-            Assert.Equal((EasiObservationStatus.End, true, 0),
-                (viewModel.ObservationStatus, viewModel.IsRecordTooShort, viewModel.ErrorCode));
-        }
-        finally
-        {
-            if (laidOut)
-            {
-                // Without the entry the side bar can't start the server again when it ends.
-                Directory.Delete(AppFolder, true);
-                foreach (var server in Process.GetProcessesByName("EasiObservation"))
-                {
-                    server.Kill();
-                }
-            }
-        }
+        await viewModel.End();
+        // The statistics answer a recording of a few seconds, shorter than the server's minimum for a report.
+        Assert.Equal((EasiObservationStatus.End, true, 0),
+            (viewModel.ObservationStatus, viewModel.IsRecordTooShort, viewModel.ErrorCode));
     }
 
     /// <summary>
-    /// Lays out the observation server's entry from stubs/device, pointing at the hosts program built beside the tests,
-    /// unless one is there (stubs/run.sh lays it out too); true when it did.
+    /// The observation server's entry from stubs/device, pointing at the hosts program built beside the tests; its
+    /// dispose stops the servers started from it, once the side bar can't start them again.
     /// </summary>
-    private static bool LayOutServer()
+    internal static DeviceFolder LayOutServer()
     {
-        if (Directory.Exists(AppFolder))
+        var folder = new DeviceFolder(AppFolder, () =>
         {
-            return false;
-        }
-        var root = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!Directory.Exists(Path.Combine(root.FullName, "stubs", "device")))
-        {
-            root = root.Parent!;
-        }
-        var source = Path.Combine(root.FullName, "stubs", "device", AppFolder.TrimStart('/'));
-        foreach (var file in Directory.EnumerateFiles(source, "*", SearchOption.AllDirectories))
-        {
-            var target = Path.Combine(AppFolder, Path.GetRelativePath(source, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target)!);
-            File.Copy(file, target);
-        }
-        var executable = Path.Combine(AppFolder, "files", "EasiObservation");
-        File.SetUnixFileMode(executable, File.GetUnixFileMode(executable) | UnixFileMode.UserExecute);
+            foreach (var server in Process.GetProcessesByName("EasiObservation"))
+            {
+                server.Kill();
+                server.WaitForExit();
+            }
+            // The side bar in this process tries to start it again as it sees it end.
+            Thread.Sleep(1000);
+        });
         File.WriteAllText(Path.Combine(AppFolder, "files", "hosts-dll"), typeof(ObservationServerHost).Assembly.Location);
-        return true;
+        return folder;
     }
 }

@@ -14,7 +14,7 @@ namespace JalviRa.Tests.Sidebar;
 /// assistant it reads is the fixture's, announced in its port file). It runs in a session of its own with a TMPDIR of
 /// its own (where its single-instance mutex and pipe live): later launches
 /// (<see cref="LaunchAgainAsync"/>) find it as the running instance, whatever instance this test process or another
-/// program holds. Needs the Debian packages xvfb, x11-utils and xdotool, and setsid.
+/// program holds. Needs the Debian packages xvfb, openbox, x11-utils, x11-apps and xdotool, and setsid.
 /// </summary>
 internal sealed partial class ProgramOnDisplay : IAsyncDisposable
 {
@@ -95,6 +95,8 @@ internal sealed partial class ProgramOnDisplay : IAsyncDisposable
         prepare?.Invoke(program.Home);
 
         program._session = Process.Start(session)!;
+        // As stubs/run.sh: a window manager, which takes the focus from the panel at a tap beside it.
+        await program._session.StandardInput.WriteLineAsync("openbox >/dev/null 2>&1 &");
         await program._session.StandardInput.WriteLineAsync($"dotnet '{ProgramFile}' >/dev/null 2>&1 &");
         await program._session.StandardInput.FlushAsync();
         return program;
@@ -135,6 +137,29 @@ internal sealed partial class ProgramOnDisplay : IAsyncDisposable
                 int.Parse(match.Groups["w"].Value), int.Parse(match.Groups["h"].Value), viewable));
         }
         return windows;
+    }
+
+    /// <summary>
+    /// The pixels of <paramref name="window"/> as xwd (Debian's x11-apps) dumps them: 32 bits a pixel, blue first.
+    /// </summary>
+    public async Task<(int Width, int Height, byte[] Pixels)> CaptureAsync(XWindow window)
+    {
+        var start = new ProcessStartInfo("xwd", ["-silent", "-id", window.Id]) { RedirectStandardOutput = true, Environment = { ["DISPLAY"] = Display } };
+        using var process = Process.Start(start)!;
+        using var dump = new MemoryStream();
+        await process.StandardOutput.BaseStream.CopyToAsync(dump);
+        await process.WaitForExitAsync();
+        // The header's fields are big-endian 32-bit words: its size, then width 4, height 5, bytes per line 12, colours 19.
+        var bytes = dump.ToArray();
+        int Field(int index) => System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(bytes.AsSpan(index * 4));
+        var (width, height, stride) = (Field(4), Field(5), Field(12));
+        var data = Field(0) + Field(19) * 12;
+        var pixels = new byte[width * height * 4];
+        for (var y = 0; y < height; y++)
+        {
+            Array.Copy(bytes, data + y * stride, pixels, y * width * 4, width * 4);
+        }
+        return (width, height, pixels);
     }
 
     public Task TapAsync(int x, int y) => RunAsync("xdotool", "mousemove", $"{x}", $"{y}", "click", "1");

@@ -68,8 +68,8 @@ public partial class EasiObservationView
     {
         var presenter = new ContentPresenter();
         presenter.BeginInit();
-        presenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty));
-        presenter.Bind(ContentPresenter.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty));
+        presenter.Bind(ContentPresenter.ContentProperty, (IBinding)new TemplateBinding(ContentControl.ContentProperty));
+        presenter.Bind(ContentPresenter.BackgroundProperty, (IBinding)new TemplateBinding(TemplatedControl.BackgroundProperty));
         // Template priority lets local values on the presenter override this centring.
         presenter.SetValue(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Center, BindingPriority.Template);
         presenter.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
@@ -87,7 +87,7 @@ public partial class EasiObservationView
         scope.Register("Border", border);
         border.SetValue(Border.BorderThicknessProperty, new Thickness(0d, 0d, 0d, 0d), BindingPriority.Template);
         border.SetValue(Border.CornerRadiusProperty, new CornerRadius(8d, 8d, 8d, 8d), BindingPriority.Template);
-        border.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty));
+        border.Bind(Border.BackgroundProperty, (IBinding)new TemplateBinding(TemplatedControl.BackgroundProperty));
 
         var grid = new Grid();
         grid.BeginInit();
@@ -100,11 +100,11 @@ public partial class EasiObservationView
         scope.Register("ContentTextBlock", textBlock);
         // Content is bound straight into Text, so this template only shows text content; any other
         // content object depends on how that value converts to a string.
-        textBlock.Bind(TextBlock.TextProperty, new TemplateBinding(ContentControl.ContentProperty));
-        textBlock.Bind(TextBlock.FontSizeProperty, new TemplateBinding(TemplatedControl.FontSizeProperty));
+        textBlock.Bind(TextBlock.TextProperty, (IBinding)new TemplateBinding(ContentControl.ContentProperty));
+        textBlock.Bind(TextBlock.FontSizeProperty, (IBinding)new TemplateBinding(TemplatedControl.FontSizeProperty));
         textBlock.SetValue(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Center, BindingPriority.Template);
         textBlock.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
-        textBlock.Bind(TextBlock.ForegroundProperty, new TemplateBinding(TemplatedControl.ForegroundProperty));
+        textBlock.Bind(TextBlock.ForegroundProperty, (IBinding)new TemplateBinding(TemplatedControl.ForegroundProperty));
         textBlock.EndInit();
 
         grid.EndInit();
@@ -118,14 +118,14 @@ public partial class EasiObservationView
         grid.BeginInit();
         // Background sits on the grid rather than the presenter, so the whole host area is filled,
         // not just the centred content.
-        grid.Bind(Panel.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty));
+        grid.Bind(Panel.BackgroundProperty, (IBinding)new TemplateBinding(TemplatedControl.BackgroundProperty));
 
         var presenter = new ContentPresenter();
         presenter.BeginInit();
         // Grid takes the full area and paints the background, while the presenter inside stays
         // centred at its desired size.
         grid.Children.Add(presenter);
-        presenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(ContentControl.ContentProperty));
+        presenter.Bind(ContentPresenter.ContentProperty, (IBinding)new TemplateBinding(ContentControl.ContentProperty));
         presenter.SetValue(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Center, BindingPriority.Template);
         presenter.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
         presenter.EndInit();
