@@ -34,7 +34,10 @@ if [[ -f $state/program.pid ]] && kill -0 "$(cat "$state/program.pid")" 2>/dev/n
 fi
 
 # Debian packages the run needs, installed when missing and this is root.
-packages=(xvfb openbox x11-utils xdotool pulseaudio fonts-noto-cjk libusb-1.0-0 libsoundio2 x11-apps xterm)
+# The desktop programs the tools open as a board's desktop has them: onboard (keyboard, over a D-Bus session bus),
+# xdg-open and pcmanfm (the desktop folder and its files), lxsession with lxtask (the system monitor's map).
+packages=(xvfb openbox x11-utils xdotool pulseaudio fonts-noto-cjk libusb-1.0-0 libsoundio2 x11-apps xterm
+    dbus-daemon onboard xdg-utils pcmanfm lxsession lxtask)
 missing=()
 for package in "${packages[@]}"; do
     dpkg-query -W -f='${Status}' "$package" 2>/dev/null | grep -q "install ok installed" || missing+=("$package")
@@ -58,6 +61,7 @@ dotnet build "$root/001_JalviRa/src/JalviRa/JalviRa.csproj" -v q -nologo -p:Clie
 started=()
 cleanup() {
     rm -f "$state/program.pid"
+    [[ -n ${started_pulseaudio:-} ]] && pulseaudio --kill 2>/dev/null || true
     # The program runs in a process group of its own: its children (the observation server it starts) go with it.
     [[ -n ${program:-} ]] && kill -TERM -- "-$program" 2>/dev/null || true
     for ((i = ${#started[@]} - 1; i >= 0; i--)); do kill "${started[i]}" 2>/dev/null || true; done
@@ -85,12 +89,28 @@ fi
 
 # PulseAudio with a null sink, for the volume module and the microphone meter.
 if command -v pulseaudio >/dev/null; then
-    pactl info >/dev/null 2>&1 || pulseaudio --start --exit-idle-time=-1 >/dev/null 2>&1 || true
+    pactl info >/dev/null 2>&1 || { pulseaudio --start --exit-idle-time=-1 >/dev/null 2>&1 && started_pulseaudio=1; } || true
     if pactl info >/dev/null 2>&1 && ! pactl list short sinks | grep -q jalvira_null; then
         pactl load-module module-null-sink sink_name=jalvira_null >/dev/null
         pactl set-default-sink jalvira_null
     fi
 fi
+
+# A D-Bus session bus, unless there is one, for the keyboard (Fcitx5 over D-Bus, else onboard) and the session below.
+if [[ -z ${DBUS_SESSION_BUS_ADDRESS:-} ]]; then
+    rm -f "$state/bus"
+    dbus-daemon --session --nofork --address="unix:path=$state/bus" >"$state/dbus.log" 2>&1 &
+    started+=($!)
+    export DBUS_SESSION_BUS_ADDRESS=unix:path=$state/bus
+    for _ in $(seq 50); do [[ -S $state/bus ]] && break; sleep 0.1; done
+fi
+
+# A desktop session that the system monitor's map names (lxsession, whose monitor is lxtask), starting nothing else: no
+# polkit agent (there is no login session here), no ssh-agent, no autostart. The user's Desktop folder, as on a board.
+mkdir -p "$state/xdg/lxsession/JalviRa" "$HOME/Desktop"
+printf '[Session]\npolkit/command=\nkeyring/command=\n' >"$state/xdg/lxsession/JalviRa/desktop.conf"
+XDG_CONFIG_DIRS=$state/xdg lxsession -s JalviRa -a >"$state/lxsession.log" 2>&1 &
+started+=($!)
 
 # The device's files: mini-app ini files, the observation server's entry.
 if cp -a "$root/stubs/device/." / 2>/dev/null; then

@@ -73,6 +73,8 @@ public class MiniAppTests(JalviRaFixture fixture)
     [AvaloniaFact]
     public async Task AUdiServiceRequestForTheMiniAppsIsAnsweredWithTheShownOnes()
     {
+        // The board's tools, with their icons.
+        using var tools = new DeviceFolder(MiniAppsFolder);
         // The program starts these services before any window, on its own threads; so do the tests, as the headless UI
         // thread runs only during a UI test.
         await Task.Run(() => (Esb.UdiRegister, Container.Current.EnsureGet<IMiniAppConfigProvider>(),

@@ -1,22 +1,23 @@
 namespace JalviRa.Tests.Support;
 
 /// <summary>
-/// A folder of the board's files (<paramref name="path"/>, e.g. /etc/JalviRa/MiniApps) laid out from stubs/device for
-/// a test, as stubs/run.sh lays it out. A folder that is there already (a run of stubs/run.sh leaves it) is moved aside
-/// meanwhile; dispose removes the test's folder, runs <paramref name="removed"/>, then puts the other one back.
+/// A folder of the board's files (e.g. /etc/JalviRa/MiniApps) laid out from stubs/device for a test, as stubs/run.sh
+/// lays it out; dispose removes it, then runs <c>removed</c>. The machine's own such folders are set aside for the whole
+/// run (<see cref="JalviRaFixture"/>), so a test finds only what it lays out.
 /// </summary>
 internal sealed class DeviceFolder : IDisposable
 {
+    /// <summary>
+    /// The folders of stubs/device, where the board has them.
+    /// </summary>
+    public static readonly string[] Paths = ["/etc/JalviRa/MiniApps", "/opt/apps/com.brightlane.easiobservation"];
+
     private readonly string _path;
     private readonly Action? _removed;
 
     public DeviceFolder(string path, Action? removed = null)
     {
         (_path, _removed) = (path, removed);
-        if (Directory.Exists(_path))
-        {
-            Directory.Move(_path, Aside);
-        }
         var root = new DirectoryInfo(AppContext.BaseDirectory);
         while (!Directory.Exists(Path.Combine(root.FullName, "stubs", "device")))
         {
@@ -31,15 +32,9 @@ internal sealed class DeviceFolder : IDisposable
         }
     }
 
-    private string Aside => _path + ".jalvira-tests-aside";
-
     public void Dispose()
     {
         Directory.Delete(_path, true);
         _removed?.Invoke();
-        if (Directory.Exists(Aside))
-        {
-            Directory.Move(Aside, _path);
-        }
     }
 }

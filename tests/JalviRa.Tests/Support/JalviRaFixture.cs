@@ -26,8 +26,8 @@ public sealed class JalviRaCollection : ICollectionFixture<JalviRaFixture>
 
 /// <summary>
 /// The program's surroundings for the tests: a temporary home (so the .coin files and logs go there), the stand-in hosts
-/// on free loopback ports with the environment pointing at them, and the container built as Program.BuildAvaloniaApp
-/// builds it.
+/// on free loopback ports with the environment pointing at them, the machine's board folders set aside, and the container
+/// built as Program.BuildAvaloniaApp builds it.
 /// </summary>
 public sealed class JalviRaFixture : IAsyncLifetime
 {
@@ -37,6 +37,12 @@ public sealed class JalviRaFixture : IAsyncLifetime
     /// HOME for the tests; XDG_DATA_HOME is its .local/share and XDG_CONFIG_HOME its .config.
     /// </summary>
     public string Home { get; } = Directory.CreateTempSubdirectory("jalvira-tests-").FullName;
+
+    /// <summary>
+    /// The machine's board folders (<see cref="DeviceFolder.Paths"/>, which a run of stubs/run.sh lays out) are renamed
+    /// with this for the run.
+    /// </summary>
+    private const string AsideSuffix = ".jalvira-tests-aside";
 
     public StandInHosts Hosts { get; private set; } = null!;
 
@@ -88,6 +94,11 @@ public sealed class JalviRaFixture : IAsyncLifetime
             store.Add(_trustedCa);
         }
 
+        foreach (var folder in DeviceFolder.Paths.Where(Directory.Exists))
+        {
+            Directory.Move(folder, folder + AsideSuffix);
+        }
+
         // As Program.BuildAvaloniaApp's UseContainer block.
         AppBuilder.Configure<TestApp>().UseContainer(options =>
         {
@@ -111,5 +122,13 @@ public sealed class JalviRaFixture : IAsyncLifetime
         }
         await Hosts.DisposeAsync();
         Directory.Delete(Home, true);
+        foreach (var folder in DeviceFolder.Paths.Where(f => Directory.Exists(f + AsideSuffix)))
+        {
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+            Directory.Move(folder + AsideSuffix, folder);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.IO.Compression;
 using System.Text.Json.Nodes;
 using JalviRa.Apis.Services.Feedback;
 using JalviRa.Tests.Support;
@@ -18,7 +19,8 @@ public class FeedbackTests(JalviRaFixture fixture)
     {
         var picture = Path.Combine(Directory.CreateTempSubdirectory().FullName, "pen.png");
         await File.WriteAllBytesAsync(picture, [0x89, 0x50, 0x4E, 0x47, 1, 2, 3]);
-        var logs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Contoso", "JalviRa", "Logs");
+        // Where the program's logger writes (EasiStyleCompositeLoggerExtensions' product family and name).
+        var logs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Velsatec", "JalviRa", "Logs");
         Directory.CreateDirectory(logs);
         await File.WriteAllTextAsync(Path.Combine(logs, "feedback-test.log"), "a line of the log");
 
@@ -37,6 +39,10 @@ public class FeedbackTests(JalviRaFixture fixture)
         var uploads = (await StandInControl.ReceivedAsync(Web, "cstore.example")).Select(u => u!["body"]!["downloadUrl"]!.GetValue<string>()).ToList();
         Assert.Contains(pictures[0]!["url"]!.GetValue<string>(), uploads);
         Assert.Contains(annex[0]!["url"]!.GetValue<string>(), uploads);
+        // The uploaded archive holds the log.
+        using var client = new HttpClient();
+        using var archive = new ZipArchive(new MemoryStream(await client.GetByteArrayAsync(annex[0]!["url"]!.GetValue<string>())));
+        Assert.Contains(archive.Entries, e => e.FullName == "JalviRa/feedback-test.log");
     }
 
     /// <summary>

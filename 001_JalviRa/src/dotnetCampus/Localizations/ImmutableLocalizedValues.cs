@@ -61,6 +61,7 @@ namespace dotnetCampus.Localizations
             // groups never change after construction, which is what the "Immutable" name relies
             // on.
             Abroad = new ImmutableLocalizedValues_Abroad(_langValueProvider);
+            Common = new ImmutableLocalizedValues_Common(_langValueProvider);
         }
 
         /// <inheritdoc />
@@ -434,6 +435,15 @@ namespace dotnetCampus.Localizations
         /// </code>
         /// </summary>
         public ILocalizedValues_Abroad Abroad { get; }
+
+        /// <summary>
+        /// 语言键：
+        /// 
+        /// <code>
+        /// "Common.Cancel": "取消"
+        /// </code>
+        /// </summary>
+        public ILocalizedValues_Common Common { get; }
 
 
         /// <inheritdoc />

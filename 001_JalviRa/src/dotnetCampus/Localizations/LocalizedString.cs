@@ -33,6 +33,13 @@ public interface ILocalizedValues : ILocalizedStringProvider
     public ILocalizedValues_AllApp AllApp { get; }
     public ILocalizedValues_Activation Activation { get; }
     public ILocalizedValues_Abroad Abroad { get; }
+    public ILocalizedValues_Common Common { get; }
+}
+
+[EditorBrowsable(EditorBrowsableState.Never)]
+public interface ILocalizedValues_Common
+{
+    public LocalizedString Cancel { get; }
 }
 
 [EditorBrowsable(EditorBrowsableState.Never)]

@@ -211,6 +211,7 @@ namespace dotnetCampus.Localizations
             ["Activation.Guidance"] = "We're unable to verify your device credentials. Don\'t worry, just 2 steps to reactivate.",
             ["Activation.Feedback"] = "FeedBack",
             ["Abroad.Title"] = "Sidebar",
+            ["Common.Cancel"] = "Cancel",
         };
 
         /// <summary>

@@ -211,6 +211,7 @@ namespace dotnetCampus.Localizations
             ["Activation.Guidance"] = "我们无法验证您的设备凭据。不用担心，只需两步即可重新激活。",
             ["Activation.Feedback"] = "反馈",
             ["Abroad.Title"] = "Sidebar",
+            ["Common.Cancel"] = "取消",
         };
 
         /// <summary>

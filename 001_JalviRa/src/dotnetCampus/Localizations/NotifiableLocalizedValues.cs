@@ -46,6 +46,7 @@ internal sealed class NotifiableLocalizedValues : ILocalizedValues, ILocalizedSt
         this.AllApp = new NotifiableLocalizedValues_AllApp(provider);
         this.Activation = new NotifiableLocalizedValues_Activation(provider);
         this.Abroad = new NotifiableLocalizedValues_Abroad(provider);
+        this.Common = new NotifiableLocalizedValues_Common(provider);
     }
     /// <summary>
     /// 获取提供本地化文本的提供程序。
@@ -104,6 +105,7 @@ internal sealed class NotifiableLocalizedValues : ILocalizedValues, ILocalizedSt
         await ((NotifiableLocalizedValues_AllApp) this.AllApp).SetProvider(newProvider);
         await ((NotifiableLocalizedValues_Activation) this.Activation).SetProvider(newProvider);
         await ((NotifiableLocalizedValues_Abroad) this.Abroad).SetProvider(newProvider);
+        await ((NotifiableLocalizedValues_Common) this.Common).SetProvider(newProvider);
     }
    public ILocalizedValues_Iot Iot { get; }
    public ILocalizedValues_MultiScreen MultiScreen { get; }
@@ -127,6 +129,7 @@ internal sealed class NotifiableLocalizedValues : ILocalizedValues, ILocalizedSt
    public ILocalizedValues_AllApp AllApp { get; }
    public ILocalizedValues_Activation Activation { get; }
    public ILocalizedValues_Abroad Abroad { get; }
+   public ILocalizedValues_Common Common { get; }
 #pragma warning disable CS0067
     /// <inheritdoc />
     public event PropertyChangedEventHandler PropertyChanged;

@@ -17,8 +17,8 @@ namespace Sytazo.Configurations.Core;
 public static class ConfigurationFactory
 {
     /// <summary>
-    /// The store kept in the .coin file at <paramref name="path"/>, read now (empty if the file does not exist) and
-    /// written on every change.
+    /// The store kept in the .coin file at <paramref name="path"/>, read now (empty if the file does not exist), read
+    /// again when another process changed it, and written on every change.
     /// </summary>
     public static FileConfigurationRepo FromFile(string path) => new(path);
 }
@@ -29,12 +29,28 @@ public static class ConfigurationFactory
 public sealed class FileConfigurationRepo
 {
     private readonly string _path;
-    private readonly Dictionary<string, string> _values;
+    private readonly Lock _lock = new();
+    private Dictionary<string, string> _values = [];
+
+    /// <summary>
+    /// The file's write time when it was last read or written: a change by another process is read before the next use.
+    /// </summary>
+    private DateTime _readAt = DateTime.MinValue;
 
     internal FileConfigurationRepo(string path)
     {
         _path = Path.GetFullPath(path);
-        _values = File.Exists(_path) ? Read(File.ReadAllLines(_path, Encoding.UTF8)) : [];
+        Refresh();
+    }
+
+    private void Refresh()
+    {
+        var writtenAt = File.GetLastWriteTimeUtc(_path);
+        if (writtenAt != _readAt)
+        {
+            _values = File.Exists(_path) ? Read(File.ReadAllLines(_path, Encoding.UTF8)) : [];
+            _readAt = writtenAt;
+        }
     }
 
     /// <summary>
@@ -44,16 +60,18 @@ public sealed class FileConfigurationRepo
 
     internal string? GetValue(string key)
     {
-        lock (_values)
+        lock (_lock)
         {
+            Refresh();
             return _values.GetValueOrDefault(key);
         }
     }
 
     internal void SetValue(string key, string? value)
     {
-        lock (_values)
+        lock (_lock)
         {
+            Refresh();
             if (value is null)
             {
                 _values.Remove(key);
@@ -67,6 +85,7 @@ public sealed class FileConfigurationRepo
             var temporary = _path + ".tmp";
             File.WriteAllText(temporary, Write(_values), new UTF8Encoding(false));
             File.Move(temporary, _path, true);
+            _readAt = File.GetLastWriteTimeUtc(_path);
         }
     }
 

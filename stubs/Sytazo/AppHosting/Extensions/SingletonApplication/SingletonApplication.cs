@@ -119,18 +119,19 @@ public static class SingletonApplicationExtensions
     private static async Task ListenAsync<T>(string name, SingletonApplicationOptions options, Func<T?> getApp)
         where T : class, ISingletonApplication
     {
+        var server = NewServer(name);
         while (true)
         {
-            await using var server = new NamedPipeServerStream(name, PipeDirection.In,
-                NamedPipeServerStream.MaxAllowedServerInstances, PipeTransmissionMode.Byte,
-                PipeOptions.Asynchronous | PipeOptions.CurrentUserOnly);
             string[] args;
             try
             {
                 await server.WaitForConnectionAsync().ConfigureAwait(false);
+                // The next server listens before this one closes: a launch that connects meanwhile is taken next.
+                await using var connected = server;
+                server = NewServer(name);
                 args = await Task.Run(() =>
                 {
-                    using var reader = new BinaryReader(server);
+                    using var reader = new BinaryReader(connected);
                     var result = new string[reader.ReadInt32()];
                     for (var i = 0; i < result.Length; i++)
                     {
@@ -163,4 +164,7 @@ public static class SingletonApplicationExtensions
             });
         }
     }
+
+    private static NamedPipeServerStream NewServer(string name) => new(name, PipeDirection.In,
+        NamedPipeServerStream.MaxAllowedServerInstances, PipeTransmissionMode.Byte, PipeOptions.Asynchronous | PipeOptions.CurrentUserOnly);
 }

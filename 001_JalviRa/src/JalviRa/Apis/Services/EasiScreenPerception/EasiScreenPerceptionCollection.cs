@@ -21,8 +21,7 @@ public static class EasiScreenPerceptionCollection
     public static string FridayTestKey { get; } = "YOUR_FRIDAY_TEST_KEY";
 
     /// <summary>
-    /// Null until Initialize is called; the Report methods then throw a NullReferenceException,
-    /// which their catch only logs.
+    /// Set by Initialize, which the app startup processor calls once at start.
     /// </summary>
     public static IEventCollection? Reporter { get; private set; } = null;
 

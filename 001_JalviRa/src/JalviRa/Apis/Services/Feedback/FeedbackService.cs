@@ -246,7 +246,7 @@ public class FeedbackService : IFeedbackService
     private static (string originalPath, string entryPath)[] GetJalviRaLogs()
     {
         string logsRootPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
-            "Contoso", "JalviRa", "Logs");
+            "Velsatec", "JalviRa", "Logs");
 
         var logsRootDir = new DirectoryInfo(logsRootPath);
         if (logsRootDir.Exists)

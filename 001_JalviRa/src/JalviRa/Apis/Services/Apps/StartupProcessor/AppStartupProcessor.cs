@@ -32,6 +32,8 @@ class AppStartupProcessor : IAppStartupProcessor
             _hasInitialized = true;
         }
 
+        EasiScreenPerceptionCollection.Initialize();
+
         // 默认使用在线模式，当找不到离线数据时自动回退到离线数据
         // 当在线操作超时时自动回退到离线数据
         // 只有显式设置为 true 才相当于强制使用离线数据
