@@ -62,6 +62,7 @@ namespace dotnetCampus.Localizations
             // on.
             Abroad = new ImmutableLocalizedValues_Abroad(_langValueProvider);
             Common = new ImmutableLocalizedValues_Common(_langValueProvider);
+            QrLogin = new ImmutableLocalizedValues_QrLogin(_langValueProvider);
         }
 
         /// <inheritdoc />
@@ -444,6 +445,23 @@ namespace dotnetCampus.Localizations
         /// </code>
         /// </summary>
         public ILocalizedValues_Common Common { get; }
+
+        /// <summary>
+        /// 语言键：
+        /// 
+        /// <code>
+        /// "QrLogin.QrPanel.Title": "扫码登录",
+        /// "QrLogin.QrPanel.Description": "请使用手机扫码登录",
+        /// "QrLogin.QrPanel.ExpiredDescription": "二维码已失效",
+        /// "QrLogin.QrPanel.ScannedDescription": "扫码登录失败",
+        /// "QrLogin.QrPanel.CancelledDescription": "网络异常",
+        /// "QrLogin.QrPanel.RefreshButton": "刷新",
+        /// "QrLogin.QrPanel.ConfirmDescription": "扫码成功，请确认",
+        /// "QrLogin.QrPanel.CancelButton": "取消",
+        /// "QrLogin.QrPanel.LoginedButton": "登录成功"
+        /// </code>
+        /// </summary>
+        public ILocalizedValues_QrLogin QrLogin { get; }
 
 
         /// <inheritdoc />

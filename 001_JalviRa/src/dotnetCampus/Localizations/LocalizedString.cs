@@ -34,12 +34,33 @@ public interface ILocalizedValues : ILocalizedStringProvider
     public ILocalizedValues_Activation Activation { get; }
     public ILocalizedValues_Abroad Abroad { get; }
     public ILocalizedValues_Common Common { get; }
+    public ILocalizedValues_QrLogin QrLogin { get; }
 }
 
 [EditorBrowsable(EditorBrowsableState.Never)]
 public interface ILocalizedValues_Common
 {
     public LocalizedString Cancel { get; }
+}
+
+[EditorBrowsable(EditorBrowsableState.Never)]
+public interface ILocalizedValues_QrLogin
+{
+    public ILocalizedValues_QrLogin_QrPanel QrPanel { get; }
+}
+
+[EditorBrowsable(EditorBrowsableState.Never)]
+public interface ILocalizedValues_QrLogin_QrPanel
+{
+    public LocalizedString Title { get; }
+    public LocalizedString Description { get; }
+    public LocalizedString ExpiredDescription { get; }
+    public LocalizedString ScannedDescription { get; }
+    public LocalizedString CancelledDescription { get; }
+    public LocalizedString RefreshButton { get; }
+    public LocalizedString ConfirmDescription { get; }
+    public LocalizedString CancelButton { get; }
+    public LocalizedString LoginedButton { get; }
 }
 
 [EditorBrowsable(EditorBrowsableState.Never)]

@@ -212,6 +212,15 @@ namespace dotnetCampus.Localizations
             ["Activation.Feedback"] = "FeedBack",
             ["Abroad.Title"] = "Sidebar",
             ["Common.Cancel"] = "Cancel",
+            ["QrLogin.QrPanel.Title"] = "Scan to sign in",
+            ["QrLogin.QrPanel.Description"] = "Scan the code with your phone to sign in",
+            ["QrLogin.QrPanel.ExpiredDescription"] = "The code has expired",
+            ["QrLogin.QrPanel.ScannedDescription"] = "Sign-in failed",
+            ["QrLogin.QrPanel.CancelledDescription"] = "Network error",
+            ["QrLogin.QrPanel.RefreshButton"] = "Refresh",
+            ["QrLogin.QrPanel.ConfirmDescription"] = "Scanned, please confirm",
+            ["QrLogin.QrPanel.CancelButton"] = "Cancel",
+            ["QrLogin.QrPanel.LoginedButton"] = "Signed in",
         };
 
         /// <summary>

@@ -212,6 +212,15 @@ namespace dotnetCampus.Localizations
             ["Activation.Feedback"] = "反馈",
             ["Abroad.Title"] = "Sidebar",
             ["Common.Cancel"] = "取消",
+            ["QrLogin.QrPanel.Title"] = "扫码登录",
+            ["QrLogin.QrPanel.Description"] = "请使用手机扫码登录",
+            ["QrLogin.QrPanel.ExpiredDescription"] = "二维码已失效",
+            ["QrLogin.QrPanel.ScannedDescription"] = "扫码登录失败",
+            ["QrLogin.QrPanel.CancelledDescription"] = "网络异常",
+            ["QrLogin.QrPanel.RefreshButton"] = "刷新",
+            ["QrLogin.QrPanel.ConfirmDescription"] = "扫码成功，请确认",
+            ["QrLogin.QrPanel.CancelButton"] = "取消",
+            ["QrLogin.QrPanel.LoginedButton"] = "登录成功",
         };
 
         /// <summary>

@@ -47,6 +47,7 @@ internal sealed class NotifiableLocalizedValues : ILocalizedValues, ILocalizedSt
         this.Activation = new NotifiableLocalizedValues_Activation(provider);
         this.Abroad = new NotifiableLocalizedValues_Abroad(provider);
         this.Common = new NotifiableLocalizedValues_Common(provider);
+        this.QrLogin = new NotifiableLocalizedValues_QrLogin(provider);
     }
     /// <summary>
     /// 获取提供本地化文本的提供程序。
@@ -106,6 +107,7 @@ internal sealed class NotifiableLocalizedValues : ILocalizedValues, ILocalizedSt
         await ((NotifiableLocalizedValues_Activation) this.Activation).SetProvider(newProvider);
         await ((NotifiableLocalizedValues_Abroad) this.Abroad).SetProvider(newProvider);
         await ((NotifiableLocalizedValues_Common) this.Common).SetProvider(newProvider);
+        await ((NotifiableLocalizedValues_QrLogin) this.QrLogin).SetProvider(newProvider);
     }
    public ILocalizedValues_Iot Iot { get; }
    public ILocalizedValues_MultiScreen MultiScreen { get; }
@@ -130,6 +132,7 @@ internal sealed class NotifiableLocalizedValues : ILocalizedValues, ILocalizedSt
    public ILocalizedValues_Activation Activation { get; }
    public ILocalizedValues_Abroad Abroad { get; }
    public ILocalizedValues_Common Common { get; }
+   public ILocalizedValues_QrLogin QrLogin { get; }
 #pragma warning disable CS0067
     /// <inheritdoc />
     public event PropertyChangedEventHandler PropertyChanged;
