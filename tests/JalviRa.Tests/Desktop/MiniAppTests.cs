@@ -1,15 +1,8 @@
 using System.Text.Json.Nodes;
-using Avalonia.Headless.XUnit;
 using JalviRa.Apis;
 using JalviRa.Apis.Services.Apps.MiniApps;
-using JalviRa.Apis.Services.Apps.MiniApps.Configs;
-using JalviRa.Apis.Services.OTA;
-using JalviRa.Apis.Services.SeewoAI;
+using JalviRa.Tests.Sidebar;
 using JalviRa.Tests.Support;
-using JalviRa.UI.SideBars.ViewModels.Apps.Ipc;
-using JalviRa.UI.SideBars.ViewModels.Apps;
-using JalviRa.UI.SideBars.Views.SideModules;
-using Sytazo.AppHosting.Extensions.DependencyInjection;
 
 namespace JalviRa.Tests.Desktop;
 
@@ -70,33 +63,33 @@ public class MiniAppTests(JalviRaFixture fixture)
         Assert.Equal(MiniAppIds.LinuxSupportedInnerMiniAppIds.Concat(MiniAppIds.LinuxSupportedOuterMiniAppIds), ids);
     }
 
-    [AvaloniaFact]
+    /// <summary>
+    /// Through the program itself: its one mini-app view model answers (a test's view models would all answer), and the
+    /// board's tools are there before it starts.
+    /// </summary>
+    [Fact]
     public async Task AUdiServiceRequestForTheMiniAppsIsAnsweredWithTheShownOnes()
     {
         // The board's tools, with their icons.
         using var tools = new DeviceFolder(MiniAppsFolder);
-        // The program starts these services before any window, on its own threads; so do the tests, as the headless UI
-        // thread runs only during a UI test.
-        await Task.Run(() => (Esb.UdiRegister, Container.Current.EnsureGet<IMiniAppConfigProvider>(),
-            Container.Current.EnsureGet<ISeewoAIService>(), Container.Current.EnsureGet<UpdateProvider>(),
-            Container.Current.EnsureGet<IMiniAppIpcService>()));
-        var viewModel = new MiniAppsViewModel();
-        _ = new MiniAppsView { DataContext = viewModel };
-        Assert.True(await StandInUdi.WaitUntilAsync(() => viewModel.MiniApps.Any(a => a.Icon is not null)));
+        await using var program = await ProgramOnDisplay.StartAsync();
 
         var (status, body) = (404, "");
-        for (var i = 0; i < 60 && status == 404; i++)
+        for (var i = 0; i < 120 && status == 404; i++)
         {
-            (status, body) = await StandInUdi.RequestAsync(fixture.Udi.Address, "/v1/residentsidebar/miniapps/get");
+            (status, body) = await StandInUdi.RequestAsync(program.Udi, "/v1/residentsidebar/miniapps/get");
             await Task.Delay(status == 404 ? 500 : 0);
         }
 
         Assert.Equal(200, status);
         var answered = JsonNode.Parse(body)!.AsArray();
-        Assert.Equal(viewModel.MiniApps.Where(a => !a.Info.Id.StartsWith(MiniAppsViewModel.PlaceHolderPrefix)).Select(a => a.Info.Id),
-            answered.Select(app => (string?)app!["id"]));
-        // Each app's icon is saved under the temporary folder, named by its id.
-        Assert.All(answered, app => Assert.Equal(Path.Combine(Esb.Path.TempFolder, "MiniApps\\Icons", $"{app!["id"]}.png"),
-            (string?)app["icon"]));
+        // The tools a new home shows: the board's, by their priority.
+        Assert.Equal(["debian.xcalc", "debian.xclock", "debian.xterm"], answered.Select(app => (string?)app!["id"]));
+        // Each app's icon is saved under the program's temporary folder, named by its id.
+        Assert.All(answered, app =>
+        {
+            Assert.Equal(Path.Combine(program.Home, "tmp", "Fabrikam", "JalviRa", "MiniApps\\Icons", $"{app!["id"]}.png"), (string?)app["icon"]);
+            Assert.True(File.Exists((string?)app["icon"]));
+        });
     }
 }

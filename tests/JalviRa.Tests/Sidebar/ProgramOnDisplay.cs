@@ -47,6 +47,8 @@ internal sealed partial class ProgramOnDisplay : IAsyncDisposable
 
     public Uri Web => _hosts.Get<WebServicesHost>().ProxyAddress;
 
+    public Uri Udi => _hosts.Get<UdiHost>().Address;
+
     public const int ScreenWidth = 1920;
 
     /// <summary>
