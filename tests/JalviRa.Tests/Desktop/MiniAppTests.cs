@@ -74,11 +74,13 @@ public class MiniAppTests(JalviRaFixture fixture)
         using var tools = new DeviceFolder(MiniAppsFolder);
         await using var program = await ProgramOnDisplay.StartAsync();
 
+        // Asked until the program shows the board's tools: a request before its mini-app view model listens goes
+        // unanswered (504), and one before the tools are read is answered without them.
         var (status, body) = (404, "");
-        for (var i = 0; i < 120 && status == 404; i++)
+        for (var deadline = DateTime.UtcNow.AddSeconds(60); DateTime.UtcNow < deadline && !body.Contains("debian.xterm");)
         {
             (status, body) = await StandInUdi.RequestAsync(program.Udi, "/v1/residentsidebar/miniapps/get");
-            await Task.Delay(status == 404 ? 500 : 0);
+            await Task.Delay(status == 200 ? 0 : 500);
         }
 
         Assert.Equal(200, status);
