@@ -1,5 +1,4 @@
 using System.Text.Json.Nodes;
-using JalviRa.Apis;
 using JalviRa.Apis.Services.Apps.MiniApps;
 using JalviRa.Tests.Sidebar;
 using JalviRa.Tests.Support;
@@ -53,11 +52,12 @@ public class MiniAppTests(JalviRaFixture fixture)
     public async Task AToolsRequestOverMqttIsAnsweredWithTheToolsList()
     {
         _ = new MiniAppManager();
-        var subscribed = new TaskCompletionSource();
-        Esb.UdiRegister.SubscribeSucceed += (_, _) => subscribed.TrySetResult();
-        await subscribed.Task.WaitAsync(TimeSpan.FromSeconds(30));
-
-        var reply = await fixture.Mqtt.RequestAsync("v1/residentsidebar/tools/1");
+        // Asked again until answered: the request topics are subscribed once the registration with the board is through.
+        string? reply = null;
+        for (var i = 0; i < 6 && reply is null; i++)
+        {
+            reply = await fixture.Mqtt.RequestAsync("v1/residentsidebar/tools/1");
+        }
 
         var ids = JsonNode.Parse(reply!)!.AsArray().Select(tool => (string?)tool!["id"]);
         Assert.Equal(MiniAppIds.LinuxSupportedInnerMiniAppIds.Concat(MiniAppIds.LinuxSupportedOuterMiniAppIds), ids);

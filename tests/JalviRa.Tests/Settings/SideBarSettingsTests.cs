@@ -1,6 +1,7 @@
 using Avalonia;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Headless.XUnit;
+using JalviRa.Apis;
 using JalviRa.Apis.Services.Apps.MiniApps.Configs;
 using JalviRa.Framework.Ioc;
 using JalviRa.Startup;
@@ -78,6 +79,10 @@ public class SideBarSettingsTests
 
     private static List<string> AddTools()
     {
+        // Tools the mini-app manager has seen: it moves a new one up the saved list and passes that list to the board,
+        // whose push of it can come back after the test's own change and overwrite it.
+        var configuration = Esb.AppConfigurator.Of<MiniAppsConfiguration>();
+        configuration.KnownNewTools = [.. configuration.KnownNewTools, .. Enumerable.Range(1, ExtraTools).Select(i => $"test.settings.tool{i}")];
         var folder = Directory.CreateDirectory("/etc/JalviRa/MiniApps").FullName;
         return Enumerable.Range(1, ExtraTools).Select(i =>
         {

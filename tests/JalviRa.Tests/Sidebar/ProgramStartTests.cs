@@ -60,6 +60,9 @@ public class ProgramStartTests
         // A tap beside the panel closes it; the other edge's handle opens it again.
         await program.TapAsync(ProgramOnDisplay.ScreenWidth / 2, 100);
         var left = (await WaitForViewableHandlesAsync(program)).Single(h => h.X == 0);
+        // The program hides a panel that shows again within 300 ms of its unmap (MainWindow.OnWindowUnmapNotify); a
+        // person's next tap comes later.
+        await Task.Delay(1000);
         await program.TapAsync(left.X + left.Width / 2, left.Y + left.Height / 2);
         await ProgramOnDisplay.WaitUntilAsync(async () => (await program.WindowsAsync("JalviRa")).Any(w => w.IsViewable && w.X == 0),
             "the panel did not open again");
