@@ -262,16 +262,16 @@ namespace JalviRa.Apis.Services.Account
 
         /// <summary>
         /// Clears the current user before asking for a token. If the exchanged token equals the
-        /// last accepted one, it returns true without reloading the profile.
+        /// last accepted one, it reloads the profile without saving the login again.
         /// </summary>
         public async Task<bool> LoginBySsoUserInfoAsync(SsoService.UserInfo info)
         {
             ClearUserInfo();
 
             var token = await _singleSignOnService.LoginBySsoUserInfoAsync(info);
-            if (token == _lastSsoToken)
+            if (!string.IsNullOrEmpty(token) && token == _lastSsoToken)
             {
-                return true;
+                return await UpdateUserInfo(token);
             }
 
             // A null or empty token counts as failure, and no server check is made.
