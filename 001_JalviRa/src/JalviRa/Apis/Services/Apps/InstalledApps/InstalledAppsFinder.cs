@@ -480,7 +480,9 @@ public class InstalledAppsFinder
         }
         else
         {
+            IEnumerable<InstalledAppInfo> localMachineApps2 = await GetInstalledAppsInnerAsync(Registry.LocalMachine.OpenSubKey(UninstallRegistryPath));
             return localMachineApps1
+                .Concat(localMachineApps2)
                 .Concat(currentUserApps)
                 .DistinctBy(x => x.Id)
                 .OrderBy(x => x.Name)
