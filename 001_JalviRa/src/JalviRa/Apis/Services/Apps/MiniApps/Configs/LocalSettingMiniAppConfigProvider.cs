@@ -41,10 +41,11 @@ internal class LocalSettingMiniAppConfigProvider : IMiniAppConfigProvider
     /// <inheritdoc />
     public void UpdateMiniAppsConfig(ImmutableArray<string> miniAppIds)
     {
-        // Raised without NeedSync, and Initialize is left unchanged here.
+        // Raised without NeedSync, and Initialize is marked here.
         MiniAppConfigUpdated?.Invoke(this, new MiniAppConfigUpdatedEventArgs(miniAppIds.ToUdiMiniAppInfos()));
         MiniAppsConfiguration configuration = Esb.AppConfigurator.Of<MiniAppsConfiguration>();
         configuration.ConfigTools = miniAppIds;
+        configuration.Initialize = true;
     }
 
     /// <inheritdoc />
