@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Diagnostics.CodeAnalysis;
 using JalviRa.Framework.Input.Commands;
 
 namespace JalviRa.Apis.Services.Apps.MiniApps;
@@ -11,8 +12,27 @@ public abstract record MiniAppInfo
 {
     protected MiniAppInfo()
     {
-        // Created here so the command invokes this instance's OpenAsync. A `with` copy skips this
-        // constructor and keeps the source record's command.
+        // Created here so the command invokes this instance's OpenAsync. A `with` copy goes through
+        // the copy constructor below, which creates its own command.
+        OpenCommand = new(OpenAsync);
+    }
+
+    [SetsRequiredMembers]
+    protected MiniAppInfo(MiniAppInfo original)
+    {
+        Id = original.Id;
+        Name = original.Name;
+        DisplayName = original.DisplayName;
+        SimplifiedChineseName = original.SimplifiedChineseName;
+        TraditionalChineseName = original.TraditionalChineseName;
+        EnglishName = original.EnglishName;
+        Priority = original.Priority;
+        IsNew = original.IsNew;
+        IsNeedAuth = original.IsNeedAuth;
+        IsEnabled = original.IsEnabled;
+        IsFixed = original.IsFixed;
+        ExcludeWindowFromScreenshot = original.ExcludeWindowFromScreenshot;
+        NeedHideMainWindowWhenClick = original.NeedHideMainWindowWhenClick;
         OpenCommand = new(OpenAsync);
     }
 
