@@ -1,7 +1,9 @@
 using System.Text.Json.Nodes;
 using JalviRa.Apis.Services.Apps.MiniApps;
+using JalviRa.Apis.Services.Apps.MiniApps.Configs;
 using JalviRa.Tests.Sidebar;
 using JalviRa.Tests.Support;
+using Sytazo.AppHosting.Extensions.DependencyInjection;
 
 namespace JalviRa.Tests.Desktop;
 
@@ -45,6 +47,40 @@ public class MiniAppTests(JalviRaFixture fixture)
         finally
         {
             File.Delete(iniFile);
+        }
+    }
+
+    /// <summary>
+    /// A listener that throws while one tool list is shown does not hold up the next list.
+    /// </summary>
+    [Fact]
+    public async Task AToolListIsShownAfterAListenerThrewOnThePreviousOne()
+    {
+        var manager = new MiniAppManager();
+        var configProvider = Container.Current.EnsureGet<IMiniAppConfigProvider>();
+        var savedConfig = configProvider.GetCurrentMiniAppsConfig();
+        string[] first = [MiniAppIds.Keyboard, MiniAppIds.HalfScreen], second = [MiniAppIds.HalfScreen, MiniAppIds.Keyboard];
+        var threw = false;
+        string[] shown = [];
+        manager.MiniAppsUpdated += (_, e) =>
+        {
+            shown = [.. e.MiniApps.Select(a => a.Id)];
+            if (!threw && shown.SequenceEqual(first))
+            {
+                threw = true;
+                throw new InvalidOperationException("a listener's fault");
+            }
+        };
+        try
+        {
+            configProvider.UpdateMiniAppsConfig([.. first]);
+            Assert.True(await StandInUdi.WaitUntilAsync(() => threw, 10));
+            configProvider.UpdateMiniAppsConfig([.. second]);
+            Assert.True(await StandInUdi.WaitUntilAsync(() => shown.SequenceEqual(second), 10));
+        }
+        finally
+        {
+            configProvider.UpdateMiniAppsConfig(savedConfig ?? []);
         }
     }
 

@@ -95,14 +95,20 @@ public partial class MiniAppManager
             Log.Info("[MiniApp] 更新小工具配置");
 
             // This serialises config-change handling so that two updates do not sync and redraw at
-            // the same time. If an exception is thrown after the wait, Release is not reached.
+            // the same time. If an exception is thrown after the wait, Release still runs.
             await _semaphore.WaitAsync();
-            if (e.NeedSync)
+            try
             {
-                SyncMiniAppsConfig(e.MiniAppInfos.AsSpan().ToArray().ToImmutableArray());
+                if (e.NeedSync)
+                {
+                    SyncMiniAppsConfig(e.MiniAppInfos.AsSpan().ToArray().ToImmutableArray());
+                }
+                await UpdateDisplayMiniAppsByConfigsAsync(e.MiniAppInfos);
             }
-            await UpdateDisplayMiniAppsByConfigsAsync(e.MiniAppInfos);
-            _semaphore.Release();
+            finally
+            {
+                _semaphore.Release();
+            }
         }
         catch (Exception ex)
         {
