@@ -84,6 +84,28 @@ public class InstalledAppsTests(JalviRaFixture fixture)
             userProperties: new Dictionary<string, string> { ["ScreenType"] = "slave" }));
     }
 
+    /// <summary>
+    /// A pinned list from the board that does not parse is dropped, and the next one is taken.
+    /// </summary>
+    [Fact]
+    public async Task APinnedListThatDoesNotParseIsDroppedAndTheNextOneIsTaken()
+    {
+        const string fixedList = "/v1/touchmenu/app/fixed";
+        var provider = Container.Current.EnsureGet<IPinnedAppConfigProvider>();
+        await ListAsync("cat", "head");
+        try
+        {
+            await StandInUdi.PostAsync(fixture.Udi.Address, "/standin/push" + fixedList, "{\"apps\":");
+            await StandInUdi.PushUntilAsync(fixture.Udi.Address, fixedList, "{\"apps\":[\"/usr/share/applications/cat.desktop\"]}",
+                () => provider.GetPinnedAppsConfigAsync().Result.Length == 1);
+            Assert.Equal(["/usr/share/applications/cat.desktop"], (await provider.GetPinnedAppsConfigAsync()).Select(a => a.Id));
+        }
+        finally
+        {
+            await StandInUdi.PostAsync(fixture.Udi.Address, "/standin/push" + fixedList, "{\"apps\":[]}");
+        }
+    }
+
     [AvaloniaFact]
     public async Task ThreeAppsArePinnedAndAFourthIsRefused()
     {

@@ -162,40 +162,47 @@ public class GeneralPinnedAppConfigProvider : IPinnedAppConfigProvider
 
     /// <summary>
     /// This is both the push handler for the fixed-list topic and the tail of
-    /// GetAndUpdatePinnedApps. Because it is async void, exceptions from deserialization or icon
-    /// fetching are not caught by the caller's try block.
+    /// GetAndUpdatePinnedApps. Because it is async void, it catches and logs exceptions from
+    /// deserialization or icon fetching itself; the caller's try block would not see them.
     /// </summary>
     private async void UpdatePinnedApps(string? content)
     {
         var installedAppInfos = InstalledAppsManager.Instance.InstalledApps;
-        if (!content.IsNullOrEmpty())
+        try
         {
-            // The payload holds only app ids. Each id is resolved against the installed list read
-            // at entry, and ids with no match are dropped, so the result holds the same objects as
-            // the installed list and never more entries than that list.
-            _pinnedApps = JsonSerializer.Deserialize(content, PinnedAppsJsonContext.Default.PinAppObject)
-                                ?.Apps
-                                .Select(appId => installedAppInfos.FirstOrDefault(app => app.Id == appId))
-                                .Where(app => app != null)
-                                .Cast<InstalledAppInfo>()
-                                .ToImmutableArray()
-                          ?? ImmutableArray<InstalledAppInfo>.Empty;
-            // Icon and path data are written onto those shared objects. This runs before
-            // filtering, so entries that are about to be dropped still get completed.
-            await CompletePinnedAppsInfo(_pinnedApps);
-            _pinnedApps = FilterUninstalledApps(_pinnedApps);
-            PinnedAppsUpdated?.Invoke(this, new PinnedAppsEventArgs(_pinnedApps));
-        }
-        else
-        {
-            // An empty push clears the cache without raising PinnedAppsUpdated, so listeners keep
-            // whatever list they last received.
-            _pinnedApps = ImmutableArray<InstalledAppInfo>.Empty;
-        }
+            if (!content.IsNullOrEmpty())
+            {
+                // The payload holds only app ids. Each id is resolved against the installed list read
+                // at entry, and ids with no match are dropped, so the result holds the same objects as
+                // the installed list and never more entries than that list.
+                _pinnedApps = JsonSerializer.Deserialize(content, PinnedAppsJsonContext.Default.PinAppObject)
+                                    ?.Apps
+                                    .Select(appId => installedAppInfos.FirstOrDefault(app => app.Id == appId))
+                                    .Where(app => app != null)
+                                    .Cast<InstalledAppInfo>()
+                                    .ToImmutableArray()
+                              ?? ImmutableArray<InstalledAppInfo>.Empty;
+                // Icon and path data are written onto those shared objects. This runs before
+                // filtering, so entries that are about to be dropped still get completed.
+                await CompletePinnedAppsInfo(_pinnedApps);
+                _pinnedApps = FilterUninstalledApps(_pinnedApps);
+                PinnedAppsUpdated?.Invoke(this, new PinnedAppsEventArgs(_pinnedApps));
+            }
+            else
+            {
+                // An empty push clears the cache without raising PinnedAppsUpdated, so listeners keep
+                // whatever list they last received.
+                _pinnedApps = ImmutableArray<InstalledAppInfo>.Empty;
+            }
 
-        // Runs on every update, including empty ones; an empty list on first start is exactly what
-        // lets the default apps get pinned.
-        await HandleGaoJiao(_pinnedApps);
+            // Runs on every update, including empty ones; an empty list on first start is exactly what
+            // lets the default apps get pinned.
+            await HandleGaoJiao(_pinnedApps);
+        }
+        catch (Exception e)
+        {
+            Log.Error("[PinnedApp] UpdatePinnedApps failed.", e);
+        }
     }
 
     /// <summary>
