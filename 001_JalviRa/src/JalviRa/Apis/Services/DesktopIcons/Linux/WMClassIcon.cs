@@ -130,7 +130,7 @@ public static class WMClassIcon
         return new DirectoryInfo(iconDirectory)
             .EnumerateFiles($"{iconName}.*", SearchOption.TopDirectoryOnly)
             .Where(x => x.Extension == ".svg" || x.Extension == ".png")
-            .Where(x => x.LinkTarget == null || File.Exists(x.LinkTarget))
+            .Where(x => x.LinkTarget == null || File.Exists(Path.Combine(x.DirectoryName!, x.LinkTarget)))
             .FirstOrDefault()?.FullName;
     }
 }
