@@ -69,17 +69,16 @@ public partial class DesktopWindowManager
         var title = xWinInfoTitleRegexMatch.Success
             ? xWinInfoTitleRegexMatch.Groups[1].Value
             : "";
-        // These indexers throw KeyNotFoundException if xwininfo omits a field; only unparsable
-        // values fall back to 0.
-        var x = int.TryParse(dictionary["Absolute upper-left X"],
+        // Missing or unparsable fields fall back to 0.
+        var x = int.TryParse(dictionary.GetValueOrDefault("Absolute upper-left X"),
             NumberStyles.Integer, CultureInfo.InvariantCulture, out var aX) ? aX : 0;
-        var y = int.TryParse(dictionary["Absolute upper-left Y"],
+        var y = int.TryParse(dictionary.GetValueOrDefault("Absolute upper-left Y"),
             NumberStyles.Integer, CultureInfo.InvariantCulture, out var aY) ? aY : 0;
-        var width = int.TryParse(dictionary["Width"],
+        var width = int.TryParse(dictionary.GetValueOrDefault("Width"),
             NumberStyles.Integer, CultureInfo.InvariantCulture, out var aWidth) ? aWidth : 0;
-        var height = int.TryParse(dictionary["Height"],
+        var height = int.TryParse(dictionary.GetValueOrDefault("Height"),
             NumberStyles.Integer, CultureInfo.InvariantCulture, out var aHeight) ? aHeight : 0;
-        var processIdString = dictionary["Process id"];
+        var processIdString = dictionary.GetValueOrDefault("Process id") ?? "";
         // The process id value can carry trailing text after a space, so only the part before the
         // first space is parsed.
         var processIdStringWithNoSpace = processIdString.IndexOf(' ');
@@ -141,7 +140,15 @@ public partial class DesktopWindowManager
     private string? GetExecutablePathFromProcessIdOnLinux(int pid)
     {
         // GetProcessById throws ArgumentException if the process has already exited.
-        var fileName = Process.GetProcessById(pid).MainModule?.FileName;
+        string? fileName;
+        try
+        {
+            fileName = Process.GetProcessById(pid).MainModule?.FileName;
+        }
+        catch (ArgumentException)
+        {
+            return null;
+        }
         if (!string.IsNullOrWhiteSpace(fileName))
         {
             // .NET 6 及以上support 直接得到的路径
