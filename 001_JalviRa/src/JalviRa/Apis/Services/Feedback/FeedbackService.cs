@@ -230,9 +230,9 @@ public class FeedbackService : IFeedbackService
 
         if (logsRootDir.Exists)
         {
-            // Ordered oldest first, so Take(4) keeps the four oldest launcher logs.
+            // Ordered newest first, so Take(4) keeps the four most recent launcher logs.
             var launcherLogs = logsRootDir.EnumerateFiles()
-                .OrderBy(x => x.LastWriteTime)
+                .OrderByDescending(x => x.LastWriteTime)
                 .Take(4)
                 .Select(x => (originalPath: x.FullName, entryPath: Path.Combine("ContosoLauncher", Path.GetRelativePath(logsRootPath, x.FullName))))
                 .ToArray();
