@@ -40,7 +40,8 @@ public sealed class EnvironmentTesterTests : IDisposable
         var rules = new JsonObject
         {
             [$"{osId}&{EnvironmentTester.GetArchitecture()}&seewoSoftware"] =
-                Versions(("EasiObservation", "5.0.0"), ("SeewoHugo", "5.0.0"), ("Sidebar", "5.0.0"), ("EN", "5.0.0")),
+                Versions(("EasiObservation", "5.0.0"), ("SeewoHugo", "5.0.0"), ("Sidebar", "5.0.0"), ("EN", "5.0.0"),
+                    ("EasiScreenPerception", "5.0.0")),
             ["df16"] = Versions(("firmware", firmware), ("edulyse-media", "2.3.0"), ("model", "2.3.0"),
                 ("iot-client", "2.3.0"), ("monitor", "2.3.0"), ("control-edge-server", "2.3.0")),
         };
@@ -96,6 +97,22 @@ public sealed class EnvironmentTesterTests : IDisposable
         Assert.Equal(EnvironmentTestStep.CheckComputingDeviceSoftwareVersion, steps.Last());
         Assert.Equal(EnvironmentTestResultCode.ComputingDeviceSoftwareVersionTooLow, result.Code);
         Assert.Equal(["firmware检测未通过"], result.ErrorDetails);
+    }
+
+    /// <summary>
+    /// The AI teaching check asks this system only for the PC software it has (no camera software on Linux) and goes
+    /// on to the computing device.
+    /// </summary>
+    [Fact]
+    public async Task TheAiTeachingCheckPassesThePcSoftwareOfThisSystem()
+    {
+        await PublishRulesAsync(firmware: "2.3.0");
+        await AiDevice.ConnectedServiceAsync();
+
+        var steps = new List<EnvironmentTestStep>();
+        await Container.Current.EnsureGet<IEnvironmentTester>().CheckAITeachingEnvironment(steps.Add, CancellationToken.None);
+
+        Assert.Contains(EnvironmentTestStep.CheckComputingDeviceSoftwareVersion, steps);
     }
 
     public void Dispose()

@@ -372,7 +372,9 @@ public class EnvironmentTester : IEnvironmentTester
 
         // 5. 效果分析仪所用贯标软件检测
         var checkPcSoftwareVersionsCode = CheckPcSoftwareVersions(
-            [EasiObservation, EasiCamera, EasiScreenPerception],
+            OperatingSystem.IsWindows()
+                ? new[] { EasiObservation, EasiCamera, EasiScreenPerception }
+                : new[] { EasiObservation, EasiScreenPerception },
             pcSoftwareVersionRequirements);
         if (checkPcSoftwareVersionsCode.Code != 0)
         {
