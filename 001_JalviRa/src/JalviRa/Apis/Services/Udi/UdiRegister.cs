@@ -26,8 +26,8 @@ public class UdiRegister
 
     /// <summary>
     /// A handler added after subscription has finished runs at once, so late subscribers do not
-    /// miss the signal. The whole invocation list runs again, so earlier handlers also fire a
-    /// second time.
+    /// miss the signal. Only the added handler runs, so earlier handlers do not fire a second
+    /// time.
     /// </summary>
     public event EventHandler? SubscribeSucceed
     {
@@ -36,7 +36,7 @@ public class UdiRegister
             _subscribeSucceed += value;
             if (_isSubscribeSucceed)
             {
-                _subscribeSucceed?.Invoke(this, EventArgs.Empty);
+                value?.Invoke(this, EventArgs.Empty);
             }
         }
         remove
@@ -56,7 +56,7 @@ public class UdiRegister
             _mqttConnected += value;
             if (_isMqttConnected)
             {
-                _mqttConnected?.Invoke(this, EventArgs.Empty);
+                value?.Invoke(this, EventArgs.Empty);
             }
         }
         remove
