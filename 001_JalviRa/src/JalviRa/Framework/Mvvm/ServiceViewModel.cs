@@ -72,7 +72,7 @@ public class ServiceViewModel : ReactiveObject
     private IServiceProvider FindLocator()
     {
         var viewModel = FindTopLevelViewModel();
-        return viewModel.Locator
+        return viewModel._locator
                ?? throw new InvalidOperationException("No service locator found.");
     }
 
