@@ -15,12 +15,19 @@ namespace JalviRa.Native.Windows.NativeHelpers.Registry;
 public class RegistryMonitor
 {
     /// <summary>
-    /// Only registryKey.Name is read and the key is not kept, so the caller may dispose it once
+    /// Only registryKey.Name and registryKey.View are read and the key is not kept, so the caller may dispose it once
     /// this returns. A name with an unsupported hive throws ArgumentException.
     /// </summary>
     public RegistryMonitor(Microsoft.Win32.RegistryKey registryKey, bool isWatchSubTree = true)
     {
         InitRegistryKey(registryKey.Name);
+        _isWatchSubTree = isWatchSubTree;
+        _samDesired = KEY_READ | registryKey.View switch
+        {
+            Microsoft.Win32.RegistryView.Registry32 => 0x0200,
+            Microsoft.Win32.RegistryView.Registry64 => 0x0100,
+            _ => 0
+        };
     }
 
     public void Start()
@@ -116,6 +123,8 @@ public class RegistryMonitor
 
     private string _registrySubName = string.Empty;
     private nint _registryHive;
+    private bool _isWatchSubTree;
+    private int _samDesired = KEY_READ;
 
     private Thread? _thread;
     private readonly object _threadLock = new object();
@@ -151,7 +160,7 @@ public class RegistryMonitor
 
         // Opens a separate native handle, since the managed key passed to the constructor is not
         // kept.
-        res = RegOpenKeyEx(_registryHive, _registrySubName, 0, KEY_READ, out var key);
+        res = RegOpenKeyEx(_registryHive, _registrySubName, 0, _samDesired, out var key);
 
         if (res != 0)
         {
@@ -167,7 +176,7 @@ public class RegistryMonitor
             {
                 // The notification fires only once, so it is registered again on every pass.
                 // Asynchronous mode signals eventNotify instead of blocking the call.
-                res = RegNotifyChangeKeyValue(key, false, RegFilter, eventNotify.Handle, true);
+                res = RegNotifyChangeKeyValue(key, _isWatchSubTree, RegFilter, eventNotify.Handle, true);
 
                 if (res != 0)
                 {
@@ -285,7 +294,7 @@ public class RegistryMonitor
         }
         finally
         {
-            // Disposing here is allowed because the monitor kept only the key's name.
+            // Disposing here is allowed because the monitor kept only the key's name and view.
             subKey?.Dispose();
         }
     }
