@@ -58,6 +58,8 @@ public class DraggableClickableControl : ContentControl
     private readonly (double x, double y, double threshold) _tolerance = (2, 4, 16);
     private bool _commandCanExecute = true;
 
+    protected override bool IsEnabledCore => base.IsEnabledCore && _commandCanExecute;
+
     public bool IsPressed
     {
         get => _isPressed;
