@@ -117,7 +117,7 @@ public class SolidColorImageControl : Control
             });
 
             // 粗略缩放
-            var stretchSize = Stretch.CalculateSize(DesiredSize, Source.Size);
+            var stretchSize = Stretch.CalculateSize(sourceRect.Size, Source.Size);
             // The stretched image is centred inside the control; any leftover width or height is
             // split evenly on both sides.
             var centerOffset = new Point(translate.X + (sourceRect.Width - stretchSize.Width) / 2,
