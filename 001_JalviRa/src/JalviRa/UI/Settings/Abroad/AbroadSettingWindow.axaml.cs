@@ -68,8 +68,8 @@ public partial class AbroadSettingWindow : Window
         // scaling 2, x = (3840 - 926*2) / 2 = 994 and y = 2160 - (586*2 + 104*2) = 780, so the
         // window is centred horizontally with its bottom edge 208 pixels above the screen bottom.
         var scaling = _screen.Bounds.Height * 1.0 / 1080;
-        var x = (_screen.Bounds.Width - RootLayout.DesignWidth * scaling) / 2;
-        var y = _screen.Bounds.Height - (RootLayout.DesignHeight * scaling + 104 * scaling);
+        var x = _screen.Bounds.X + (_screen.Bounds.Width - RootLayout.DesignWidth * scaling) / 2;
+        var y = _screen.Bounds.Y + _screen.Bounds.Height - (RootLayout.DesignHeight * scaling + 104 * scaling);
         Position = new PixelPoint((int)x, (int)y);
     }
 
