@@ -373,7 +373,15 @@ public class DesktopSettingsViewModel : ViewModelBase
 
     private async Task UpdateWallpaperItemsAsync()
     {
-        await CheckIsMultiScreen();
+        try
+        {
+            await CheckIsMultiScreen();
+        }
+        catch (Exception e)
+        {
+            Log.Warn("获取设备型号失败", e);
+        }
+
         var uiProperties = new UIProperties(_isMultiScreen ?? false);
         // The select-file item must stay first, since WallpaperItems is documented as the file
         // button followed by online wallpapers.
