@@ -7,6 +7,7 @@ using Avalonia.Controls.Documents;
 using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Shapes;
+using Avalonia.Controls.Templates;
 using Avalonia.Data;
 using Avalonia.Data.Converters;
 using Avalonia.Input;
@@ -547,7 +548,18 @@ public partial class SideBarPage : UserControl, IDisposable
         miniAppsExpandToggleButton.Background = new ImmutableSolidColorBrush(0x00FFFFFF);
         // The list starts expanded. The mini app panel's visibility is bound to this IsChecked.
         miniAppsExpandToggleButton.IsChecked = true;
-        miniAppsExpandToggleButton.Theme = new ControlTheme(typeof(ToggleButton));
+        miniAppsExpandToggleButton.Theme = new ControlTheme(typeof(ToggleButton))
+        {
+            Setters =
+            {
+                new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<ToggleButton>((button, _) => new ContentPresenter
+                {
+                    Name = "PART_ContentPresenter",
+                    [!ContentPresenter.ContentProperty] = button[!ContentControl.ContentProperty],
+                    [!ContentPresenter.BackgroundProperty] = button[!TemplatedControl.BackgroundProperty]
+                }))
+            }
+        };
         // The checked and unchecked styles set the caption text and rotate the icon. Changing
         // state starts the matching animation.
         miniAppsExpandToggleButton.Styles.Add(new Style(x => x.OfType<ToggleButton>().Class(":checked"))
