@@ -131,8 +131,22 @@ public class AiDisplayViewModel : ServiceViewModel, ISideBarDataProvider
         {
             _userIdBlacklist = _lastUserId;
         }
-        this.Logout();
-        this.Login();
+        _ = LogoutThenLoginAsync();
+    }
+
+    private async Task LogoutThenLoginAsync()
+    {
+        LoginStatus = LoginStatus.None;
+        QrCodeStatus = QrCodeStatus.None;
+        try
+        {
+            await Task.Run(() => _accountService.LogoutAsync(false));
+        }
+        catch (Exception ex)
+        {
+            Log.Error("[AiDisplay] Logout failed", ex);
+        }
+        await this.Login();
     }
 
     /// <summary>
