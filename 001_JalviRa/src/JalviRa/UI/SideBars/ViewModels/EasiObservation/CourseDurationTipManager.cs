@@ -49,7 +49,7 @@ internal class CourseDurationTipManager
 
         _timer = new Timer
         {
-            Interval = firstTipTime,
+            Interval = Math.Max(firstTipTime, 1),
             AutoReset = false
         };
         _timer.Elapsed += TimerOnElapsed;
@@ -118,7 +118,7 @@ internal class CourseDurationTipManager
 
                 var nextTipTime = (_courseStartUtcTime.Add(TimeSpan.FromMinutes(_currentCourseDuration)) - DateTime.UtcNow).TotalMilliseconds;
 
-                _timer.Interval = nextTipTime;
+                _timer.Interval = Math.Max(nextTipTime, 1);
                 _timer.Start();
             }
             else
