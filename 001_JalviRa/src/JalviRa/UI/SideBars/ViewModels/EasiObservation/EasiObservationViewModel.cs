@@ -1232,9 +1232,9 @@ public class EasiObservationViewModel : ServiceViewModel
         if (ObservationStatus != EasiObservationStatus.Observating && !(OperatingSystem.IsLinux() && LoginStatus == LoginStatus.Logined))
         {
             IsLoading = true;
-            // ConfigureAwait(false) means the code below may run off the UI thread while it sets
+            // ConfigureAwait(true) keeps the code below on the caller's context while it sets
             // bound properties.
-            var available = await NetworkStateHelper.IsConnectedAsync().ConfigureAwait(false);
+            var available = await NetworkStateHelper.IsConnectedAsync().ConfigureAwait(true);
             if (!available)
             {
                 ObservationReset?.Invoke(this, EventArgs.Empty);
