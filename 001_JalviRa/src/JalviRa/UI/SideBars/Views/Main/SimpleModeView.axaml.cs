@@ -233,7 +233,7 @@ public partial class SimpleModeView : UserControl
         {
             var visual = visuals[i];
             var visualPoint = visual.PointToScreen(default);
-            var visualSize = visual.PointToScreen(visual.Bounds.BottomRight);
+            var visualSize = visual.PointToScreen(new Point(visual.Bounds.Width, visual.Bounds.Height));
             rectangles[i] = new XRectangle
             {
                 x = (short)(visualPoint.X - windowScreenPoint.X),
