@@ -49,6 +49,8 @@ public partial class AllInstalledAppsView : UserControl
         // DataContext changes are ignored.
         DataContextChanged -= OnDataContextChanged;
 
+        HasPinnedApps = vm.HasPinnedApps;
+
         vm.PropertyChanged += (_, args) =>
         {
             if (args.PropertyName == nameof(AllAppsViewModel.HasPinnedApps))
