@@ -190,7 +190,7 @@ public partial class MiniAppsView : UserControl
             _points.Add(0.0);
         }
         // 显示列表
-        EllipseListBox.ItemsSource = _points;
+        EllipseListBox.ItemsSource = _points.ToList();
         SetSelectIndex(0);
     }
 
