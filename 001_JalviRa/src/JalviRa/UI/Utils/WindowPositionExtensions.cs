@@ -24,7 +24,7 @@ public static class WindowPositionExtensions
 		int x = window.CalculateAlignedX(screen, alignment);
 
 		// 垂直方向上居中
-		int y = (workingArea.Height - (int) Math.Round(window.Height * screen.Scaling)) / 2;
+		int y = workingArea.Y + (workingArea.Height - (int) Math.Round(window.Height * screen.Scaling)) / 2;
 
 		// 应用自定义偏移量
 		int customOffsetY = TryGetCustomOffsetY();
@@ -63,15 +63,15 @@ public static class WindowPositionExtensions
 		int visibleHeightPadding = (int) Math.Round(72 * screen.Scaling);
 		int visibleHeight = visibleHeightPadding;
 
-		int top = visibleHeight;
-		int bottom = workingArea.Height - (int) Math.Round(window.Height * screen.Scaling) - visibleHeightPadding;
+		int top = workingArea.Y + visibleHeight;
+		int bottom = workingArea.Bottom - (int) Math.Round(window.Height * screen.Scaling) - visibleHeightPadding;
 
-		// The window cannot fit between the two margins, so it is centred, and a negative result
-		// is clamped to 0.
+		// The window cannot fit between the two margins, so it is centred, and a result above the
+		// working area is clamped to its top.
 		if (top > bottom)
 		{
 			// 不够高，还是居中对待
-			return Math.Max(0, (top + bottom) / 2);
+			return Math.Max(workingArea.Y, (top + bottom) / 2);
 		}
 		return Math.Clamp(relativeY, top, bottom);
 	}
