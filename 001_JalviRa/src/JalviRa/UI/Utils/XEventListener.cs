@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Threading.Tasks;
 using Avalonia;
 using DotNetCampus.Logging;
@@ -22,6 +23,10 @@ internal class XEventListener
 
     private readonly IDictionary<IntPtr, Action> _windowUnmapNotifyActions = new Dictionary<IntPtr, Action>();
     private bool _isRunning;
+    private int _generation;
+
+    [ThreadStatic]
+    private static int _loopGeneration;
 
     private PixelRect _lastScreenBounds;
     private Action<PixelRect>? _onScreenChanged;
@@ -46,8 +51,8 @@ internal class XEventListener
         // up the new window.
         _windowUnmapNotifyActions[window] = onWindowUnmap;
 
-        // Stop only clears the flag, and Start sets it again immediately, so a running loop keeps
-        // going and sees no new registration. The old loop leaves only after its next event.
+        // Stop clears the flag and Start launches a new loop with a new generation, so the new
+        // registration is picked up. The old loop leaves only after its next event.
         Stop();
         Start();
     }
@@ -68,12 +73,14 @@ internal class XEventListener
         }
 
         _isRunning = true;
+        int generation = Interlocked.Increment(ref _generation);
         // LongRunning keeps the blocking XNextEvent loop off the shared thread pool.
         Task task = new(
             () =>
             {
                 if (OperatingSystem.IsLinux())
                 {
+                    _loopGeneration = generation;
                     Run();
                 }
             },
@@ -107,9 +114,13 @@ internal class XEventListener
         }
 
         // XNextEvent blocks, so a change to _isRunning is seen only after the next event arrives.
-        while (_isRunning)
+        while (_isRunning && _loopGeneration == Volatile.Read(ref _generation))
         {
             XLib.XNextEvent((IntPtr) display, out XEvent xEvent);
+            if (_loopGeneration != Volatile.Read(ref _generation))
+            {
+                break;
+            }
 
             if (xEvent.type == XEventName.ConfigureNotify)
             {
