@@ -32,6 +32,7 @@ public class WindowManager : IWindowManager
 
     private readonly MainWindow _contentWindow;
     private readonly List<SideToggleWindow> _sideToggleWindows = new();
+    private int _refreshVersion;
 
     public WindowManager()
     {
@@ -148,6 +149,7 @@ public class WindowManager : IWindowManager
         {
             try
             {
+                var version = ++_refreshVersion;
                 // 保留当前 Y 位置，用于刷新后恢复
                 var lastScaleY = _sideToggleWindows.FirstOrDefault()?.ScaleY;
 
@@ -159,6 +161,10 @@ public class WindowManager : IWindowManager
 
                 // 非常非常特殊的逻辑：如果第一次获取 DisplayInfos 的值，没有获取到，就一直获取。
                 var infos = await EnsureGetDisplayInfosAsync();
+                if (version != _refreshVersion)
+                {
+                    return;
+                }
                 infos.ForEach(i => { CreateAndShowWindow(i, lastScaleY); });
 
                 // The show/hide manager is rebuilt from a snapshot taken after the new windows
