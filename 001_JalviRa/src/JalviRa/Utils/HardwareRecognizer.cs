@@ -172,7 +172,7 @@ public static class HardwareRecognizer
                 return;
             }
 
-            Thread.Sleep(5000);
+            await Task.Delay(5000);
         }
 
         Log.Info($"[Hardware] 5min 内检测一体机机型失败");
