@@ -32,9 +32,13 @@ public static class Folder
         }
 
         tracer.Debug($"从 {sourceFolder} 移动到 {destFolder}");
-        // The destination is created first, so on the same root Directory.Move sees an existing
-        // target and throws, and the catch below rethrows.
-        destFolder = EnsureDirectoryExisting(destFolder);
+        // Only the parent of the destination is created, so Directory.Move can create the target
+        // itself on the same root.
+        var destParent = Path.GetDirectoryName(Path.TrimEndingDirectorySeparator(destFolder));
+        if (!string.IsNullOrEmpty(destParent))
+        {
+            EnsureDirectoryExisting(destParent);
+        }
 
         // Path.GetPathRoot compares roots as plain strings, so two spellings of the same drive
         // count as different and take the copy branch.
@@ -54,8 +58,9 @@ public static class Folder
         else
         {
             tracer.Debug($"源目录 {sourceFolder} 与目标目录 {destFolder} 不在相同驱动器，先进行复制，再删除源目录");
-            // This branch only copies. The source folder stays in place afterwards.
+            // This branch copies first and then removes the source folder.
             Copy(new DirectoryInfo(sourceFolder), new DirectoryInfo(destFolder), DirectoryOverwriteStrategy.Overwrite);
+            DeleteFolder(sourceFolder);
         }
     }
 
@@ -109,9 +114,9 @@ public static class Folder
                 string targetFolderPath = Path.Combine(targetDirectory.FullName, subDirectory.Name);
                 var to = new DirectoryInfo(targetFolderPath);
 
-                // Subfolders always use Overwrite, so a MergeOverwrite at the top level still
-                // replaces each existing subfolder as a whole.
-                Copy(subDirectory, to, DirectoryOverwriteStrategy.Overwrite);
+                // Subfolders use the same strategy as the top level, so a MergeOverwrite keeps
+                // files that exist only in the target subfolders.
+                Copy(subDirectory, to, overwrite);
             }
         }
         catch (Exception e)
