@@ -161,7 +161,7 @@ public class MicrophoneCapture : IDisposable
                                 {
                                     byte* channelAreaPointer = (byte*)channelArea.Pointer;
                                     byte* dataBytesSamplePtr =
-                                        dataBytesPtr + frame * _microphoneStream.BytesPerFrame + channel * sampleSize;
+                                        dataBytesPtr + (frameCount - framesLeft + frame) * _microphoneStream.BytesPerFrame + channel * sampleSize;
                                     for (int sample = 0; sample < sampleSize; ++sample)
                                     {
                                         *dataBytesSamplePtr = *channelAreaPointer;
