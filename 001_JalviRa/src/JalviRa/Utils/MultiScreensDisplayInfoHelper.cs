@@ -101,8 +101,8 @@ public static partial class MultiScreensDisplayInfoHelper
     public static extern unsafe nint* XRRListOutputProperties(nint dpy, nint output, out int count);
 
     [DllImport(LibX11Randr)]
-    public static extern int XRRGetOutputProperty(nint dpy, nint output, nint atom, int offset, int length,
-        bool _delete, bool pending, nint req_type, out nint actual_type, out int actual_format, out int nitems,
+    public static extern int XRRGetOutputProperty(nint dpy, nint output, nint atom, long offset, long length,
+        bool _delete, bool pending, nint req_type, out nint actual_type, out int actual_format, out long nitems,
         out long bytes_after, out nint prop);
 
     [DllImport(LibX11Randr, EntryPoint = "XRRSelectInput")]
@@ -485,8 +485,8 @@ public static partial class MultiScreensDisplayInfoHelper
                 x11.Atoms.AnyPropertyType,
                 out var prop,
                 out var prop_di,
-                out _,
                 out var prop_l,
+                out _,
                 out edidPtr);
             // Only an 8-bit integer property is treated as raw EDID bytes. Anything else leaves
             // edid as an empty array and returns false.
@@ -900,6 +900,7 @@ public static partial class MultiScreensDisplayInfoHelper
         public int rotation;
         public int scaling;
         public int refreshRate;
+        public int refreshRateDenominator;
         public int scanLineOrdering;
         public bool targetAvailable;
         public int statusFlags;
