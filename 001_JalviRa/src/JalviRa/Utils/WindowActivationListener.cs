@@ -1,6 +1,7 @@
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
+using Avalonia.Threading;
 using Sytazo.X11;
 using Sytazo.X11.BaseTypes;
 using DotNetCampus.Logging;
@@ -121,8 +122,8 @@ public static class WindowActivationListener
 
                         // Activations of this app's own windows are ignored, so the last external
                         // window is kept while the user interacts with the sidebar.
-                        var mainWindowsHandle = (Application.Current?.ApplicationLifetime as IClassicDesktopStyleApplicationLifetime)
-                            ?.Windows.Select(w => w.TryGetPlatformHandle()?.Handle).ToArray() ?? [];
+                        var mainWindowsHandle = Dispatcher.UIThread.Invoke(() => (Application.Current?.ApplicationLifetime as IClassicDesktopStyleApplicationLifetime)
+                            ?.Windows.Select(w => w.TryGetPlatformHandle()?.Handle).ToArray() ?? []);
 
                         if (!mainWindowsHandle.Contains(activeWindow))
                         {
