@@ -116,61 +116,61 @@ public class CheckBox : Avalonia.Controls.CheckBox
     /// Defines the <see cref="Fill"/> property.
     /// </summary>
     public static readonly StyledProperty<IBrush?> FillProperty =
-        Controls.IconButton.FillProperty.AddOwner<IconRadioButton>();
+        Controls.IconButton.FillProperty.AddOwner<CheckBox>();
 
     /// <summary>
     /// Defines the <see cref="HoverFill"/> property.
     /// </summary>
     public static readonly StyledProperty<IBrush?> HoverFillProperty =
-        Controls.IconButton.HoverFillProperty.AddOwner<IconRadioButton>();
+        Controls.IconButton.HoverFillProperty.AddOwner<CheckBox>();
 
     /// <summary>
     /// Defines the <see cref="PressedFill"/> property.
     /// </summary>
     public static readonly StyledProperty<IBrush?> PressedFillProperty =
-        Controls.IconButton.PressedFillProperty.AddOwner<IconRadioButton>();
+        Controls.IconButton.PressedFillProperty.AddOwner<CheckBox>();
 
     /// <summary>
     /// Defines the <see cref="DisabledFill"/> property.
     /// </summary>
     public static readonly StyledProperty<IBrush?> DisabledFillProperty =
-        Controls.IconButton.DisabledFillProperty.AddOwner<IconRadioButton>();
+        Controls.IconButton.DisabledFillProperty.AddOwner<CheckBox>();
 
     /// <summary>
     /// Defines the <see cref="CheckedFill"/> property.
     /// </summary>
     public static readonly StyledProperty<IBrush?> CheckedFillProperty =
-        Controls.IconToggleButton.CheckedFillProperty.AddOwner<IconRadioButton>();
+        Controls.IconToggleButton.CheckedFillProperty.AddOwner<CheckBox>();
 
     /// <summary>
     /// Defines the <see cref="CheckedHoverFill"/> property.
     /// </summary>
     public static readonly StyledProperty<IBrush?> CheckedHoverFillProperty =
-        Controls.IconToggleButton.CheckedHoverFillProperty.AddOwner<IconRadioButton>();
+        Controls.IconToggleButton.CheckedHoverFillProperty.AddOwner<CheckBox>();
 
     /// <summary>
     /// Defines the <see cref="CheckedDisabledFill"/> property.
     /// </summary>
     public static readonly StyledProperty<IBrush?> CheckedDisabledFillProperty =
-        Controls.IconToggleButton.CheckedDisabledFillProperty.AddOwner<IconRadioButton>();
+        Controls.IconToggleButton.CheckedDisabledFillProperty.AddOwner<CheckBox>();
 
     /// <summary>
     /// Defines the <see cref="IndeterminateFill"/> property.
     /// </summary>
     public static readonly StyledProperty<IBrush?> IndeterminateFillProperty =
-        AvaloniaProperty.Register<CheckBox, IBrush?>(nameof(IndeterminateFillProperty));
+        AvaloniaProperty.Register<CheckBox, IBrush?>(nameof(IndeterminateFill));
 
     /// <summary>
     /// Defines the <see cref="IndeterminateHoverFill"/> property.
     /// </summary>
     public static readonly StyledProperty<IBrush?> IndeterminateHoverFillProperty =
-        AvaloniaProperty.Register<CheckBox, IBrush?>(nameof(IndeterminateHoverFillProperty));
+        AvaloniaProperty.Register<CheckBox, IBrush?>(nameof(IndeterminateHoverFill));
 
     /// <summary>
     /// Defines the <see cref="IndeterminateDisabledFill"/> property.
     /// </summary>
     public static readonly StyledProperty<IBrush?> IndeterminateDisabledFillProperty =
-        AvaloniaProperty.Register<CheckBox, IBrush?>(nameof(IndeterminateDisabledFillProperty));
+        AvaloniaProperty.Register<CheckBox, IBrush?>(nameof(IndeterminateDisabledFill));
 
     /// <summary>
     /// Shared with Button, so the default opacity for the disabled state comes from Button's
