@@ -18,10 +18,10 @@ public class RadioButton : RadioButtonBase
     }
 
     /// <summary>
-    /// Registered with ContentPresenter as owner, not RadioButton; the default line height is 32.
+    /// Registered with RadioButton as owner; the default line height is 32.
     /// </summary>
     public static readonly StyledProperty<double> LineHeightProperty =
-        AvaloniaProperty.Register<ContentPresenter, double>(nameof(LineHeight),32);
+        AvaloniaProperty.Register<RadioButton, double>(nameof(LineHeight),32);
 
     /// <summary>
     /// 文本裁剪
