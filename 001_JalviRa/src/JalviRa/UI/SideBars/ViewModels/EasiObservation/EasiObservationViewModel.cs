@@ -328,16 +328,17 @@ public class EasiObservationViewModel : ServiceViewModel
         }
     }
 
-    private void Logout(bool forceLogoutSameAccount = false)
+    private Task Logout(bool forceLogoutSameAccount = false)
     {
         // The user id is cleared so that Login does not treat the next SSO user as already shown.
         _lastUserId = string.Empty; 
         // The session is remembered before logout and is passed to the next SSO lookup in Login.
         _lastSessionId = _accountService.SessionId;
-        Task.Run(() => _accountService.LogoutAsync(forceLogoutSameAccount));
+        var logout = Task.Run(() => _accountService.LogoutAsync(forceLogoutSameAccount));
         ObservationStatus = EasiObservationStatus.Login;
         LoginStatus = LoginStatus.None;
         QrCodeStatus = QrCodeStatus.None;
+        return logout;
     }
 
     private void AccountServiceOnLogout(object? sender, bool force)
@@ -411,9 +412,21 @@ public class EasiObservationViewModel : ServiceViewModel
 
     private void LogoutAndTryLogin(bool forceLogoutSameAccount = false)
     {
-        Logout(forceLogoutSameAccount);
-        Login();
+        _ = LoginAfterLogoutAsync(Logout(forceLogoutSameAccount));
         ObservationReset?.Invoke(this, EventArgs.Empty);
+    }
+
+    private async Task LoginAfterLogoutAsync(Task logout)
+    {
+        try
+        {
+            await logout;
+        }
+        catch (Exception ex)
+        {
+            Log.Error("[EasiObservation] Logout failed", ex);
+        }
+        await Login();
     }
 
     public async Task ShowSwitchAccountConfirmDialogByCondition(string userId)
