@@ -202,41 +202,44 @@ public class MultiScreenModeViewModel : ServiceViewModel, ISideBarDataProvider
     /// </summary>
     private async Task RefreshViewAsync()
     {
-        // If anything between WaitAsync and Release throws outside the try block, the semaphore is
-        // never released and every later refresh waits forever.
+        // Release runs in the finally block, so a throw between WaitAsync and Release cannot leave
+        // every later refresh waiting forever.
         await _initMultiTeachingModeLock.WaitAsync();
-
-        // Device kind is unknown until recognition completes, so every branch below waits on it
-        // first.
-        await HardwareRecognizer.DeviceRecognizedTask;
-        if (HardwareRecognizer.IsFutureModelDevice)
+        try
         {
-            IsShow = true;
-            RefreshButtonState();
-        }
-        else if (HardwareRecognizer.IsMultiDevice)
-        {
-            try
+            // Device kind is unknown until recognition completes, so every branch below waits on it
+            // first.
+            await HardwareRecognizer.DeviceRecognizedTask;
+            if (HardwareRecognizer.IsFutureModelDevice)
             {
-                // On failure IsShow and the button state keep their previous values; only the
-                // error is logged.
-                var mode = await Apis.Esb.UdiClient.GetStringAsync("/v1/seewomulti_screen/service/info/multi_teachingInfo");
-                Log.Info($"GetMultiTeachingMode {mode}");
-                UpdateIsMultiTeachingMode(mode);
+                IsShow = true;
                 RefreshButtonState();
             }
-            catch (Exception exception)
+            else if (HardwareRecognizer.IsMultiDevice)
             {
-                Log.Error("GetMultiTeachingMode failed", exception);
+                try
+                {
+                    // On failure IsShow and the button state keep their previous values; only the
+                    // error is logged.
+                    var mode = await Apis.Esb.UdiClient.GetStringAsync("/v1/seewomulti_screen/service/info/multi_teachingInfo");
+                    Log.Info($"GetMultiTeachingMode {mode}");
+                    UpdateIsMultiTeachingMode(mode);
+                    RefreshButtonState();
+                }
+                catch (Exception exception)
+                {
+                    Log.Error("GetMultiTeachingMode failed", exception);
+                }
+            }
+            else
+            {
+                IsShow = false;
             }
         }
-        else
+        finally
         {
-            IsShow = false;
+            _initMultiTeachingModeLock.Release();
         }
-
-        _initMultiTeachingModeLock.Release();
-
     }
     
     /// <summary>
