@@ -279,10 +279,10 @@ public static partial class SystemBehaviour
         var winInfoDictionary =
             new ConfParser() { Separator = ':' }
                 .ParseSection(winInfo);
-        // The indexer assumes xwininfo printed a "Process id" line. Only the leading token is
+        // A missing "Process id" line gives an empty value. Only the leading token is
         // kept, because the value can carry trailing text after a space; for example "1234
         // (guessed)" becomes 1234.
-        var processId = winInfoDictionary["Process id"];
+        var processId = winInfoDictionary.GetValueOrDefault("Process id") ?? "";
         var idSeparatorIndex = processId.IndexOf(' ');
         var processIdStr = idSeparatorIndex > 0 ? processId[..idSeparatorIndex] : processId;
         // A value that cannot be parsed becomes 0, and 0 counts as failure.
