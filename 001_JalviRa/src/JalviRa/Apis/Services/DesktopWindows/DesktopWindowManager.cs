@@ -120,7 +120,7 @@ public partial class DesktopWindowManager
                 ExecutablePath = Process.GetProcessById(window.ProcessID).MainModule?.FileName ?? "",
             };
         }
-        catch (Win32Exception)
+        catch (Exception e) when (e is Win32Exception or ArgumentException)
         {
             return null;
         }
