@@ -487,7 +487,7 @@ public partial class SideBarPage : UserControl, IDisposable
 
         // The list only sets the number of dots; the values themselves are not used. Selection is
         // reset to the first page.
-        EllipseListBox.ItemsSource = _points;
+        EllipseListBox.ItemsSource = _points.ToList();
         SetSelectIndex(0);
     }
 
