@@ -68,9 +68,9 @@ public static class MainWindowDragMoveExtensions
                             window.Position.Y
                             // 这里需要加上父窗口和子窗口的高度差
                             + (int)((window.Height - childWindow.Height) * scaling / 2),
-                            0,
+                            workingArea.Y,
                             // 这个窗口的 Height 使用的竖屏像素单位
-                            workingArea.Height - (int)Math.Round(childWindow.Height * scaling)
+                            workingArea.Bottom - (int)Math.Round(childWindow.Height * scaling)
                         );
 
                         // Passed as a fraction of screen height, e.g. 540 on a 1080-pixel-high
