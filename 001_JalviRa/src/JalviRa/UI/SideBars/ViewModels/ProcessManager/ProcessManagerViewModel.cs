@@ -238,8 +238,8 @@ public class ProcessManagerViewModel : ServiceViewModel, ISideBarDataProvider
         try
         {
             // All windows of this app are excluded so that the sidebar never lists itself.
-            var ignoreWindowHandles = Esb.App?.Windows.Where(w => w.TryGetPlatformHandle() is not null)
-                .Select(w => w.TryGetPlatformHandle()!.Handle).ToList() ?? [];
+            var ignoreWindowHandles = Dispatcher.UIThread.Invoke(() => Esb.App?.Windows.Where(w => w.TryGetPlatformHandle() is not null)
+                .Select(w => w.TryGetPlatformHandle()!.Handle).ToList()) ?? [];
             var desktopHandle = WindowEnumerator.GetDesktopWindow();
             var desktopShellHandle = WindowEnumerator.GetShellWindow();
             ImmutableArray<nint> ignoreWindows = [desktopHandle, desktopShellHandle, .. ignoreWindowHandles];
