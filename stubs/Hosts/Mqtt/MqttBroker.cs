@@ -1,4 +1,4 @@
-// Stand-in for the board's MQTT broker (job 33): MQTTnet.Server on loopback over TLS, taking the
+// Stand-in for the board's MQTT broker: MQTTnet.Server on loopback over TLS, taking the
 // client JalviRa configures (user ResidentSideBar, its client certificate) and keeping retained
 // messages in memory. A test or a person publishes a request with a response topic and reads the
 // reply: RequestAsync in-process, or POST /mqtt/request on the control port.

@@ -13,7 +13,7 @@ using Sytazo.AppHosting.Extensions.DependencyInjection;
 namespace JalviRa.Tests.Ai;
 
 /// <summary>
-/// Job 15: classroom observation through its view model, which starts the observation server (the stand-in, laid out
+/// Classroom observation through its view model, which starts the observation server (the stand-in, laid out
 /// under /opt/apps as stubs/device has it) and records over IPC with the signed-in user's token.
 /// </summary>
 [Collection(JalviRaCollection.Name)]

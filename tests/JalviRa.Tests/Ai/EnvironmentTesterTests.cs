@@ -7,7 +7,7 @@ using Sytazo.AppHosting.Extensions.DependencyInjection;
 namespace JalviRa.Tests.Ai;
 
 /// <summary>
-/// Job 23's environment test of the classroom observation service, with the school binding of the service assistant,
+/// The environment test of the classroom observation service, with the school binding of the service assistant,
 /// the computing device of the AI device stand-in and the version rules the web stand-in publishes. The PC software it
 /// checks is in a package database of the test's own (a dpkg-query on PATH that answers 9.0.0).
 /// </summary>

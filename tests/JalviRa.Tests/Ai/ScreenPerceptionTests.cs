@@ -16,7 +16,7 @@ using Sytazo.AppHosting.Extensions.DependencyInjection;
 namespace JalviRa.Tests.Ai;
 
 /// <summary>
-/// Job 35: the screen-perception tool tells the side bar over IPC to hide its handles; a message older than five
+/// The screen-perception tool tells the side bar over IPC to hide its handles; a message older than five
 /// seconds is stale. The handles are X11 windows (headless windows can't be them), so this runs the program itself.
 /// Its tile starts it only for an account or device with AI activation.
 /// </summary>

@@ -8,7 +8,7 @@ using JalviRa.UI.Settings.ViewModels;
 namespace JalviRa.Tests.Ai;
 
 /// <summary>
-/// Licence gate B (jobs 6, 16, 23) and the computing device behind it, through the AI service of the container and the
+/// The AI services' activation check and the computing device behind it, through the AI service of the container and the
 /// AI device stand-in.
 /// </summary>
 [Collection(JalviRaCollection.Name)]

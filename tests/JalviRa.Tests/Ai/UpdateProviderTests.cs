@@ -7,7 +7,7 @@ using Updater = Sytazo.AutoUpdater.AutoUpdater;
 namespace JalviRa.Tests.Ai;
 
 /// <summary>
-/// Job 32 on Linux: the update provider created at start updates JalviRa through the OTA agent of the UDI stand-in,
+/// On Linux, the update provider created at start updates JalviRa through the OTA agent of the UDI stand-in,
 /// whose catalogue (device.json) holds JalviRa 1.0.0 with 1.0.1 to come.
 /// </summary>
 [Collection(JalviRaCollection.Name)]

@@ -10,7 +10,7 @@ using Updater = Sytazo.AutoUpdater.AutoUpdater;
 namespace JalviRa.Tests.AutoUpdater;
 
 /// <summary>
-/// 002's OTA job (job 32, Linux part) through the UDI stand-in on loopback.
+/// 002's OTA update (its Linux part) through the UDI stand-in on loopback.
 /// </summary>
 public class AutoUpdaterTests
 {

@@ -5,7 +5,7 @@ using JalviRa.Tests.Support;
 namespace JalviRa.Tests.Desktop;
 
 /// <summary>
-/// The half-screen tool of job 5: what it asks of UDI.
+/// The half-screen tool: what it asks of UDI.
 /// </summary>
 [Collection(JalviRaCollection.Name)]
 public class HalfScreenTests(JalviRaFixture fixture)

@@ -12,7 +12,7 @@ using Sytazo.AppHosting.Extensions.DependencyInjection;
 namespace JalviRa.Tests.Desktop;
 
 /// <summary>
-/// Job 8 (installed and pinned apps) and the app requests of job 33, with the apps the UDI stand-in lists.
+/// Installed and pinned apps and the MQTT app requests, with the apps the UDI stand-in lists.
 /// </summary>
 [Collection(JalviRaCollection.Name)]
 public class InstalledAppsTests(JalviRaFixture fixture)

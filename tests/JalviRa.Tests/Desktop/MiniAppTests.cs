@@ -8,7 +8,7 @@ using Sytazo.AppHosting.Extensions.DependencyInjection;
 namespace JalviRa.Tests.Desktop;
 
 /// <summary>
-/// Jobs 7, 33 and 34: the tool list kept from the mini-apps folder, and the answers to the MQTT and UDI requests
+/// The tool list kept from the mini-apps folder, and the answers to the MQTT and UDI requests
 /// for it.
 /// </summary>
 [Collection(JalviRaCollection.Name)]

@@ -5,7 +5,7 @@ using Sytazo.AppHosting.Extensions.DependencyInjection;
 namespace JalviRa.Tests.Desktop;
 
 /// <summary>
-/// Job 12's volume part: the system volume through the audio manager of the container, on the PulseAudio server that
+/// The system volume through the audio manager of the container, on the PulseAudio server that
 /// PULSE_SERVER names (.ci/run starts one with a null sink).
 /// </summary>
 [Collection(JalviRaCollection.Name)]

@@ -4,7 +4,7 @@ using Sytazo.Cli;
 namespace JalviRa.Tests.Foundation;
 
 /// <summary>
-/// The words of a command line as CommandLinesHandler reads them (job 3).
+/// The words of a command line as CommandLinesHandler reads them.
 /// </summary>
 public class CommandLineTests
 {

@@ -9,7 +9,7 @@ using Sytazo.AppHosting.Extensions.SingletonApplication;
 namespace JalviRa.Tests.Foundation;
 
 /// <summary>
-/// A second launch of JalviRa hands its command line to the running one (job 3).
+/// A second launch of JalviRa hands its command line to the running one.
 /// </summary>
 [Collection(JalviRaCollection.Name)]
 public class SingletonApplicationTests

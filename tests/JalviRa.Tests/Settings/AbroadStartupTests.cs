@@ -4,7 +4,7 @@ using JalviRa.UI.Settings.Abroad.Pages;
 namespace JalviRa.Tests.Settings;
 
 /// <summary>
-/// Job 28, the overseas startup page: "auto start at boot" is autoLaunch in the launcher's miniLauncher.json. A file
+/// The overseas startup page: "auto start at boot" is autoLaunch in the launcher's miniLauncher.json. A file
 /// with content is rewritten through JsonDocumentBuilder (the path is Windows-only in the page, the writer is not).
 /// </summary>
 public class AbroadStartupTests

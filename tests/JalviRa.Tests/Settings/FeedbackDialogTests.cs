@@ -11,7 +11,7 @@ using static JalviRa.Tests.Settings.SettingsTestHelpers;
 namespace JalviRa.Tests.Settings;
 
 /// <summary>
-/// Job 27 from the dialog: what the form lets through, and what reaches the feedback service.
+/// Feedback from the dialog: what the form lets through, and what reaches the feedback service.
 /// </summary>
 [Collection(JalviRaCollection.Name)]
 public class FeedbackDialogTests(JalviRaFixture fixture)

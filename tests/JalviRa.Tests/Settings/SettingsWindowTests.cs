@@ -13,7 +13,7 @@ using static JalviRa.Tests.Settings.SettingsTestHelpers;
 namespace JalviRa.Tests.Settings;
 
 /// <summary>
-/// Job 19 (open settings) and the tab rules of jobs 20-26 that the edition and the device decide.
+/// Opening the settings, and the tab rules that the edition and the device decide.
 /// </summary>
 [Collection(JalviRaCollection.Name)]
 public class SettingsWindowTests(JalviRaFixture fixture)
@@ -45,7 +45,7 @@ public class SettingsWindowTests(JalviRaFixture fixture)
     }
 
     /// <summary>
-    /// Job 25: the advanced tab shows once EASS answers, and its switch sets EASS on and off.
+    /// The advanced tab shows once EASS answers, and its switch sets EASS on and off.
     /// </summary>
     [AvaloniaFact]
     public async Task ShowsAdvancedSettingsWhenEassIsInstalledAndItsSwitchSetsEass()

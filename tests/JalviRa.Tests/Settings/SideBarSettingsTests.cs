@@ -16,7 +16,7 @@ using static JalviRa.Tests.Settings.SettingsTestHelpers;
 namespace JalviRa.Tests.Settings;
 
 /// <summary>
-/// Job 22: the side-bar page of the settings over the main window's view model, joined as the program joins them
+/// The side-bar page of the settings over the main window's view model, joined as the program joins them
 /// (SideBarStartup's window container, the desktop lifetime's main window).
 /// </summary>
 [Collection(JalviRaCollection.Name)]

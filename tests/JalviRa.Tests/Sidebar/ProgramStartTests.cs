@@ -6,7 +6,7 @@ using JalviRa.Tests.Web;
 namespace JalviRa.Tests.Sidebar;
 
 /// <summary>
-/// Jobs 1-3 through the program's own start: Program's DI and App put the handles on the screen edges, a tap opens the
+/// The handles, the panel and a second launch through the program's own start: Program's DI and App put the handles on the screen edges, a tap opens the
 /// panel, whose show fills MainViewModel's children (the observation card among them), again and again, and a second
 /// launch's command line reaches CommandLinesHandler.
 /// </summary>

@@ -8,7 +8,7 @@ using Sytazo.Net.WebServices.Account.Seewo.QrCode;
 namespace JalviRa.Tests.Web;
 
 /// <summary>
-/// Job 31: QR login through the account service, with the user centre stand-in behind the proxy.
+/// QR login through the account service, with the user centre stand-in behind the proxy.
 /// </summary>
 [Collection(JalviRaCollection.Name)]
 public class AccountTests(JalviRaFixture fixture)

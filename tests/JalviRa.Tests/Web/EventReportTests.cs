@@ -10,7 +10,7 @@ using AppBuilderExtensions = JalviRa.Apis.Services.Foundation.FridayConfig.AppBu
 namespace JalviRa.Tests.Web;
 
 /// <summary>
-/// Job 36 with gate D: the events the code reports reach the telemetry stand-in; in an edition with the
+/// The events the code reports reach the telemetry stand-in; in an edition with the
 /// user-experience plan, only after the user joined it.
 /// </summary>
 [Collection(JalviRaCollection.Name)]

@@ -7,7 +7,7 @@ using Sytazo.AppHosting.Extensions.DependencyInjection;
 namespace JalviRa.Tests.Web;
 
 /// <summary>
-/// Job 27: feedback from the About page, with the web stand-ins behind the proxy.
+/// Feedback from the About page, with the web stand-ins behind the proxy.
 /// </summary>
 [Collection(JalviRaCollection.Name)]
 public class FeedbackTests(JalviRaFixture fixture)

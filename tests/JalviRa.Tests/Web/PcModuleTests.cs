@@ -5,7 +5,7 @@ using JalviRa.Tests.Support;
 namespace JalviRa.Tests.Web;
 
 /// <summary>
-/// The account entrance of the AI-teaching tool (job 6): whether the user's modules are switched on.
+/// The account entrance of the AI-teaching tool: whether the user's modules are switched on.
 /// </summary>
 [Collection(JalviRaCollection.Name)]
 public class PcModuleTests(JalviRaFixture fixture)

@@ -7,7 +7,7 @@ using JalviRa.Tests.Support;
 namespace JalviRa.Tests.Web;
 
 /// <summary>
-/// Job 11: the school and room the service assistant has bound the device to.
+/// The school and room the service assistant has bound the device to.
 /// </summary>
 [Collection(JalviRaCollection.Name)]
 public class SchoolInfoTests(JalviRaFixture fixture)

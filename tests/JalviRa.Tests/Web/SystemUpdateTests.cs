@@ -6,7 +6,7 @@ using Sytazo.AppHosting.Extensions.DependencyInjection;
 namespace JalviRa.Tests.Web;
 
 /// <summary>
-/// Job 24: the system upgrade check and download against the update stand-in.
+/// The system upgrade check and download against the update stand-in.
 /// </summary>
 [Collection(JalviRaCollection.Name)]
 public class SystemUpdateTests(JalviRaFixture fixture)
