@@ -6,5 +6,5 @@ namespace JalviRa.UI.Settings.Views.Pages;
 
 public partial class SideBarPage : UserControl, IDisposable
 {
-    private object ApplyViewModel(SideBarSettingsViewModel viewModel) { var s = viewModel; var res = (object)s; DataContext = (object?)s; return res; }
+    private object ApplyViewModel(SideBarSettingsViewModel viewModel) { DataContext = viewModel; return viewModel; }
 }
