@@ -49,7 +49,7 @@ public class DraggableClickableControl : ContentControl
 
     private bool _isPressed;
 
-    private Point _pressedPont;
+    private Point _pressedPoint;
 
     /// <summary>
     /// A drag starts once movement from the press point reaches 2 on X or 4 on Y. For example, (1,
@@ -139,7 +139,7 @@ public class DraggableClickableControl : ContentControl
                 e.Handled = true;
                 // Stored in this control's coordinates. The drag threshold is measured from this
                 // point.
-                _pressedPont = e.GetPosition(this);
+                _pressedPoint = e.GetPosition(this);
             }
         }
     }
@@ -158,7 +158,7 @@ public class DraggableClickableControl : ContentControl
                 e.Handled = true;
                 if (IsDragging is false)
                 {
-                    var diff = e.GetPosition(this) - _pressedPont;
+                    var diff = e.GetPosition(this) - _pressedPoint;
                     if (Math.Abs(diff.X) < _tolerance.x &&
                         Math.Abs(diff.Y) < _tolerance.y)
                     {

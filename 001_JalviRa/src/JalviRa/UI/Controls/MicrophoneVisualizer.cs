@@ -18,8 +18,8 @@ public class MicrophoneVisualizer : Control
     private readonly Pen _pen;
     private readonly LinearGradientBrush _fillBrush;
     private readonly LinearGradientBrush _penBrush;
-    private double _microphonePeek1;
-    private double _microphonePeek2;
+    private double _microphonePeak1;
+    private double _microphonePeak2;
 
     private double _shift1; //偏移量
     private double _shift2; //偏移量
@@ -102,8 +102,8 @@ public class MicrophoneVisualizer : Control
 
     private void ResetView()
     {
-        _microphonePeek1 = 0d;
-        _microphonePeek2 = 0d;
+        _microphonePeak1 = 0d;
+        _microphonePeak2 = 0d;
         _shift1 = 0d;
         _shift2 = 0d;
         InvalidateVisual();
@@ -115,7 +115,7 @@ public class MicrophoneVisualizer : Control
     /// </summary>
     private void CaptureDataAvailable(object? sender, byte[] bytes)
     {
-        var peek = 0.0f;
+        var peak = 0.0f;
         // An odd byte count would read past the end on its last step, so buffers must hold whole
         // samples.
         for (var i = 0; i < bytes.Length; i += 2)
@@ -129,9 +129,9 @@ public class MicrophoneVisualizer : Control
                 sample = -sample;
             }
 
-            if (sample > peek)
+            if (sample > peak)
             {
-                peek = sample;
+                peak = sample;
             }
         }
 
@@ -139,8 +139,8 @@ public class MicrophoneVisualizer : Control
         // These are exponential smoothings; the second wave reacts faster (29% new value) than the
         // first (11%). With a steady peak of 1, the first wave reaches about 0.11 after one
         // buffer.
-        _microphonePeek1 = peek * 0.11 + _microphonePeek1 * 0.89;
-        _microphonePeek2 = peek * 0.29 + _microphonePeek2 * 0.71;
+        _microphonePeak1 = peak * 0.11 + _microphonePeak1 * 0.89;
+        _microphonePeak2 = peak * 0.29 + _microphonePeak2 * 0.71;
     }
 
     private CancellationTokenSource? _cancellation;
@@ -167,8 +167,8 @@ public class MicrophoneVisualizer : Control
 
     public override void Render(DrawingContext drawingContext)
     {
-        var cap1 = GetGeometry(ref _microphonePeek1, ref _shift1, 0.03, 0.29);
-        var cap2 = GetGeometry(ref _microphonePeek2, ref _shift2, 0.11, 0.43);
+        var cap1 = GetGeometry(ref _microphonePeak1, ref _shift1, 0.03, 0.29);
+        var cap2 = GetGeometry(ref _microphonePeak2, ref _shift2, 0.11, 0.43);
         drawingContext.DrawGeometry(_fillBrush, _pen, cap1);
         drawingContext.DrawGeometry(_fillBrush, _pen, cap2);
     }
@@ -177,11 +177,11 @@ public class MicrophoneVisualizer : Control
     /// The shift is advanced as a side effect, so each Render call moves both waves by their own
     /// offset.
     /// </summary>
-    private StreamGeometry GetGeometry(ref double peek, ref double shift, double shiftOffset, double amplitudeFactor)
+    private StreamGeometry GetGeometry(ref double peak, ref double shift, double shiftOffset, double amplitudeFactor)
     {
         //计算缩放
         var scaleY = Height * amplitudeFactor;
-        scaleY *= peek;
+        scaleY *= peak;
 
         //计算位置
         var width = Width;

@@ -74,10 +74,10 @@ public static class TranslateXAnimatorExtensions
         // The off-screen distance is the scaled design width, e.g. 400 * 1.5 = 600.
         var designWidth = scaleControl.DesignWidth * scaleControl.ChildrenScale;
         // Left alignment hides to negative X; any other alignment hides to positive X.
-        var notVisbileX = alignment is HorizontalAlignment.Left ? -designWidth : designWidth;
+        var notVisibleX = alignment is HorizontalAlignment.Left ? -designWidth : designWidth;
 
         // Slides from the hidden offset back to 0.
-        await manager.TranslateAsync(notVisbileX, 0);
+        await manager.TranslateAsync(notVisibleX, 0);
     }
 
 
@@ -85,9 +85,9 @@ public static class TranslateXAnimatorExtensions
         ScaleByDesignControl scaleControl, HorizontalAlignment alignment)
     {
         var designWidth = scaleControl.DesignWidth * scaleControl.ChildrenScale;
-        var notVisbileX = alignment is HorizontalAlignment.Left ? -designWidth : designWidth;
+        var notVisibleX = alignment is HorizontalAlignment.Left ? -designWidth : designWidth;
 
         // Slides from 0 to the hidden offset.
-        await manager.TranslateAsync(0, notVisbileX);
+        await manager.TranslateAsync(0, notVisibleX);
     }
 }

@@ -20,7 +20,7 @@ namespace JalviRa.Apis.Services.EasiObservation;
 public static class EasiObservationHelper
 {
     private static bool _needShowEasiObservation;
-    private static Func<bool>? _isRecodingFunc;
+    private static Func<bool>? _isRecordingFunc;
     private static Process? _easiObservationProcess;
 
     // 获取EO安装目录使用
@@ -77,9 +77,9 @@ public static class EasiObservationHelper
         set => _needShowEasiObservation = value;
     }
 
-    public static bool StartEasiObservationServer(Func<bool>? isRecodingFunc)
+    public static bool StartEasiObservationServer(Func<bool>? isRecordingFunc)
     {
-        _isRecodingFunc = isRecodingFunc;
+        _isRecordingFunc = isRecordingFunc;
         try
         {
             if (_easiObservationProcess == null)
@@ -116,7 +116,7 @@ public static class EasiObservationHelper
                 string startArg = HardwareRecognizer.Gen7ProductModel is Generation7ProductModel.CCM7 or Generation7ProductModel.PCM7
                     ? "--service-mode --computing-module"
                     : "--service-mode";
-                startArg += $" --device-type={HardwareRecognizer.DeviceModelName} --host-recording={_isRecodingFunc?.Invoke() ?? false}";
+                startArg += $" --device-type={HardwareRecognizer.DeviceModelName} --host-recording={_isRecordingFunc?.Invoke() ?? false}";
                 // 开启EO，后台启动
                 _easiObservationProcess = new Process
                 {
@@ -217,7 +217,7 @@ public static class EasiObservationHelper
 
     private static void ProcessOnExited(object? sender, EventArgs e)
     {
-        StartEasiObservationServer(_isRecodingFunc);
+        StartEasiObservationServer(_isRecordingFunc);
     }
 
     [SupportedOSPlatform("linux")]

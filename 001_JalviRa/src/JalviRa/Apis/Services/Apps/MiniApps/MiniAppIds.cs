@@ -235,7 +235,7 @@ public static class MiniAppIds
     /// <summary>
     /// 侧边栏文件夹虽然会出现，但实际上会被设置模块忽略的小工具 ID。
     /// </summary>
-    public static ImmutableArray<string> IgnoreConfigToos => [Launcher];
+    public static ImmutableArray<string> IgnoreConfigTools => [Launcher];
 
     /// <summary>
     /// FileTransfer is in both the Linux inner and outer lists, so a union of the two will hold it

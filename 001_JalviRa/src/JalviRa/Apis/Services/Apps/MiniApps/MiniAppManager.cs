@@ -303,7 +303,7 @@ public partial class MiniAppManager
         // and ignored ids are removed before sorting, highest Priority first.
         var orderedMiniApps = allMiniApps.Distinct(MiniAppInfo.IdEqualityComparer.Shared)
             .Where(x => !_hideMiniAppIds.Contains(x.Id))
-            .Where(x=>!MiniAppIds.IgnoreConfigToos.Contains(x.Id))
+            .Where(x=>!MiniAppIds.IgnoreConfigTools.Contains(x.Id))
             .OrderByDescending(x => x.Priority)
             .ToImmutableArray();
 

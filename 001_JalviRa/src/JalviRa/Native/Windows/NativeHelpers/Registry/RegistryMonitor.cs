@@ -9,7 +9,7 @@ namespace JalviRa.Native.Windows.NativeHelpers.Registry;
 
 /// <summary>
 /// Watches one registry key on a background thread and raises RegChanged each time the key changes.
-/// Failures on that thread are reported through ErrorOccured.
+/// Failures on that thread are reported through ErrorOccurred.
 /// </summary>
 [SupportedOSPlatform("windows")]
 public class RegistryMonitor
@@ -134,7 +134,7 @@ public class RegistryMonitor
     private bool IsMonitoring => _thread != null;
 
     public event EventHandler? RegChanged;
-    public event ErrorEventHandler? ErrorOccured;
+    public event ErrorEventHandler? ErrorOccurred;
 
     private void MonitorThread()
     {
@@ -144,7 +144,7 @@ public class RegistryMonitor
         }
         catch (Exception e)
         {
-            // Exceptions are routed to ErrorOccured because an unhandled exception on a plain
+            // Exceptions are routed to ErrorOccurred because an unhandled exception on a plain
             // thread would end the process.
             OnError(e);
         }
@@ -318,6 +318,6 @@ public class RegistryMonitor
     // Trigger Error Event
     private void OnError(Exception e)
     {
-        ErrorOccured?.Invoke(this, new(e));
+        ErrorOccurred?.Invoke(this, new(e));
     }
 }
