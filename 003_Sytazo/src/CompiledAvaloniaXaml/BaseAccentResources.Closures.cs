@@ -112,32 +112,32 @@ namespace CompiledAvaloniaXaml
 
         private static class ButtonBuilder
         {
-            public static object Build_1(IServiceProvider provider) => g.BuildButtonTheme(provider);
+            public static object Build_1(IServiceProvider provider) => AvaloniaResources.BuildButtonTheme(provider);
         }
 
         private static class IconButtonBuilder
         {
-            public static object Build_1(IServiceProvider provider) => g.BuildIconButtonTheme(provider);
+            public static object Build_1(IServiceProvider provider) => AvaloniaResources.BuildIconButtonTheme(provider);
         }
 
         private static class ImageButtonBuilder
         {
-            public static object Build_1(IServiceProvider provider) => g.BuildImageButtonTheme(provider);
+            public static object Build_1(IServiceProvider provider) => AvaloniaResources.BuildImageButtonTheme(provider);
         }
 
         private static class ImageRotateLoadingBuilder
         {
-            public static object Build_1(IServiceProvider provider) => g.BuildImageRotateLoadingTheme(provider);
+            public static object Build_1(IServiceProvider provider) => AvaloniaResources.BuildImageRotateLoadingTheme(provider);
         }
 
         private static class PromptBoxBuilder
         {
-            public static object Build_1(IServiceProvider provider) => g.BuildPromptBoxTheme(provider);
+            public static object Build_1(IServiceProvider provider) => AvaloniaResources.BuildPromptBoxTheme(provider);
         }
 
         private static class RadioButtonBuilder
         {
-            public static object Build_1(IServiceProvider provider) => g.BuildRadioButtonTheme(provider);
+            public static object Build_1(IServiceProvider provider) => AvaloniaResources.BuildRadioButtonTheme(provider);
         }
 
         private static class IconRadioButtonBuilder
@@ -147,11 +147,11 @@ namespace CompiledAvaloniaXaml
 
         private static class CheckBoxBuilder
         {
-            public static object Build_1(IServiceProvider provider) => g.BuildIndeterminateIcon(provider);
+            public static object Build_1(IServiceProvider provider) => AvaloniaResources.BuildIndeterminateIcon(provider);
 
-            public static object Build_2(IServiceProvider provider) => g.BuildCheckedIcon(provider);
+            public static object Build_2(IServiceProvider provider) => AvaloniaResources.BuildCheckedIcon(provider);
 
-            public static object Build_3(IServiceProvider provider) => g.BuildCheckBoxTheme(provider);
+            public static object Build_3(IServiceProvider provider) => AvaloniaResources.BuildCheckBoxTheme(provider);
         }
 
         private partial class ImageRadioButtonBuilder
@@ -162,12 +162,12 @@ namespace CompiledAvaloniaXaml
 
             public static object Build_1(IServiceProvider provider) => BuildTheme(provider);
 
-            public static object Build_2(IServiceProvider provider) => g.BuildImageRadioButtonTemplate(provider);
+            public static object Build_2(IServiceProvider provider) => AvaloniaResources.BuildImageRadioButtonTemplate(provider);
         }
 
         private partial class XamlClosure_6
         {
-            public static object Build_16(IServiceProvider provider) => g.BuildIconRadioButtonTemplate(provider);
+            public static object Build_16(IServiceProvider provider) => AvaloniaResources.BuildIconRadioButtonTemplate(provider);
         }
     }
 }

@@ -18,7 +18,7 @@ using ToggleButton = Sytazo.GurnetUi.Controls.ToggleButton;
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class g
+    public partial class AvaloniaResources
     {
         /// <summary>
         /// The control templates that the themes defer to and that have no compiled form left. They keep the shape of
@@ -313,7 +313,7 @@ namespace CompiledAvaloniaXaml
         partial class XamlClosure_14
         {
             private static XamlIlContext.Context<ResourceDictionary> CreateContext(IServiceProvider provider) =>
-                new(provider, new object[] { n.Singleton }, "avares://Sytazo.GurnetUi.Avalonia/Controls/GurnetControls.xaml");
+                new(provider, new object[] { GurnetControlsNamespaceInfo.Singleton }, "avares://Sytazo.GurnetUi.Avalonia/Controls/GurnetControls.xaml");
 
             public static object Build_2(IServiceProvider provider) => XamlClosure_6.Build_12(provider);
         }

@@ -23,14 +23,14 @@ namespace CompiledAvaloniaXaml
     /// check-mark geometries), the builders that hand over to a theme written elsewhere, and the namespace singletons.
     /// Templates: GurnetControls.Templates.cs.
     /// </summary>
-    public partial class g
+    public partial class AvaloniaResources
     {
-        private static class n
+        private static class GurnetControlsNamespaceInfo
         {
             public static readonly object Singleton = XamlIlXmlNamespaceInfo.Singleton;
         }
 
-        private static class u
+        private static class ShadowContainerStylesNamespaceInfo
         {
             public static readonly object Singleton = XamlIlXmlNamespaceInfo.Singleton;
         }
@@ -63,7 +63,7 @@ namespace CompiledAvaloniaXaml
         private partial class XamlClosure_6
         {
             private static XamlIlContext.Context<Styles> CreateContext(IServiceProvider provider) =>
-                new(provider, new object[] { n.Singleton }, "avares://Sytazo.GurnetUi.Avalonia/Controls/GurnetControls.xaml");
+                new(provider, new object[] { GurnetControlsNamespaceInfo.Singleton }, "avares://Sytazo.GurnetUi.Avalonia/Controls/GurnetControls.xaml");
 
             public static object Build_3(IServiceProvider provider) => IconButtonTheme.CreateTheme();
 

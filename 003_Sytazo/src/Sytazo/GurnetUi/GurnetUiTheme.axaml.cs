@@ -21,6 +21,6 @@ public class GurnetUiTheme : Styles
     {
         AvaloniaXamlLoader.Load(sp, this);
         // The control themes, the check-mark geometries and the shadow styles, compiled from Controls/GurnetControls.xaml.
-        Add(CompiledAvaloniaXaml.g.bl(sp ?? XamlIlRuntimeHelpers.CreateRootServiceProviderV3(null)));
+        Add(CompiledAvaloniaXaml.AvaloniaResources.BuildGurnetControls(sp ?? XamlIlRuntimeHelpers.CreateRootServiceProviderV3(null)));
     }
 }

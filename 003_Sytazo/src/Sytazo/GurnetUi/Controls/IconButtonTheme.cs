@@ -13,7 +13,7 @@ public static partial class IconButtonTheme
     private static object TemplateContent(IServiceProvider? provider)
     {
         var nameScope = new NameScope();
-        var root = (Control)CompiledAvaloniaXaml.g.BuildIconButtonTemplate(new TemplateNameScopeProvider(nameScope));
+        var root = (Control)CompiledAvaloniaXaml.AvaloniaResources.BuildIconButtonTemplate(new TemplateNameScopeProvider(nameScope));
         nameScope.Complete();
         return new TemplateResult<Control>(root, nameScope);
     }

@@ -9,5 +9,5 @@ public static partial class IconRadioButtonTheme
     /// parts in the template's name scope.
     /// </summary>
     private static Control BuildTemplate(IconRadioButton button, INameScope scope) =>
-        (Control)CompiledAvaloniaXaml.g.BuildIconRadioButtonTemplate(new TemplateNameScopeProvider(scope));
+        (Control)CompiledAvaloniaXaml.AvaloniaResources.BuildIconRadioButtonTemplate(new TemplateNameScopeProvider(scope));
 }

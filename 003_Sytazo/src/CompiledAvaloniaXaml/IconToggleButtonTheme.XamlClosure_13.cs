@@ -18,7 +18,7 @@ using Sytazo.GurnetUi.Controls;
 using Sytazo.GurnetUi.Converters;
 namespace CompiledAvaloniaXaml
 {
-    public partial class g
+    public partial class AvaloniaResources
     {
         private partial class XamlClosure_13
         {

@@ -12,7 +12,7 @@ using GurnetControls = Sytazo.GurnetUi.Controls;
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class g
+    public partial class AvaloniaResources
     {
         private partial class XamlClosure_6
         {

@@ -17,7 +17,7 @@ using Avalonia.Animation.Easings;
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class g
+    public partial class AvaloniaResources
     {
         partial class XamlClosure_14
         {

@@ -13,7 +13,7 @@ using System;
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class g
+    public partial class AvaloniaResources
     {
         private partial class XamlClosure_15
         {

@@ -9,12 +9,12 @@ using System;
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class g
+    public partial class AvaloniaResources
     {
         
-        public static void bi(global::System.IServiceProvider p, global::Avalonia.Styling.Styles i)
+        public static void PopulateShadowContainerStyles(global::System.IServiceProvider p, global::Avalonia.Styling.Styles i)
         {
-            var sp = new XamlIlContext.Context<global::Avalonia.Styling.Styles>(p,new object[] { g.u.Singleton }, "avares://Sytazo.GurnetUi.Avalonia/Controls/Shadow/ShadowContainerStyles.axaml");
+            var sp = new XamlIlContext.Context<global::Avalonia.Styling.Styles>(p,new object[] { AvaloniaResources.ShadowContainerStylesNamespaceInfo.Singleton }, "avares://Sytazo.GurnetUi.Avalonia/Controls/Shadow/ShadowContainerStyles.axaml");
             sp.RootObject = i;
             sp.IntermediateRoot = i;
             var obj = @i;
@@ -240,10 +240,10 @@ namespace CompiledAvaloniaXaml
             }
             sp.AvaloniaNameScope.Complete();
         }
-        public static global::Avalonia.Styling.Styles bj(global::System.IServiceProvider p)
+        public static global::Avalonia.Styling.Styles BuildShadowContainerStyles(global::System.IServiceProvider p)
         {
             var i = new global::Avalonia.Styling.Styles();
-            bi(p, i);
+            PopulateShadowContainerStyles(p, i);
             return i;
         }
     }

@@ -16,7 +16,7 @@ using Sytazo.GurnetUi.Converters;
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class g
+    public partial class AvaloniaResources
     {
         private partial class XamlClosure_6
         {

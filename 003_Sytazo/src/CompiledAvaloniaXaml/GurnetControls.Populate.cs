@@ -1,19 +1,19 @@
 namespace CompiledAvaloniaXaml
 {
     public partial class
-        g
+        AvaloniaResources
     {
         /// <summary>
         /// Populates an existing Styles instance: installs a resource dictionary of deferred
-        /// control themes and check-mark geometries, then appends the styles built by bj. The
+        /// control themes and check-mark geometries, then appends the styles built by BuildShadowContainerStyles. The
         /// caller owns x and must pass a fresh instance.
         /// </summary>
-        static unsafe void bk(global::System.IServiceProvider e, Avalonia.Styling.Styles x)
+        static unsafe void PopulateGurnetControls(global::System.IServiceProvider e, Avalonia.Styling.Styles x)
         {
-            // The URI is the resource base for relative asset references; n.Singleton is passed to
+            // The URI is the resource base for relative asset references; GurnetControlsNamespaceInfo.Singleton is passed to
             // the context as its only extra object.
             var context = new XamlIlContext.Context<Avalonia.Styling.Styles>(
-                e, new object[] { (object)(n.Singleton), }, @"avares://Sytazo.GurnetUi.Avalonia/Controls/GurnetControls.xaml");
+                e, new object[] { (object)(GurnetControlsNamespaceInfo.Singleton), }, @"avares://Sytazo.GurnetUi.Avalonia/Controls/GurnetControls.xaml");
             context.RootObject = x;
             context.IntermediateRoot = x;
             Avalonia.Styling.Styles root = x;
@@ -88,14 +88,14 @@ namespace CompiledAvaloniaXaml
             target.AddDeferred(typeof(Sytazo.GurnetUi.Controls.CheckBox),
                 Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV3<object>(
                     (nint)(delegate*<global::System.IServiceProvider, object>)&XamlClosure_6.Build_27, context));
-            // Pops the dictionary so that bj sees the Styles root, not the dictionary, as its
+            // Pops the dictionary so that BuildShadowContainerStyles sees the Styles root, not the dictionary, as its
             // parent.
             context.PopParent();
             // Resources are assigned before the nested styles are added, so lookups from those
             // styles can reach this dictionary.
             resourceOwner.Resources = resources;
             styles.Add(
-                bj(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(context)));
+                BuildShadowContainerStyles(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(context)));
             context.PopParent();
             // A Styles root is not a StyledElement, so this branch is skipped here, but the name
             // scope is still completed so later name registrations are refused.
@@ -107,10 +107,10 @@ namespace CompiledAvaloniaXaml
         /// <summary>
         /// Creates a fresh Styles, fills it and returns it; each call builds a separate instance.
         /// </summary>
-        internal static Avalonia.Styling.Styles bl(global::System.IServiceProvider e)
+        internal static Avalonia.Styling.Styles BuildGurnetControls(global::System.IServiceProvider e)
         {
             var styles = new Avalonia.Styling.Styles();
-            bk(e, styles);
+            PopulateGurnetControls(e, styles);
             return styles;
         }
     }

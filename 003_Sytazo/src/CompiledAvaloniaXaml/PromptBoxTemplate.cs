@@ -11,7 +11,7 @@ namespace CompiledAvaloniaXaml
     using Avalonia.Media;
     using PromptBox = Sytazo.GurnetUi.Controls.PromptBox;
 
-    public partial class g
+    public partial class AvaloniaResources
     {
         private partial class XamlClosure_6
         {

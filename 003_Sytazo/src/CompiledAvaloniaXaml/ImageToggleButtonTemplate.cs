@@ -1,7 +1,7 @@
 #pragma warning disable 414, 219, 169
 namespace CompiledAvaloniaXaml
 {
-    public partial class g
+    public partial class AvaloniaResources
     {
         private partial class XamlClosure_6
         {

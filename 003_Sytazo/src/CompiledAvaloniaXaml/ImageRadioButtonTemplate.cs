@@ -1,6 +1,6 @@
 namespace CompiledAvaloniaXaml
 {
-    public partial class g
+    public partial class AvaloniaResources
     {
         private partial class XamlClosure_6
         {

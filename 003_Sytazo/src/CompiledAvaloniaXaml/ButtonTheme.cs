@@ -15,7 +15,7 @@ using Sytazo.GurnetUi.Converters;
 namespace CompiledAvaloniaXaml
 {
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
-    public partial class g
+    public partial class AvaloniaResources
     {
         private partial class XamlClosure_6
         {

@@ -3,7 +3,7 @@ namespace CompiledAvaloniaXaml {
     using Avalonia.Data;
     using Avalonia.Styling;
 
-    public partial class g {
+    public partial class AvaloniaResources {
 
         private partial class XamlClosure_6 {
 

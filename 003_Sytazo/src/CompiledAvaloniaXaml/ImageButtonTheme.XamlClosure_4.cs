@@ -15,7 +15,7 @@ using Avalonia.Styling;
 using Sytazo.GurnetUi.Controls;
 using Sytazo.GurnetUi.Converters;
 namespace CompiledAvaloniaXaml {
-    public partial class g {
+    public partial class AvaloniaResources {
         private partial class XamlClosure_4 {
             public static unsafe object Build_1(IServiceProvider e) {
                 var theme = new ControlTheme { TargetType = typeof(ImageButton) };
