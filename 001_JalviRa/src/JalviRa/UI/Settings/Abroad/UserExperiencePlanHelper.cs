@@ -71,10 +71,10 @@ public static class UserExperiencePlanHelper
         // The cache is set before the registry writes, so IsEnabled reports true even if the
         // writes below fail.
         _isEnabled = true;
-        UcmConfiguration.Write(ConfigRelativePath, OpenUserExperiencePlanKey, "true");
-        // These writes are outside the try in Write and can throw on Windows if access is denied.
+        // Write32 is outside the try in UcmConfiguration.Write and can throw on Windows if access is denied.
         if (OperatingSystem.IsWindows())
         {
+            UcmConfiguration.Write(ConfigRelativePath, OpenUserExperiencePlanKey, "true");
             RegistryScripts.Write32(RegistryHive.LocalMachine, CommonConfigRegistryPath, CommonConfigEnabledKey, "1");
         }
     }
@@ -87,9 +87,9 @@ public static class UserExperiencePlanHelper
         // The cache flips first; the shared Enabled value is set back to "0", the same as at
         // initialisation.
         _isEnabled = false;
-        UcmConfiguration.Write(ConfigRelativePath, OpenUserExperiencePlanKey, "false");
         if (OperatingSystem.IsWindows())
         {
+            UcmConfiguration.Write(ConfigRelativePath, OpenUserExperiencePlanKey, "false");
             RegistryScripts.Write32(RegistryHive.LocalMachine, CommonConfigRegistryPath, CommonConfigEnabledKey, "0");
         }
     }
