@@ -1,3 +1,4 @@
+using System.Net;
 using System.Text.Json.Nodes;
 using JalviRa.Apis.Services.SystemUpdate;
 using JalviRa.Tests.Support;
@@ -34,6 +35,25 @@ public class SystemUpdateTests(JalviRaFixture fixture)
             Assert.True(update.IsDownloaded);
             Assert.Equal(package, await File.ReadAllBytesAsync(update.DownloadFilePath!));
             Assert.Equal((package.Length, true), (update.CurrentDownloadProgress!.Downloaded, update.CurrentDownloadProgress.IsDownloaded));
+
+            // A check that fails on the way keeps what was found and downloaded.
+            var proxy = HttpClient.DefaultProxy;
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
+            try
+            {
+                Assert.Equal(info, await update.CheckUpdate());
+            }
+            finally
+            {
+                HttpClient.DefaultProxy = proxy;
+            }
+            Assert.True(update.IsDownloaded);
+
+            // A removed package is downloaded again.
+            File.Delete(update.DownloadFilePath!);
+            await update.CheckUpdate();
+            Assert.True(await update.Download());
+            Assert.Equal(package, await File.ReadAllBytesAsync(update.DownloadFilePath!));
         }
         finally
         {

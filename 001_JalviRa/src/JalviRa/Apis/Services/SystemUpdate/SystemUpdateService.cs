@@ -93,6 +93,7 @@ class SystemUpdateService : ISystemUpdateService
         catch (Exception ex)
         {
             Log.Error("[SystemUpdateService] GetUpdateInfo Error", ex);
+            return UpdateInfo;
         }
 
         // 更新信息改变后，所有下载都作废
@@ -182,11 +183,11 @@ class SystemUpdateService : ISystemUpdateService
 
                     if (updateInfo == UpdateInfo)
                     {
+                        IsDownloading = false;
                         IsDownloaded = true;
                         StoreAndFireDownloadProgress(new SystemUpdateDownloadProgressEventArgs(totalRead, lengthLong, false, true));
+                        return true;
                     }
-
-                    return true;
                 }
             }
         }
