@@ -64,6 +64,12 @@ public partial class DisplayModePage : UserControl
 
     private void FloatCompassToggleSwitch_OnIsCheckedChanged(object? sender, RoutedEventArgs e)
     {
+        // UcmConfiguration writes only on Windows: elsewhere the switch changes nothing, as on BottomBarPage.
+        if (!OperatingSystem.IsWindows())
+        {
+            return;
+        }
+
         if (FloatCompassToggleSwitch.IsChecked is true)
         {
             NorverexFloatBallHelper.ShowFloatBall();
